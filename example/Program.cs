@@ -1,0 +1,80 @@
+using Gartetix.GartetixX.Tools;
+
+using PdfSharp.Pdf.IO;
+
+using System.Windows.Forms;
+
+namespace Gartetix.GartetixX.Example;
+
+/// <summary>
+/// The host program: plays the main application's part for the printing module. It opens a plain main window,
+/// runs the job named by its first argument, prints the status and the output path, and exits.
+/// </summary>
+internal static class Program
+{
+    [STAThread]
+    private static int Main(string[] aArgs)
+    {
+        if (aArgs.Length == 0)
+        {
+            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf");
+            return 2;
+        }
+
+        var lExitCode = 1;
+        Application.EnableVisualStyles();
+        var lMainForm = new Form { Text = "GartetixX", Width = 640, Height = 480 };
+        lMainForm.Shown += (s, e) =>
+        {
+            try
+            {
+                lExitCode = RunVerb(aArgs[0], aArgs.Skip(1).ToArray());
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Status: Error");
+                Console.WriteLine(ex);
+            }
+
+            lMainForm.Close();
+        };
+        Application.Run(lMainForm);
+        return lExitCode;
+    }
+
+    private static int RunVerb(string aVerb, string[] aArgs)
+    {
+        switch (aVerb)
+        {
+            case "merge-pdf":
+                return MergePdf(aArgs);
+            default:
+                Console.WriteLine("Unknown verb: " + aVerb);
+                return 2;
+        }
+    }
+
+    // merge-pdf <target.pdf> <file> <stamp> [<file> <stamp> ...]
+    private static int MergePdf(string[] aArgs)
+    {
+        var lFiles = new List<string>();
+        var lStamps = new List<string>();
+        for (var i = 1; i + 1 < aArgs.Length; i += 2)
+        {
+            lFiles.Add(aArgs[i]);
+            lStamps.Add(aArgs[i + 1]);
+        }
+
+        PdfTools.StampAndMergeDocuments(aArgs[0], lFiles, lStamps, true, false,
+            new[] { "GartetixX", "GartetixX", Environment.UserName, string.Empty, "Merged documents", Path.GetFileNameWithoutExtension(aArgs[0]) });
+
+        using (var lDocument = PdfReader.Open(aArgs[0], PdfDocumentOpenMode.Import))
+        {
+            Console.WriteLine("Status: OK");
+            Console.WriteLine("Output: " + Path.GetFullPath(aArgs[0]));
+            Console.WriteLine("Pages: " + lDocument.PageCount);
+        }
+
+        return 0;
+    }
+}
