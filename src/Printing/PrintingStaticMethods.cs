@@ -18,6 +18,8 @@ namespace Gartetix.GartetixX.Printing
 {
     public static partial class PrintingStaticMethods
     {
+        private static readonly object missing = Missing.Value;
+
         private static bool PrintToPdfOptionalMethod(CurrentUserEnvironment aEnvironment, XtraReport aXtraReport, Report aOriginReport, ReportCollection aCollection, ReportCollectionSetting aSetting, Project aProject, PrintEntity aPrintEntity, PrintType aPrintType, string aPath, string aFileName, float aContentWidth, float aContentStartLocation, bool aUseProgress, out Status_PrintEngine aStatus)
         {
             string lExportDirectory = String.Empty;

@@ -395,7 +395,7 @@ namespace Gartetix.GartetixX.Printing
         /// </summary>
         /// <param name="aRTF">The rtf which will be trimmed</param>
         /// <returns>The trimmed rtf-string</returns>
-        public static string TrimRtf(CurrentUserEnvironment aEnvironment, string aRTF)
+        public static string TrimRtf(this CurrentUserEnvironment aEnvironment, string aRTF)
         {
             try
             {

@@ -199,7 +199,7 @@ namespace Gartetix.GartetixX.Printing
 
                 if( headerFooterImageAdded && _subReportHeaderImage != null )
                 {
-                    _headerImage = new SubReport_ReportImage(_environment, _reportPageContentWidth, Dpi, _reportCollection != null ? _reportCollection.CollectionID : 0, _projectId, HeaderOrFooter.IsHeader, this._setting);
+                    _headerImage = new SubReport_ReportImage(_environment, _reportPageContentWidth, Dpi, _reportCollection != null ? _reportCollection.ReportCollectionID : 0, _projectId, HeaderOrFooter.IsHeader, this._setting);
                     _headerImage.PrepareSubReport(aContext, out aStatus);
                     (_subReportHeaderImage).ReportSource = _headerImage;
                 }

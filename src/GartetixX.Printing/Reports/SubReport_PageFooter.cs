@@ -133,7 +133,7 @@ namespace Gartetix.GartetixX.Printing
 
                 if (Bands[BandKind.ReportHeader] != null)
                 {
-                    _ = PrintingStaticMethods.SetSuffixForXRControls(Bands[BandKind.ReportHeader].Controls, "%!RF!%");
+                    PrintingStaticMethods.SetSuffixForXRControls(Bands[BandKind.ReportHeader].Controls, "%!RF!%");
                 }
 
                 _isDefaultTemplate = false;

@@ -396,7 +396,7 @@ namespace Gartetix.GartetixX.Printing {
 				#endregion
 
 				#region Additional Progress
-				aContext.ReportCollectionHeaderFooterImages.Where(hfi => hfi.ReportCollectionID == Collection.CollectionID).Include(s => s.BinaryImage).Load();
+				aContext.ReportCollectionHeaderFooterImages.Where(hfi => hfi.ReportCollectionID == Collection.ReportCollectionID).Include(s => s.BinaryImage).Load();
 
 				if (_useProgress) {
 					MessageProgress.Step();
@@ -419,7 +419,7 @@ namespace Gartetix.GartetixX.Printing {
 			// Definiert die Style für die Chapters
 			var pChapterTemplate = (TemplateChapter)_templates.FirstOrDefault(s => s.GetType() == typeof(TemplateChapter));
 			var lSubReportChapters = new SubReport_Chapters(_environment, _docServer, pChapterTemplate, null, null, null, false, _contentWidth, PrintType.NotSet, Setting, false, false, false, false);
-			lSubReportChapters.PrepareSubReport(null, out aStatus, addToProcesses: true);
+			lSubReportChapters.PrepareSubReport(null, out aStatus, aFirstSubReportInList: true);
 			var lSubReportChaptersStyle = lSubReportChapters.XrControlStyle_ChapterLevel0;
 			#endregion
 
@@ -530,7 +530,7 @@ namespace Gartetix.GartetixX.Printing {
 							_useProgress, _contentWidth,
 							_printType,
 							Setting, true, true, pShowProjectHeader, Setting.Reporting_NewPageForEachCollection);
-						lSubReportChapterContent.PrepareSubReport(aContext, out aStatus, addToProcesses: true);
+						lSubReportChapterContent.PrepareSubReport(aContext, out aStatus, aFirstSubReportInList: true);
 						pSubReportControl.ReportSource = lSubReportChapterContent;
 						pSubReportControl.LocationFloat = pSubReportPoint;
 						pSubReportPoint.Y += pSubReportControl.HeightF;
@@ -592,7 +592,7 @@ namespace Gartetix.GartetixX.Printing {
 				var lSubReportHeaderImageControl = new XRSubreport();
 				lSubReportHeaderImageControl.Dpi = pDpi;
 				lSubReportHeaderImageControl.WidthF = _contentWidth;
-				var lSubReportHeaderImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.CollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
+				var lSubReportHeaderImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.ReportCollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
 				lSubReportHeaderImage.PrepareSubReport(aContext, out aStatus);
 				lSubReportHeaderImageControl.ReportSource = lSubReportHeaderImage;
 

@@ -133,12 +133,14 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         XControllerRefreshEntity.RefreshReportCollectionSettingTemplates(_environment, entities, _reportCollectionSetting, ref status);
 
                         SubReport_PageHeader subRepHeader = new SubReport_PageHeader(
-                            environment: _environment,
-                            licence: _licence,
-                            reportWidth: 1760f - Margins.Right,
-                            dpi: Dpi,
-                            project: _project,
-                            printCollectionSetting: _reportCollectionSetting
+                            aEnvironment: _environment,
+                            aLicence: _licence,
+                            aTemplateHeader: _reportCollectionSetting.TemplateHeaderFooter,
+                            aReportPageContentWidth: 1760f - Margins.Right,
+                            aDpiSetting: Dpi,
+                            aCurrentReport: null, aReportCollection: rc,
+                            aProject: _project, aUseProgress: false,
+                            aSetting: _reportCollectionSetting
                         );
                         subRepHeader.PrepareSubReport(entities, out Status_PrintEngine status3);
                         xrSubreportPageHeader.Dpi = Dpi;
@@ -150,23 +152,23 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         };
                         SubReport_ReportImage subRepLogo = new SubReport_ReportImage(
                             aEnvironment: _environment,
-                            reportWidth: 1760f - Margins.Right,
-                            dpi: Dpi,
-                            aProjectId: _project.ProjectID,
-                            aHeader: HeaderOrFooter.Footer,
-                            aPrintCollectionSetting: _reportCollectionSetting);
+                            aReportPageContentWidth: 1760f - Margins.Right,
+                            aDpiSetting: Dpi,
+                            aReportCollectionId: rc?.ReportCollectionID ?? 0, aProjectId: _project.ProjectID,
+                            aImagePosition: HeaderOrFooter.Footer,
+                            aSetting: _reportCollectionSetting);
                         subRepLogo.PrepareSubReport(entities, out status3);
                         subrepLogo.ReportSource = subRepLogo;
                         SubReport_PageFooter subRepFooter = new SubReport_PageFooter(
                             aEnvironment: _environment,
-                            aPrintFormTemplateHeaderFooter: _reportCollectionSetting.TemplateHeaderFooter,
+                            aTemplateHeaderFooter: _reportCollectionSetting.TemplateHeaderFooter,
                             aLicence: _licence,
-                            reportWidth: 1760f - Margins.Right,
-                            dpi: Dpi,
-                            reportCollection: rc,
-                            printCollectionSetting: _reportCollectionSetting,
-                            project: _project, employee: null, isLocked: false,
-                            docTitle: ProLocalization.resMan.GetString("AddressbookProject")
+                            aReportPageContentWidth: 1760f - Margins.Right,
+                            aDpiSetting: Dpi,
+                            aReportCollection: rc,
+                            aSetting: _reportCollectionSetting,
+                            aProject: _project, aOriginReport: null,
+                            aOptionalFooterCenterText: ProLocalization.resMan.GetString("AddressbookProject")
                             );
                         subRepFooter.PrepareSubReport(entities, out status3);
                         xrSubreportPageFooter.Dpi = Dpi;

@@ -88,8 +88,8 @@ namespace Gartetix.GartetixX.Printing {
 				var collection = aDifferingCollection ?? aReport.ReportCollection;
 				if (collection.ReportCollectionSetting.Prepare_PrintOnlyOpenItems != null && collection.ReportCollectionSetting.Prepare_PrintOnlyOpenItems.Value) {
 					// 1
-					RootList = aContext.ReportItems.Where(s => s.ReportID == aReport.ReportID && s.IsRoot && s.ItemStatus.StatusType == Status_Item.Status_Open).Select(s => s.ReportItemID).ToList();
-					SubList = aContext.ReportItems.Where(s => s.ReportID == aReport.ReportID && !s.IsRoot && s.ItemStatus.StatusType == Status_Item.Status_Open).Select(s => s.RootID.Value).ToList();					
+					RootList = aContext.ReportItems.Where(s => s.ReportID == aReport.ReportID && s.IsRoot && s.ItemStatus.StatusType == ReportItemStatusType.Open).Select(s => s.ReportItemID).ToList();
+					SubList = aContext.ReportItems.Where(s => s.ReportID == aReport.ReportID && !s.IsRoot && s.ItemStatus.StatusType == ReportItemStatusType.Open).Select(s => s.RootID.Value).ToList();					
 				} else {
 					// 3
 					RootList = aContext.ReportItems.Where(s => s.ReportID == aReport.ReportID && s.IsRoot).Select(s => s.ReportItemID).ToList();
