@@ -10,7 +10,7 @@ namespace Gartetix.GartetixX.Example;
 /// The host program: plays the main application's part for the printing module. It opens a plain main window,
 /// runs the job named by its first argument, prints the status and the output path, and exits.
 /// </summary>
-internal static class Program
+internal static partial class Program
 {
     [STAThread]
     private static int Main(string[] aArgs)

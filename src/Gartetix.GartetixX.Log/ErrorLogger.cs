@@ -38,4 +38,19 @@ public class ErrorLogger
             // logging must never throw
         }
     }
+
+    public void Log(ErrorLogLevel aLevel, ErrorLogLevel aMessageLevel, object aSource, Exception aException)
+    {
+        Log(aLevel, aSource, aMessageLevel + ": " + aException?.Message, aException);
+    }
+
+    public static string ErrorCode(ErrorCodes aCode)
+    {
+        return $"[E{(int)aCode:D4} {aCode}] ";
+    }
+
+    public static string ErrorCode(string aMessage, ErrorCodes aCode)
+    {
+        return ErrorCode(aCode) + aMessage;
+    }
 }

@@ -11,6 +11,7 @@ using Gartetix.GartetixX.Notify;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data.Entity;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
@@ -60,6 +61,182 @@ namespace Gartetix.GartetixX.Printing
         private TemplateHeaderFooter _headerFooterTemplate;
 
         #endregion private/internal properties
+
+        #region public methods
+
+        /// <summary>
+        /// Composes the meeting report: page header and footer, then stacked in the detail band the project image, the core data,
+        /// the participants, the upper text blocks, the chapters with their item chains and the lower text blocks.
+        /// </summary>
+        public bool PrepareReport(Entities aContext, out Status_PrintEngine aStatus)
+        {
+            aStatus = Status_PrintEngine.None;
+
+            TemplateReportCoreData lTemplateCoreData = (TemplateReportCoreData)this._templates.FirstOrDefault(s => s.GetType() == typeof(TemplateReportCoreData));
+            TemplateChapter lTemplateChapter = (TemplateChapter)this._templates.FirstOrDefault(s => s.GetType() == typeof(TemplateChapter));
+            TemplateReportItemChain lTemplateReportItemChain = (TemplateReportItemChain)this._templates.FirstOrDefault(s => s.GetType() == typeof(TemplateReportItemChain));
+            this._headerFooterTemplate = (TemplateHeaderFooter)this._templates.FirstOrDefault(s => s.GetType() == typeof(TemplateHeaderFooter));
+
+            if (lTemplateCoreData == null)
+            {
+                aStatus = Status_PrintEngine.EmptyTemplateReportCoreData;
+                return false;
+            }
+            if (lTemplateChapter == null)
+            {
+                aStatus = Status_PrintEngine.EmptyTemplateChapter;
+                return false;
+            }
+            if (lTemplateReportItemChain == null)
+            {
+                aStatus = Status_PrintEngine.EmptyTemplateReportItemChains;
+                return false;
+            }
+
+            ReportCollection lCollection = null;
+            Project lProject = null;
+            try
+            {
+                this.OriginReport = aContext.Reports.Include(s => s.ReportCollection.Folder.Project).FirstOrDefault(s => s.ReportID == this._reportId);
+                if (this.OriginReport == null)
+                {
+                    aStatus = Status_PrintEngine.No_Reportdata_Available;
+                    return false;
+                }
+
+                lCollection = this._differingCollection ?? this.OriginReport.ReportCollection;
+                if (lCollection.ReportCollectionSetting == null)
+                {
+                    aContext.Entry(lCollection).Reference(s => s.ReportCollectionSetting).Load();
+                }
+                this.Setting = lCollection.ReportCollectionSetting;
+                lProject = this.OriginReport.ReportCollection.Folder.Project;
+
+                aContext.Entry(this.OriginReport).Collection(s => s.ParticipantMailingItems).Load();
+                aContext.Entry(this.OriginReport).Collection(s => s.ReportTextBlocks).Load();
+
+                if (this._overridePrintFreeTextAndComment.HasValue)
+                {
+                    this.Setting.PrintFreeText_ForReport = this._overridePrintFreeTextAndComment;
+                    this.Setting.PrintInternalNote_ForReport = this._overridePrintFreeTextAndComment;
+                }
+
+                this.ContentWidth = lTemplateReportItemChain.ContentWidth;
+                this.ContentStartLocation = lTemplateReportItemChain.SecondColumnXLocation;
+
+                if (this.ReportItemDataSource == null)
+                {
+                    this.ReportItemDataSource = new List<ReportItem>();
+                }
+                this._docServer = new RichEditDocumentServer();
+
+                if (this._useProgress)
+                {
+                    MessageProgress.Step();
+                }
+            }
+            catch (Exception e)
+            {
+                this._environment.Log(ErrorLogLevel.Error, this, "Error while loading the report for ReportComplete - ReportID: " + this._reportId.ToString(), e);
+                aStatus = Status_PrintEngine.SomethingWrongWithCoreData;
+                return false;
+            }
+
+            PointFloat lSubReportPoint = new PointFloat(0, 0);
+            try
+            {
+                // Page header and page footer (licence line, page numbers) with the header/footer template, if any
+                SubReport_PageHeader lPageHeader = new SubReport_PageHeader(this._environment, this._licence, this._headerFooterTemplate, this._pageContentWidth, this._globalDpiSetting, this.OriginReport, lCollection, lProject, this._useProgress, this.Setting);
+                lPageHeader.PrepareSubReport(aContext, out aStatus);
+                this.PageHeader.Controls.Add(this.CreateSubReportControl(lPageHeader, "xrSubReportCoreData_PageHeader"));
+
+                SubReport_PageFooter lPageFooter = new SubReport_PageFooter(this._environment, this._headerFooterTemplate, this._licence, this._pageContentWidth, this._globalDpiSetting, this.OriginReport, lCollection, this.Setting, lProject);
+                lPageFooter.PrepareSubReport(aContext, out aStatus);
+                if (this._headerFooterTemplate == null)
+                {
+                    SubReport_ReportImage lFooterImage = new SubReport_ReportImage(this._environment, this._pageContentWidth, this._globalDpiSetting, lCollection.ReportCollectionID, lProject.ProjectID, HeaderOrFooter.Footer, this.Setting);
+                    lFooterImage.PrepareSubReport(aContext, out aStatus);
+                    if (lFooterImage.IsEmpty)
+                    {
+                        this._createdXtraReports.Add(lFooterImage);
+                    }
+                    else
+                    {
+                        lPageFooter.SetDetail(this.CreateSubReportControl(lFooterImage, "xrSubReport_FooterImage"));
+                    }
+                }
+                XRSubreport lPageFooterControl = this.CreateSubReportControl(lPageFooter, "xrSubReport_PageFooter");
+                lPageFooterControl.LocationF = new PointF(0, 30);
+                this.PageFooter.Controls.Add(lPageFooterControl);
+
+                if (!this.Setting.PunchHolesOnLeftEdge)
+                {
+                    this.Watermark.Image = null;
+                    this.Watermark.ImageSource = null;
+                }
+                if (!this.Setting.ChapterListAtTheBeginning)
+                {
+                    this.ReportHeader.Controls.Remove(this.xrTableOfContentsChapters);
+                    this.ReportHeader.HeightF = 0;
+                }
+
+                if (this._useProgress)
+                {
+                    MessageProgress.Step();
+                }
+
+                // Project image
+                SubReport_ReportImage lProjectImage = new SubReport_ReportImage(this._environment, this._pageContentWidth, this._globalDpiSetting, lCollection.ReportCollectionID, lProject.ProjectID, HeaderOrFooter.None, this.Setting);
+                lProjectImage.PrepareSubReport(aContext, out aStatus);
+                if (lProjectImage.IsEmpty)
+                {
+                    this._createdXtraReports.Add(lProjectImage);
+                }
+                else
+                {
+                    this.AddSubReportToDetail(lProjectImage, "xrSubReport_CenterImage", ref lSubReportPoint);
+                }
+
+                // Core data
+                SubReport_ReportCoreData lCoreData = new SubReport_ReportCoreData(this._environment, lTemplateCoreData, this.OriginReport, this._printType, this.Setting);
+                lCoreData.PrepareSubReport(aContext, out aStatus);
+                this.AddSubReportToDetail(lCoreData, "xrSubReportCoreData", ref lSubReportPoint);
+
+                // Participants
+                lSubReportPoint = this.GenerateParticipantSubReport(lSubReportPoint, out aStatus, out SubReport_Participants _);
+                if (this._useProgress)
+                {
+                    MessageProgress.Step();
+                }
+
+                // Upper text blocks, the first with the placeholders for the tables of contents
+                Font lToCTitleFont = CacheManager.CheckFontCache(string.IsNullOrWhiteSpace(this.Setting.Font_ToC_FontName) ? "Arial" : this.Setting.Font_ToC_FontName, this.Setting.Font_ToC_Size > 0 ? this.Setting.Font_ToC_Size : 6, true, false, false, false, 1);
+                Font lToCContentFont = CacheManager.CheckFontCache(string.IsNullOrWhiteSpace(this.Setting.Font_ToC_FontName) ? "Arial" : this.Setting.Font_ToC_FontName, this.Setting.Font_ToC_Size > 0 ? this.Setting.Font_ToC_Size : 6, false, false, false, false, 1);
+                int lToCItems = this.ReportItemDataSource.Select(s => s.RootID ?? s.ReportItemID).Distinct().Count();
+                int lToCImages = this.ReportItemDataSource.Sum(s => s.ReportItemImages == null ? 0 : s.ReportItemImages.Count(i => !i.IsDeleted));
+                int lToCDocuments = this.ReportItemDataSource.Sum(s => s.ReportItemDocuments == null ? 0 : s.ReportItemDocuments.Count(d => !d.IsDeleted));
+
+                this.AddTextblockArea(aContext, TextblockPosition.AtBeginning, lToCItems, lToCImages, lToCDocuments, lToCTitleFont, lToCContentFont, ref lSubReportPoint, out aStatus);
+                this.AddTextblockArea(aContext, TextblockPosition.BeforeItems, 0, 0, 0, null, null, ref lSubReportPoint, out aStatus);
+
+                // Chapters with their report item chains
+                SubReport_Chapters lChapters = new SubReport_Chapters(this._environment, this._docServer, lTemplateChapter, lTemplateReportItemChain, this.ReportItemDataSource, this.OriginReport, this._useProgress, this._pageContentWidth, this._printType, this.Setting);
+                lChapters.PrepareSubReport(aContext, out aStatus, true);
+                this.AddSubReportToDetail(lChapters, "xrSubreportChapter", ref lSubReportPoint);
+
+                // Lower text blocks
+                this.AddTextblockArea(aContext, TextblockPosition.AtTheEnd, 0, 0, 0, null, null, ref lSubReportPoint, out aStatus);
+            }
+            catch (Exception e)
+            {
+                this._environment.Log(ErrorLogLevel.Error, this, "Error while preparing ReportComplete - ReportID: " + this._reportId.ToString() + ", Status: " + aStatus.ToString(), e);
+                return false;
+            }
+
+            return true;
+        }
+
+        #endregion public methods
 
         #region private/internal methods
 
@@ -122,6 +299,44 @@ namespace Gartetix.GartetixX.Printing
             }
 
             return aSubReportPoint;
+        }
+
+        private void AddTextblockArea(Entities aContext, TextblockPosition aPosition, int aToCItems, int aToCImages, int aToCDocuments, Font aToCTitleFont, Font aToCContentFont, ref PointFloat aSubReportPoint, out Status_PrintEngine aStatus)
+        {
+            SubReport_TextblockArea lTextblockArea = new SubReport_TextblockArea(this._environment, this.OriginReport, aPosition, this._useProgress, this.Setting, aToCItems, aToCImages, aToCDocuments, aToCTitleFont, aToCContentFont);
+            lTextblockArea.PrepareSubReport(aContext, out aStatus);
+            if (lTextblockArea.SubReportIsEmpty)
+            {
+                this._createdXtraReports.Add(lTextblockArea);
+            }
+            else
+            {
+                this.AddSubReportToDetail(lTextblockArea, "xrSubreport_TextblockArea", ref aSubReportPoint);
+            }
+        }
+
+        private void AddSubReportToDetail(XtraReport aReportSource, string aName, ref PointFloat aSubReportPoint)
+        {
+            XRSubreport lXrSubreport = this.CreateSubReportControl(aReportSource, aName);
+            lXrSubreport.LocationFloat = aSubReportPoint;
+            aSubReportPoint.Y += lXrSubreport.HeightF;
+            this.Detail.Controls.Add(lXrSubreport);
+
+            if (this._useProgress)
+            {
+                MessageProgress.Step();
+            }
+        }
+
+        private XRSubreport CreateSubReportControl(XtraReport aReportSource, string aName)
+        {
+            XRSubreport lXrSubreport = new XRSubreport();
+            lXrSubreport.Name = aName;
+            lXrSubreport.Dpi = this._globalDpiSetting;
+            lXrSubreport.WidthF = this._pageContentWidth;
+            lXrSubreport.ReportSource = aReportSource;
+            this._createdSubReports.Add(lXrSubreport);
+            return lXrSubreport;
         }
 
         protected override void Dispose(bool disposing)

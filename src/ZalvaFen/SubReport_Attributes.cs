@@ -136,7 +136,7 @@ namespace Gartetix.GartetixX.Printing
 									int? lOptionId = null;
 
 									lOptionId = att.AttributeOptionID;
-									int lOptionIdInText;
+									int lOptionIdInText = 0;
 									if (lOptionId.HasValue || int.TryParse(att.Value, out lOptionIdInText))
 									{
 										if (!lOptionId.HasValue)

@@ -302,7 +302,7 @@ namespace Gartetix.GartetixX.Printing
             if (currentData != null)
             {
                 ParticipantMailingItem aData = currentData as ParticipantMailingItem;
-                Image aImage = null;
+                System.Drawing.Image aImage = null;
 
                 switch (aPictureBox.Name)
                 {

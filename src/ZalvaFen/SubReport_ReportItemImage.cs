@@ -451,7 +451,7 @@ namespace Gartetix.GartetixX.Printing
                                     double imageHeight = sorted_images[x].ModifiedImageHeightInMM;
                                     imageHeight += 2;
 
-                                    Image image = sorted_images[x].UsedImage;
+                                    System.Drawing.Image image = sorted_images[x].UsedImage;
                                     XRPictureBox xrPictureBox = XRControlsGenerator.CreateXRPicture(sorted_images[x].UsedImage, imageWidth, imageHeight, xCurrentRight,
                                         0, ImageSizeMode.Squeeze, true, true);
 

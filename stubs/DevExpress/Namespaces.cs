@@ -1,25 +1,24 @@
 // Stand-in for DevExpress (not available here): namespaces the module imports without using anything from them.
-namespace DevExpress.Charts.Native { }
-namespace DevExpress.Compression { }
-namespace DevExpress.DataAccess.Sql { }
-namespace DevExpress.Docs { }
-namespace DevExpress.Export { }
-namespace DevExpress.Office.Utils { }
-namespace DevExpress.Spreadsheet { }
-namespace DevExpress.Utils.Drawing { }
-namespace DevExpress.Utils.Extensions { }
-namespace DevExpress.XtraCharts.Native { }
-namespace DevExpress.XtraEditors.Controls { }
-namespace DevExpress.XtraPrinting.Export.Pdf { }
-namespace DevExpress.XtraPrinting.HtmlExport { }
-namespace DevExpress.XtraPrinting.HtmlExport.Native { }
-namespace DevExpress.XtraPrintingLinks { }
-namespace DevExpress.XtraReports.Design { }
-namespace DevExpress.XtraReports.Expressions { }
-namespace DevExpress.XtraReports.Native.Printing { }
-namespace DevExpress.XtraReports.Serialization { }
-namespace DevExpress.XtraReports.UserDesigner { }
-namespace DevExpress.XtraRichEdit.API.Native.Implementation { }
-namespace DevExpress.XtraRichEdit.API.Word2007 { }
-namespace DevExpress.XtraRichEdit.Export.Rtf { }
-namespace DevExpress.XtraRichEdit.Fields { }
+namespace DevExpress.Charts.Native { internal static class NamespaceMarker { } }
+namespace DevExpress.Compression { internal static class NamespaceMarker { } }
+namespace DevExpress.DataAccess.Sql { internal static class NamespaceMarker { } }
+namespace DevExpress.Docs { internal static class NamespaceMarker { } }
+namespace DevExpress.Export { internal static class NamespaceMarker { } }
+namespace DevExpress.Office.Utils { internal static class NamespaceMarker { } }
+namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
+namespace DevExpress.Utils.Drawing { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraCharts.Native { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.Controls { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting.Export.Pdf { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting.HtmlExport { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting.HtmlExport.Native { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrintingLinks { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Design { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Expressions { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Native.Printing { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.Serialization { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.UserDesigner { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraRichEdit.API.Native.Implementation { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraRichEdit.API.Word2007 { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraRichEdit.Export.Rtf { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraRichEdit.Fields { internal static class NamespaceMarker { } }

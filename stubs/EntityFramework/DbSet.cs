@@ -33,6 +33,13 @@ public class DbSet<TEntity> : IOrderedQueryable<TEntity> where TEntity : class
 
     public IEnumerator<TEntity> GetEnumerator() => _rows.GetEnumerator();
 
+    /// <summary>EF6's DbQuery.Include(string), which the code calls on a set without importing System.Data.Entity.</summary>
+    public DbSet<TEntity> Include(string aPath)
+    {
+        QueryableExtensions.Include(this, aPath);
+        return this;
+    }
+
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
     private sealed class Rows : IEnumerable<TEntity>

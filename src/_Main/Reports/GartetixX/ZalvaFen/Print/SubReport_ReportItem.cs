@@ -865,7 +865,7 @@ namespace Gartetix.GartetixX.Printing
             return involvedIsStrikeout;
         }
 
-        internal bool SetNewItemFormatForSubReports(DevExpress.XtraReports.UI.XRControl aControl, int aElementReportId, bool aIsNameLabel, bool aSetBackColor, bool aResetStyle)
+        internal bool SetNewItemFormatForSubReports(DevExpress.XtraReports.UI.XRControl aControl, int aElementReportId, bool aIsNameLabel, bool aSetBackColor, bool aResetStyle = false)
         {
             bool isCompletedOrHistoric = false;
 

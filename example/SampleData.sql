@@ -1,0 +1,1 @@
+-- Sample data of the host program (filled by the sample-data work)

@@ -1,0 +1,8 @@
+namespace Gartetix.GartetixX.Log;
+
+public enum ErrorCodes
+{
+    FileNotFound = 1,
+    InvalidDataError = 2,
+    NoObjectToBeWorkedWith = 3
+}
