@@ -1,3 +1,4 @@
+using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Tools;
 
 using PdfSharp.Pdf.IO;
@@ -12,6 +13,11 @@ namespace Gartetix.GartetixX.Example;
 /// </summary>
 internal static partial class Program
 {
+    private static readonly CurrentUserEnvironment _environment = new CurrentUserEnvironment();
+
+    // the host hands in no licence data: the prints say so
+    private static readonly LicenceCoreData _licence = new LicenceCoreData();
+
     [STAThread]
     private static int Main(string[] aArgs)
     {
@@ -24,6 +30,7 @@ internal static partial class Program
         var lExitCode = 1;
         Application.EnableVisualStyles();
         var lMainForm = new Form { Text = "GartetixX", Width = 640, Height = 480 };
+        GartetixDefs.MainForm = lMainForm;
         lMainForm.Shown += (s, e) =>
         {
             try
@@ -40,6 +47,20 @@ internal static partial class Program
         };
         Application.Run(lMainForm);
         return lExitCode;
+    }
+
+    /// <summary>The sample database beside the program, created on first use; the connection string "Entities" of App.config points at it.</summary>
+    private static Entities OpenEntities()
+    {
+        SampleDatabase.Prepare(SampleDatabase.BaseDirectory);
+        return CurrentState.GetDefaultEntities();
+    }
+
+    private static int Report(object aStatus, string aOutput)
+    {
+        Console.WriteLine("Status: " + aStatus);
+        Console.WriteLine("Output: " + aOutput);
+        return aOutput != null && (File.Exists(aOutput) || Directory.Exists(aOutput)) ? 0 : 1;
     }
 
     private static int RunVerb(string aVerb, string[] aArgs)

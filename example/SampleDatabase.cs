@@ -3,8 +3,8 @@ using System.Data.SQLite;
 namespace Gartetix.GartetixX.Example;
 
 /// <summary>
-/// Creates the sample database of the host: the schema of the main code, the default templates (Templates/&lt;Table&gt;.xml fills
-/// every row of that table without layout, Templates/&lt;Table&gt;.&lt;ID&gt;.xml one row) and the sample data.
+/// Creates the sample database of the host: the schema of the main code, the sample data (SampleData/*.sql in name order), the default templates (Templates/&lt;Table&gt;.xml fills
+/// every row of that table without layout, Templates/&lt;Table&gt;.&lt;ID&gt;.xml one row).
 /// </summary>
 public static class SampleDatabase
 {
@@ -33,7 +33,10 @@ public static class SampleDatabase
             Execute(lConnection, File.ReadAllText(Path.Combine(BaseDirectory, "Schema.sql")));
             if (aWithSampleData)
             {
-                Execute(lConnection, File.ReadAllText(Path.Combine(BaseDirectory, "SampleData.sql")));
+                foreach (var lFile in Directory.GetFiles(Path.Combine(BaseDirectory, "SampleData"), "*.sql").OrderBy(s => s))
+                {
+                    Execute(lConnection, File.ReadAllText(lFile));
+                }
             }
 
             foreach (var lFile in Directory.GetFiles(Path.Combine(BaseDirectory, "Templates"), "*.xml"))

@@ -1,1 +1,0 @@
--- Sample data of the host program (filled by the sample-data work)

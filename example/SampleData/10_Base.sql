@@ -1,0 +1,1 @@
+-- Sample data of the host: project, companies, employees, report collection with settings, reports, chapters, items
