@@ -69,6 +69,12 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "address-list":
+                return AddressList(aArgs);
+            case "project-address-list":
+                return ProjectAddressList(aArgs);
+            case "photo-doc":
+                return PhotoDoc(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

@@ -65,8 +65,8 @@ public partial class CompanyProjectData
     public IEnumerable<MailAddress> CompanyMailAddresses => CompanyProjectDataMailAddresses?.Any() == true ? CompanyProjectDataMailAddresses : Company?.CompanyMailAddresses;
     /// <summary>The project's own telephones, else those of the central company.</summary>
     public IEnumerable<Telephone> CompanyTelephones => CompanyProjectDataTelephones?.Any() == true ? CompanyProjectDataTelephones : Company?.CompanyTelephones;
-    /// <summary>The functions of the central company.</summary>
-    public ICollection<CompanyFunction> CompanyFunctions => Company?.CompanyFunctions ?? new HashSet<CompanyFunction>();
+    /// <summary>The project's own functions, else those of the central company.</summary>
+    public IEnumerable<FunctionAssignment> CompanyFunctions => CompanyProjectDataFunctions?.Any() == true ? CompanyProjectDataFunctions : Company?.CompanyFunctions ?? new HashSet<CompanyFunction>();
     public string CompanyCountryForDataBinding => Address.CountryName(CompanyCountry);
     public string CompanyStateForDataBinding => CompanyState ?? string.Empty;
 
@@ -139,8 +139,8 @@ public partial class EmployeeProjectData
     public IEnumerable<MailAddress> EmployeeMailAddresses => EmployeeProjectDataMailAddresses?.Any() == true ? EmployeeProjectDataMailAddresses : Employee?.EmployeeMailAddresses;
     /// <summary>The project's own telephones, else those of the central person.</summary>
     public IEnumerable<Telephone> EmployeeTelephones => EmployeeProjectDataTelephones?.Any() == true ? EmployeeProjectDataTelephones : Employee?.EmployeeTelephones;
-    /// <summary>The functions of the central person.</summary>
-    public ICollection<EmployeeFunction> EmployeeFunctions => Employee?.EmployeeFunctions ?? new HashSet<EmployeeFunction>();
+    /// <summary>The project's own functions, else those of the central person.</summary>
+    public IEnumerable<FunctionAssignment> EmployeeFunctions => EmployeeProjectDataFunctions?.Any() == true ? EmployeeProjectDataFunctions : Employee?.EmployeeFunctions ?? new HashSet<EmployeeFunction>();
     public string EmployeeDepartment => Department?.DepartmentName ?? string.Empty;
 }
 
@@ -166,10 +166,9 @@ public partial class Function
     public string FunctionLong { get; set; }
 }
 
-public partial class CompanyFunction
+/// <summary>The common part of the functions of companies and persons (central or in a project).</summary>
+public abstract class FunctionAssignment
 {
-    public int CompanyFunctionID { get; set; }
-    public int CompanyID { get; set; }
     public int FunctionID { get; set; }
     public bool IsDefault { get; set; }
 
@@ -177,38 +176,31 @@ public partial class CompanyFunction
 
     public string FunctionShort => Function?.FunctionShort;
     public string FunctionLong => Function?.FunctionLong;
-}
-
-public partial class EmployeeFunction
-{
-    public int EmployeeFunctionID { get; set; }
-    public int EmployeeID { get; set; }
-    public int FunctionID { get; set; }
-    public bool IsDefault { get; set; }
-
-    public virtual Function Function { get; set; }
-
     public string FunctionComplete => Text.Join(Function?.FunctionShort, Function?.FunctionLong);
 }
 
-public partial class CompanyProjectDataFunction
+public partial class CompanyFunction : FunctionAssignment
+{
+    public int CompanyFunctionID { get; set; }
+    public int CompanyID { get; set; }
+}
+
+public partial class EmployeeFunction : FunctionAssignment
+{
+    public int EmployeeFunctionID { get; set; }
+    public int EmployeeID { get; set; }
+}
+
+public partial class CompanyProjectDataFunction : FunctionAssignment
 {
     public int CompanyProjectDataFunctionID { get; set; }
     public int CompanyProjectDataID { get; set; }
-    public int FunctionID { get; set; }
-    public bool IsDefault { get; set; }
-
-    public virtual Function Function { get; set; }
 }
 
-public partial class EmployeeProjectDataFunction
+public partial class EmployeeProjectDataFunction : FunctionAssignment
 {
     public int EmployeeProjectDataFunctionID { get; set; }
     public int EmployeeProjectDataID { get; set; }
-    public int FunctionID { get; set; }
-    public bool IsDefault { get; set; }
-
-    public virtual Function Function { get; set; }
 }
 
 /// <summary>The common part of the telephone numbers of companies and persons.</summary>

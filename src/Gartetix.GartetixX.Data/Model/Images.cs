@@ -160,6 +160,7 @@ public partial class Image
     public string OriginalImagePath { get; set; }
     public bool IsDeleted { get; set; }
 
+    public virtual BinaryImage BinaryImage { get; set; }
     public virtual ICollection<ImageAttributeValue> ImageAttributeValues { get; set; }
 }
 

@@ -157,12 +157,20 @@ public static class XControllerRefreshEntity
     {
         try
         {
-            var lEntry = aContext.Entry(aSetting);
+            // a setting of another context (the caller's) gets the templates of this context's copy
+            var lOwn = aContext.Entry(aSetting).State == System.Data.Entity.EntityState.Detached
+                ? aContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == aSetting.ReportCollectionSettingID) : aSetting;
+            var lEntry = aContext.Entry(lOwn);
             lEntry.Reference(s => s.TemplateReportCoreData).Load();
             lEntry.Reference(s => s.TemplateHeaderFooter).Load();
             lEntry.Reference(s => s.TemplateParticipants).Load();
             lEntry.Reference(s => s.TemplateChapter).Load();
             lEntry.Reference(s => s.TemplateReportItemChains).Load();
+            aSetting.TemplateReportCoreData = lOwn.TemplateReportCoreData;
+            aSetting.TemplateHeaderFooter = lOwn.TemplateHeaderFooter;
+            aSetting.TemplateParticipants = lOwn.TemplateParticipants;
+            aSetting.TemplateChapter = lOwn.TemplateChapter;
+            aSetting.TemplateReportItemChains = lOwn.TemplateReportItemChains;
             var lMissing = new[]
             {
                 (aSetting.TemplateReportCoreDataID.HasValue && aSetting.TemplateReportCoreData == null, Status_ReportCollectionSettingTemplateRefresh.TemplateCore),

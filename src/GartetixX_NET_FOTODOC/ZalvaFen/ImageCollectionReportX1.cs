@@ -131,9 +131,9 @@ namespace Gartetix.GartetixX.Printing
                                 case AttributeDataType.MultiOptionList:
                                 case AttributeDataType.Table:
                                     if (lValueAttribute1 != null)
-                                        lValueAttribute1String = lRaumnummerOptionsList.FirstOrDefault(o => o.AttributeOptionID.ToString() == lValueAttribute1.Value.ToString()).AttributeOptionComplete;
+                                        lValueAttribute1String = lRaumnummerOptionsList.FirstOrDefault(o => o.AttributeOptionID == lValueAttribute1.AttributeOptionID || o.AttributeOptionID.ToString() == lValueAttribute1.Value)?.AttributeOptionComplete ?? lValueAttribute1String;
                                     if (lValueAttribute2 != null)
-                                        lValueAttribute2String = lRaumnummerOptionsList.FirstOrDefault(o => o.AttributeOptionID.ToString() == lValueAttribute2.Value.ToString()).AttributeOptionComplete;
+                                        lValueAttribute2String = lRaumnummerOptionsList.FirstOrDefault(o => o.AttributeOptionID == lValueAttribute2.AttributeOptionID || o.AttributeOptionID.ToString() == lValueAttribute2.Value)?.AttributeOptionComplete ?? lValueAttribute2String;
                                     break;
                                 default:
                                     if (lValueAttribute1 != null)
@@ -159,6 +159,8 @@ namespace Gartetix.GartetixX.Printing
                         {
                             Gartetix.GartetixX.Data.Attribute ll_Att = ll_image.ImageAttributeValues.ToList()[i_atExist].Attribute;
                             ImageAttributeValue ll_AttVal = ll_image.ImageAttributeValues.ToList()[i_atExist];
+                            if (_attributeList != null && !_attributeList.Any(a => a.AttributeID == ll_Att.AttributeID))
+                                continue;
                             String ll_AddToTable = String.Empty;
                             Boolean ll_AtFirst = ll_Att.AttributeLong == "Raumnummer";
                             switch (ll_Att.AttributeDataType)
@@ -166,8 +168,8 @@ namespace Gartetix.GartetixX.Printing
                                 case AttributeDataType.OptionList:
                                 case AttributeDataType.MultiOptionList:
                                 case AttributeDataType.Table:
-                                    AttributeOption qlOpt = context.AttributeOptions.Where(att => !att.IsDeleted && att.AttributeID == ll_Att.AttributeID).ToList().FirstOrDefault(o => o.AttributeOptionID.ToString() == ll_AttVal.Value);
-                                    AddAttributeToTable(attributeTable, ll_Att.AttributeLong, qlOpt.AttributeOptionComplete, ll_image.ImageID, ll_AtFirst);
+                                    List<string> ll_OptionIds = (ll_AttVal.AttributeOptionID + ";" + ll_AttVal.Value).Split(',', ';').Select(s => s.Trim()).ToList();
+                                    AddAttributeToTable(attributeTable, ll_Att.AttributeLong, string.Join(", ", context.AttributeOptions.Where(att => !att.IsDeleted && att.AttributeID == ll_Att.AttributeID).ToList().Where(o => ll_OptionIds.Contains(o.AttributeOptionID.ToString())).Select(o => o.AttributeOptionComplete)), ll_image.ImageID, ll_AtFirst);
                                     break;
                                 case AttributeDataType.Richtext:
                                     richTextTable.Rows.Add(new object[] { ll_AttVal.ImageID, ll_Att.AttributeLong, ll_AttVal.Value });
@@ -181,6 +183,7 @@ namespace Gartetix.GartetixX.Printing
                                     AddAttributeToTable(attributeTable, ll_Att.AttributeLong, ll_AddToTable, ll_image.ImageID, ll_AtFirst);
                                     break;
                                 case AttributeDataType.Date:
+                                    AddAttributeToTable(attributeTable, ll_Att.AttributeLong, DateTime.TryParse(ll_AttVal.Value, out DateTime ll_Date) ? ll_Date.ToShortDateString() : ll_AttVal.Value, ll_image.ImageID, ll_AtFirst);
                                     break;
                                 default: //Int, decimal, varchar multiline
                                     AddAttributeToTable(attributeTable, ll_Att.AttributeLong, ll_AttVal.Value, ll_image.ImageID, ll_AtFirst);
@@ -188,7 +191,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                         }
 
-                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, null, _imageCollection.SortingNumber });
+                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, ll_image.BinaryImage?.Image, _imageCollection.SortingNumber });
                     }
                     dataSetForReport.Tables.Add(imageTable);
                     dataSetForReport.Tables.Add(attributeTable);
@@ -243,7 +246,7 @@ namespace Gartetix.GartetixX.Printing
                 Form lForm = Application.OpenForms[0];
                 lForm.Invoke((Action)(() =>
                 {
-                    report.ExportToPdf(PdfFilePath, PrintingStaticMethods.DefaultPdfExportOptions);
+                    report.ExportToPdf(PdfFilePath, pdfOptions);
                 }));
                 StartProcess(PdfFilePath);
                 return true;
@@ -338,6 +341,7 @@ namespace Gartetix.GartetixX.Printing
             try
             {
                 lProcess.StartInfo.FileName = path;
+                lProcess.Start();
             }
             catch
             {

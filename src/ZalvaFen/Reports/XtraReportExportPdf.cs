@@ -191,7 +191,6 @@ namespace Gartetix.GartetixX.Printing
                                             mail.Address = string.Empty;
                                         }
                                     }
-                                    continue;
                                 }
                             }
                             if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones != null)
@@ -222,7 +221,6 @@ namespace Gartetix.GartetixX.Printing
                                             mail.Address = string.Empty;
                                         }
                                     }
-                                    continue;
                                 }
                             }
                             if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones != null)
@@ -409,10 +407,10 @@ namespace Gartetix.GartetixX.Printing
                 {
                     if (String.IsNullOrWhiteSpace(TempPath))
                     {
-                        TempPath = Tools.FileTools.CreateGartetixXTempFolder(prefix: "Prints", removePrevious: true);
+                        TempPath = Tools.FileTools.CreateGartetixXTempFolder(prefix: "Prints", removePrevious: true, extension: "pdf");
                     }
 
-                    report.ExportToPdf(PdfFilePath, PrintingStaticMethods.DefaultPdfExportOptions);
+                    report.ExportToPdf(TempPath, pdfOptions);
 
                     try
                     {

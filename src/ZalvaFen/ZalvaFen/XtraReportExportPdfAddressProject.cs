@@ -305,7 +305,6 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                                     {
                                         if (det != null) det.Address = string.Empty;
                                     }
-                                    continue;
                                 }
                             }
                             if (add.CompanyTelephones != null)
@@ -329,7 +328,6 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                                     {
                                         if (det != null) det.Address = string.Empty;
                                     }
-                                    continue;
                                 }
                             }
                             if (emp.EmployeeTelephones != null)
@@ -568,9 +566,9 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
         {
             foreach (DataRow dr in dataTable.Rows)
             {
-                if (dr[columnIndex].GetType() == typeof(HashSet<EmployeeFunction>))
+                if (dr[columnIndex].GetType() == typeof(HashSet<EmployeeFunction>) || dr[columnIndex].GetType() == typeof(HashSet<EmployeeProjectDataFunction>))
                 {
-                    var tempEmployee = _employeeListProject.FirstOrDefault(s => s.EmployeeShort == dr[0].ToString());
+                    var tempEmployee = _employeeListProject.FirstOrDefault(s => s.EmployeeProjectDataID == (int)dr["EmployeeProjectDataID"]);
                     if (tempEmployee != null && tempEmployee.UseStandardEmployeeFunctions)
                     {
                         var tempFunction = tempEmployee.Employee.EmployeeDefaultFunction;
@@ -578,7 +576,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                     }
                     else
                     {
-                        List<EmployeeFunction> dataTableFunction = ((ICollection<EmployeeFunction>)dr[columnIndex]).ToList();
+                        List<FunctionAssignment> dataTableFunction = ((IEnumerable<FunctionAssignment>)dr[columnIndex]).ToList();
                         var tempFunction = dataTableFunction.FirstOrDefault(m => m.IsDefault);
                         dr["EmployeeDefaultFunction"] = tempFunction != null ? tempFunction.FunctionComplete : string.Empty;
                     }
@@ -684,10 +682,10 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
         {
             foreach (DataRow dr in dataTable.Rows)
             {
-                if (dr[columnIndex].GetType() == typeof(HashSet<CompanyFunction>))
+                if (dr[columnIndex].GetType() == typeof(HashSet<CompanyFunction>) || dr[columnIndex].GetType() == typeof(HashSet<CompanyProjectDataFunction>))
                 {
                     string tempString = "";
-                    List<CompanyFunction> dataTableFunctions = ((ICollection<CompanyFunction>)dr[columnIndex]).ToList();
+                    List<FunctionAssignment> dataTableFunctions = ((IEnumerable<FunctionAssignment>)dr[columnIndex]).ToList();
                     var tempFunction = dataTableFunctions.FirstOrDefault(f => f.IsDefault);
                     if (tempFunction != null)
                     {
@@ -789,7 +787,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                     {
                         TempPath = FileTools.CreateGartetixXTempFolder("Prints");
                     }                    
-                    report.ExportToPdf(TempPath, PrintingStaticMethods.DefaultPdfExportOptions);
+                    report.ExportToPdf(TempPath, pdfOptions);
 
                     try // move temp to correct pdf
                     {
@@ -844,7 +842,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
         private void xrLabelGewerkeTitle_BeforePrint(object sender, System.ComponentModel.CancelEventArgs e)
         {
             DataRowView dataRowTemp = (DataRowView)DetailReport.GetCurrentRow();
-            List<CompanyFunction> functionList = ((ICollection<CompanyFunction>)dataRowTemp["CompanyFunctions"]).ToList();
+            List<FunctionAssignment> functionList = ((IEnumerable<FunctionAssignment>)dataRowTemp["CompanyFunctions"]).ToList();
             if (functionList.Any())
                 xrLabelGewerkeTitle.Visible = true;
             else

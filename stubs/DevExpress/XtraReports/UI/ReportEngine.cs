@@ -233,10 +233,6 @@ internal sealed class ReportEngine
 
     private Block Render(XRControl aControl)
     {
-        if (!aControl.Visible)
-        {
-            return null;
-        }
         ApplyBindings(aControl);
         if (!aControl.RaiseBeforePrint() || !aControl.Visible)
         {
@@ -296,7 +292,7 @@ internal sealed class ReportEngine
                 lItem.H = lBlock.Height;
                 return lBlock;
             case XRPictureBox lPicture:
-                lItem.Image = lPicture.Image;
+                lItem.Image = lPicture.Image ?? (File.Exists(lPicture.ImageUrl) ? Image.FromFile(lPicture.ImageUrl) : null);
                 lBlock.Items.Add(lItem);
                 return lBlock;
             case XRLine lLine:
