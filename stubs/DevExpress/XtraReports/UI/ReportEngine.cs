@@ -122,7 +122,7 @@ internal sealed class ReportEngine
     private Block RunReport(XtraReportBase aReport, out List<object> aRows, bool aTop = false)
     {
         aRows = null;
-        if (aReport == null || !aReport.Visible || aReport is XtraReport lRoot && !_running.Add(lRoot))
+        if (aReport == null || aReport is XtraReport lRoot && !_running.Add(lRoot))
         {
             return null;
         }
@@ -233,10 +233,6 @@ internal sealed class ReportEngine
 
     private Block Render(XRControl aControl)
     {
-        if (!aControl.Visible)
-        {
-            return null;
-        }
         ApplyBindings(aControl);
         if (!aControl.RaiseBeforePrint() || !aControl.Visible)
         {
