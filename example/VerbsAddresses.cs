@@ -110,7 +110,7 @@ public static class SaveFileDialogUser
         var lButton = lQuestion?.AcceptButton;
         if (!aTyped && lDialog.ActiveControl is ComboBox lFileName)
         {
-            lFileName.Text = aPath;
+            lFileName.Text = Path.GetFullPath(aPath);
             aTyped = true;
             lButton = lDialog.AcceptButton;
         }
