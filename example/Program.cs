@@ -69,6 +69,8 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-report-word":
+                return PrintReportWord(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

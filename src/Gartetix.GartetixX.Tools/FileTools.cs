@@ -7,11 +7,12 @@ public static class FileTools
     public static string TempRoot => Path.Combine(Path.GetTempPath(), "GartetixX");
 
     /// <summary>
-    /// A new file path (no extension) in a new temp folder of its own: the caller writes the file, and may delete its folder afterwards.
+    /// A new file path (extension .tmp, so that Word's SaveAs2 keeps the name) in a new temp folder of its own: the caller writes the file,
+    /// and may delete its folder afterwards.
     /// </summary>
     public static string CreateGartetixXTempFolder(string prefix)
     {
-        return Path.Combine(CreateUniqueFolder(prefix), prefix);
+        return Path.Combine(CreateUniqueFolder(prefix), prefix + ".tmp");
     }
 
     /// <summary>

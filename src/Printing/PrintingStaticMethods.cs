@@ -184,12 +184,12 @@ namespace Gartetix.GartetixX.Printing
                             lDoc.Close(false, missing, missing);
                         }
 
-                        Marshal.FinalReleaseComObject(lDoc);
+                        if (lDoc != null && Marshal.IsComObject(lDoc)) Marshal.FinalReleaseComObject(lDoc);
 
                         MessageProgress.Step();
 
-                        lApp.Quit(missing, missing, missing);
-                        Marshal.FinalReleaseComObject(lApp);
+                        lApp?.Quit(missing, missing, missing);
+                        if (lApp != null && Marshal.IsComObject(lApp)) Marshal.FinalReleaseComObject(lApp);
 
                         MessageProgress.Step();
                         if (File.Exists(lExportDirectory))
@@ -367,12 +367,12 @@ namespace Gartetix.GartetixX.Printing
                         lDoc.Close(false, missing, missing);
                     }
 
-                    Marshal.FinalReleaseComObject(lDoc);
+                    if (lDoc != null && Marshal.IsComObject(lDoc)) Marshal.FinalReleaseComObject(lDoc);
 
                     MessageProgress.Step();
 
-                    lApp.Quit(missing, missing, missing);
-                    Marshal.FinalReleaseComObject(lApp);
+                    lApp?.Quit(missing, missing, missing);
+                    if (lApp != null && Marshal.IsComObject(lApp)) Marshal.FinalReleaseComObject(lApp);
                     MessageProgress.Step();
 
                     string lPath = Path.GetFullPath(aPath);
