@@ -71,6 +71,10 @@ internal static partial class Program
                 return MergePdf(aArgs);
             case "print-report-word":
                 return PrintReportWord(aArgs);
+            case "item-history":
+                return ItemHistory(aArgs);
+            case "check-documents":
+                return CheckDocuments(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

@@ -253,7 +253,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                   HashSet<int> lRootIds = new HashSet<int>(lReportItemList.Where(s => s.IsRoot).Select(s => s.ReportItemID));
                   lRootIds.UnionWith(lReportItemList.Where(s => !s.IsRoot && s.RootID.HasValue).Select(s => s.RootID.Value));
-                  lReportItemList = aContext.ReportItems.Where(s => s.ReportID == lReport.ReportID && s.Report.ReportCollectionID == lReportCollectionId && lRootIds.Contains(s.ReportItemID)).Include(nameof(ReportItem.Report)).ToList();
+                  lReportItemList = aContext.ReportItems.Where(s => s.Report.ReportCollectionID == lReportCollectionId && (lRootIds.Contains(s.ReportItemID) || (s.RootID.HasValue && lRootIds.Contains(s.RootID.Value)))).Include(nameof(ReportItem.Report)).ToList();
                 }
               }
               if (!aReportCollection.ReportCollectionSetting.Prepare_IgnoreDoNotPrintItem.HasValue || (aReportCollection.ReportCollectionSetting.Prepare_IgnoreDoNotPrintItem.HasValue && !aReportCollection.ReportCollectionSetting.Prepare_IgnoreDoNotPrintItem.Value))
