@@ -182,11 +182,12 @@ INSERT INTO ReportTextBlocks (ReportTextBlockID, ReportID, TextBlockTemplateID, 
     (1, 2, 1, 1, 1), (2, 2, 2, 3, 1), (3, 1, 2, 3, 1);
 
 -- Attributes with options
--- AttributeDataType: 1 text, 10 option list
+-- AttributeDataType: 1 text, 10 option list (image collections), 12 multiple values (options of items and tasks)
 INSERT INTO Attributes (AttributeID, AttributeShort, AttributeLong, PrintedName, AttributeDataType, PrintAttributeShort, PrintAttributeLong, PrintOptionShort, PrintOptionLong) VALUES
-    (1, 'PRI', 'Priority', 'Priority', 10, 0, 1, 0, 1), (2, 'COST', 'Cost estimate', 'Cost estimate', 1, 0, 1, 0, 0), (3, 'LOC', 'Location', 'Location', 1, 0, 1, 0, 0);
+    (1, 'PRI', 'Priority', 'Priority', 12, 0, 1, 0, 1), (2, 'COST', 'Cost estimate', 'Cost estimate', 1, 0, 1, 0, 0), (3, 'LOC', 'Location', 'Location', 1, 0, 1, 0, 0),
+    (4, 'COND', 'Condition', 'Condition', 10, 0, 1, 0, 1);
 INSERT INTO AttributeOptions (AttributeOptionID, AttributeID, AttributeOptionShort, AttributeOptionLong, IsDeleted) VALUES
-    (1, 1, 'H', 'High', 0), (2, 1, 'M', 'Medium', 0), (3, 1, 'L', 'Low', 0);
+    (1, 1, 'H', 'High', 0), (2, 1, 'M', 'Medium', 0), (3, 1, 'L', 'Low', 0), (4, 4, 'G', 'Good', 0), (5, 4, 'D', 'Damaged', 0);
 
 -- Report items: chains 1 (with sub-item chain 3), 2 and 7; versions in report 002 point to their root by RootID
 INSERT INTO ReportItems (ReportItemID, ReportID, RootID, ParentReportItemID, ChapterID, ItemStatusID, IsRoot, IsDeleted, ReportCode, ReportItemCode, SortingNumber, ReportItemShort, ReportItemFreeText, ReportItemComment,
@@ -253,4 +254,4 @@ INSERT INTO ImageCollections (ImageCollectionID, CollectionLong, SortingNumber) 
 INSERT INTO Images (ImageID, ImageCollectionID, BinaryImageID, ImageNumber, RepositoryImagePath, OriginalImagePath, IsDeleted) VALUES
     (1, 1, 1, 1, NULL, 'north-facade.png', 0), (2, 1, 3, 2, NULL, 'excavation.png', 0);
 INSERT INTO ImageAttributeValues (ImageAttributeValueID, ImageID, AttributeID, AttributeOptionID, Value, IsDeleted) VALUES
-    (1, 1, 3, NULL, 'North facade', 0), (2, 2, 3, NULL, 'Excavation pit', 0), (3, 2, 1, 3, NULL, 0);
+    (1, 1, 3, NULL, 'North facade', 0), (2, 2, 3, NULL, 'Excavation pit', 0), (3, 2, 4, 4, NULL, 0);

@@ -28,8 +28,11 @@ public class XRTableCell : XRLabel
             {
                 return float.IsNaN(_width) ? 100F : _width;
             }
-            var lSum = lRow.Cells.Sum(c => c.Weight);
-            return lSum <= 0 ? 0F : (float)(lTable.WidthF * Weight / lSum);
+            // cells with a set width keep it, the others share the rest of the table width by weight
+            var lFree = lRow.Cells.Where(c => float.IsNaN(c._width)).ToList();
+            var lSum = lFree.Sum(c => c.Weight);
+            var lRest = lTable.WidthF - lRow.Cells.Where(c => !float.IsNaN(c._width)).Sum(c => c._width);
+            return lSum <= 0 ? 0F : Math.Max(0F, (float)(lRest * Weight / lSum));
         }
         set => _width = value;
     }
