@@ -23,7 +23,7 @@ internal static partial class Program
     {
         if (aArgs.Length == 0)
         {
-            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf");
+            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf, protocol-parts, agenda-header, preview");
             return 2;
         }
 
@@ -69,6 +69,12 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "protocol-parts":
+                return ProtocolParts(aArgs);
+            case "agenda-header":
+                return AgendaHeader(aArgs);
+            case "preview":
+                return Preview(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;
