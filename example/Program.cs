@@ -69,6 +69,22 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-path":
+                return PrintPath(aArgs);
+            case "save-dialog":
+                return SaveDialog(aArgs);
+            case "check-locked":
+                return CheckLocked(aArgs);
+            case "word-check":
+                return WordCheck(aArgs);
+            case "open-file":
+                return OpenFile(aArgs);
+            case "store-print":
+                return StorePrint(aArgs);
+            case "work-log":
+                return WorkLog(aArgs);
+            case "email-name":
+                return EmailName(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

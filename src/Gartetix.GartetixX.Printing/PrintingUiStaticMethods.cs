@@ -69,6 +69,7 @@ public class PrintingUiStaticMethods
 		else
 		{
 			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.ShowPreviewToolDialog", $"Could not show Preview, ReportForPreview is null: {(aReportForPreview ?? PrintingStaticMethods.ReportForPreview) == null} | PreviewPrintTool is null: {aPreviewPrintTool == null}");
+			result = false;
 		}
 		return result;
 	}
@@ -180,7 +181,7 @@ public class PrintingUiStaticMethods
 					aSaveNewPath = true;
 					aDocumentPath = Path.GetDirectoryName(((FileDialog)aDialog).FileName);
 				}
-				aDocumentName = ((FileDialog)aDialog).FileName;
+				aDocumentName = Path.GetFileNameWithoutExtension(((FileDialog)aDialog).FileName);
 			}
 		}
 		catch (Exception exception)
