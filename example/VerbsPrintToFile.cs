@@ -199,8 +199,17 @@ internal static partial class Program
             NotificationCenter.Unsubscribe(NotificationOpenStoredDocDialog, lListener);
             Console.WriteLine("Status: " + (lStored ? "OK" : "Failed"));
             Console.WriteLine("Output: " + lFile);
+            if (!lStored)
+            {
+                return 1;
+            }
+
             var lConnection = lContext.Database.Connection;
-            lConnection.Open();
+            if (lConnection.State == System.Data.ConnectionState.Closed)
+            {
+                lConnection.Open();
+            }
+
             using (var lCommand = lConnection.CreateCommand())
             {
                 lCommand.CommandText = "SELECT StoredDocumentID, StoredDocumentDescription, DocumentData FROM StoredDocuments ORDER BY StoredDocumentID DESC LIMIT 1";
@@ -214,7 +223,7 @@ internal static partial class Program
                 }
             }
 
-            return lStored ? 0 : 1;
+            return 0;
         }
     }
 

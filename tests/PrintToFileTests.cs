@@ -247,7 +247,7 @@ public class PrintToFileTests
     [InlineData(PrintType.ExportDocxDoNotCloseApp, "Printing Report 002 as rtf.")]
     [InlineData(PrintType.ExportRtfEditableVersion, "Printing Report 002 as rtf for editing.")]
     [InlineData(PrintType.ExportXlsx, "Printing Report 002 as xlsx.")]
-    [InlineData(PrintType.ReportPreview, "Printing Report 002 as unspecified type: ReportPreview")]
+    [InlineData(PrintType.ReportDesignerPreview, "Printing Report 002 as unspecified type: ReportDesignerPreview")]
     public void WorkLogPrint_WritesThePrintToTheWorkLog(PrintType aType, string aEntry)
     {
         using (var lContext = new TestDatabase().OpenEntities())
