@@ -69,6 +69,8 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-reporting":
+                return PrintReporting(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

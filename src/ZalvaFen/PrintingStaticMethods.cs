@@ -319,6 +319,7 @@ namespace Gartetix.GartetixX.Printing
 								lSuccess = false;
 							}
 						}                     
+						if (lSuccess && lReportCollection.ReportCollectionSetting.TemplateHeaderFooter != null) lTemplates.Add(lReportCollection.ReportCollectionSetting.TemplateHeaderFooter);
 
                         if (aUseProgress)
 						{
