@@ -38,7 +38,7 @@ internal static partial class Program
             }
 
             // the preview: print its pages and close it, as a user would after reading it
-            var lTimer = new Timer { Interval = 500 };
+            var lTimer = new System.Windows.Forms.Timer { Interval = 500 };
             lTimer.Tick += (s, e) =>
             {
                 var lForm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Preview" && f.Visible);
@@ -50,7 +50,7 @@ internal static partial class Program
                 }
             };
             lTimer.Start();
-            var lShown = PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out lStatus);
+            var lShown = PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out _);
             lTimer.Dispose();
             Report(lStatus, "preview window");
             return lShown ? 0 : 1;

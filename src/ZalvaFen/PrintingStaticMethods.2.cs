@@ -78,7 +78,7 @@ namespace Gartetix.GartetixX.Printing
                         lItems = aReportItemDataSource.OrderBy(s => s.ReportAndReportItemCode).ThenBy(s => s.Report.ReportCode).ToList();
                     }
 
-                    foreach (ReportItem lItem in lItems)
+                    foreach (ReportItem lItem in lItems.Where(s => s.ReportItemDocuments != null))
                     {
                         //No SortingNumbers are set for Report Item documents, sort them based on Document Codes
                         if (lItem.ReportItemDocuments.Any(rid => rid.SortingNumber > 0))
@@ -96,7 +96,7 @@ namespace Gartetix.GartetixX.Printing
 
                     }
 
-                    lAllDocuments = lItems.SelectMany(s => s.ReportItemDocuments)
+                    lAllDocuments = lItems.Where(s => s.ReportItemDocuments != null).SelectMany(s => s.ReportItemDocuments)
                                                                .Where(a => a.DocumentExtension == "pdf")
                                                                .ToList();
                     #endregion

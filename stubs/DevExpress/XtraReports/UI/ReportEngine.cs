@@ -144,8 +144,8 @@ internal sealed class ReportEngine
             }
             else
             {
-                lBlock.Stack(RenderBand(aReport.Bands[BandKind.PageHeader]));
                 lBlock.Stack(lReportHeader);
+                lBlock.Stack(RenderBand(aReport.Bands[BandKind.PageHeader]));
             }
             var lDetail = aReport.Bands[BandKind.Detail];
             for (var i = 0; i < lRows.Count; i++)
