@@ -1,0 +1,95 @@
+using DevExpress.XtraRichEdit;
+
+using Gartetix.GartetixX.Data;
+
+using System.IO.Compression;
+using System.Windows.Forms;
+using System.Xml.Linq;
+
+using Xunit;
+
+namespace Gartetix.GartetixX.Printing.Tests;
+
+public class ReportingTests
+{
+    [Theory]
+    [InlineData(PrintType.PDF)]
+    [InlineData(PrintType.RTF)]
+    [InlineData(PrintType.Excel)]
+    public void ForReporting_PrintsTheItemsPerCollectionAndChapterAndTheTasksPerProject(PrintType aPrintType)
+    {
+        var lStatus = Print(new TestDatabase(), new List<int> { 4, 5, 7, 41, 42 }, new List<int> { 1, 40, 41 }, aPrintType, false, out var lText);
+
+        Assert.Equal(Status_PrintEngine.OK, lStatus);
+        // the footer of the collection's header/footer template (S10)
+        Assert.Contains("2024-017-", lText);
+        var lPosition = 0;
+        foreach (var lExpected in new[] { "Office building Riverside", "Reporting", "Filter one", "Filter two", "Report items",
+            "Jour fixe planning", "Schedule", "Construction schedule", "Schedule updated: start of works on 2 April.", "Design", "Facade materials", "Fire protection concept",
+            "Site meetings", "Site logistics", "Crane position", "Crane foundation poured on 25 March.", "Safety", "Safety helmets",
+            "Tasks", "HAR Harbour warehouse", "Check the loading ramps", "High", "Open", "Lisa Wong", "Ramp 2 is damaged.",
+            "RIV Office building Riverside", "Order the site fence", "Peter Novak", "Order site toilets", "Normal", "Open", "Tom Hardy" })
+        {
+            var lFound = lText.IndexOf(lExpected, lPosition, StringComparison.Ordinal);
+            Assert.True(lFound >= 0, $"'{lExpected}' missing after position {lPosition} in:\n{lText}");
+            lPosition = lFound + lExpected.Length;
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ForReporting_LoadAllItemsHistory_AddsTheEarlierVersionsOfTheChosenItems(bool aLoadAllItemsHistory)
+    {
+        Assert.Equal(Status_PrintEngine.OK, Print(new TestDatabase(), new List<int> { 4, 6 }, new List<int>(), PrintType.PDF, aLoadAllItemsHistory, out var lText));
+
+        Assert.Contains("Schedule updated: start of works on 2 April.", lText);
+        Assert.Equal(aLoadAllItemsHistory, lText.Contains("The general contractor presents the draft schedule."));
+        Assert.Equal(aLoadAllItemsHistory, lText.Contains("Apply for the crane permit."));
+    }
+
+    [Fact]
+    public void ForReporting_PrintOnlyItemsWithChanges_LeavesOutTheUnchangedItems()
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportCollectionSettings SET PrintOnlyItemsWithContentOrDifferencesInInvolvedEmployees = 1; UPDATE ReportItems SET ChangesWereMade = 0 WHERE ReportItemID = 42;");
+
+        Assert.Equal(Status_PrintEngine.OK, Print(lDatabase, new List<int> { 41, 42 }, new List<int>(), PrintType.PDF, false, out var lText));
+
+        Assert.Contains("Crane foundation poured on 25 March.", lText);
+        Assert.DoesNotContain("Safety helmets", lText);
+    }
+
+    [Theory]
+    [InlineData("UPDATE ReportCollectionSettings SET TemplateReportCoreDataID = NULL", Status_PrintEngine.Template_Core_Not_Assigned)]
+    [InlineData("UPDATE ReportCollectionSettings SET TemplateChapterID = 99", Status_PrintEngine.Task_Template_Chapter_not_Found)]
+    [InlineData("UPDATE TemplateReportItemChains SET TemplateXML = ''", Status_PrintEngine.Template_TaskItem_Not_Available)]
+    public void ForReporting_MissingTemplate_ReturnsItsStatusAndPrintsNothing(string aSql, Status_PrintEngine aExpected)
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute(aSql);
+
+        Assert.Equal(aExpected, Print(lDatabase, new List<int> { 4 }, new List<int> { 1 }, PrintType.PDF, false, out var lText));
+        Assert.Null(lText);
+    }
+
+    private static Status_PrintEngine Print(TestDatabase aDatabase, List<int> aItemIds, List<int> aTaskIds, PrintType aPrintType, bool aLoadAllItemsHistory, out string aText)
+    {
+        var lFolder = TestFiles.CreateTempFolder();
+        using (var lMainForm = new Form())
+        using (var lContext = aDatabase.OpenEntities())
+        {
+            // the export runs on the application's main window (Application.OpenForms[0])
+            lMainForm.Show();
+            var lCollection = lContext.ReportCollections.First(s => s.ReportCollectionID == 1);
+            var lStatus = PrintingStaticMethods.EngangeGartetixXPrintEngine_ForReporting(new CurrentUserEnvironment(), new LicenceCoreData(), aItemIds, aTaskIds, lCollection, null,
+                new[] { "Filter one", "Filter two" }, aPrintType, lFolder, "Reporting", lContext, false, aLoadAllItemsHistory, false);
+            var lFile = Directory.GetFiles(lFolder).SingleOrDefault();
+            aText = lFile == null ? null
+                : lFile.EndsWith(".pdf") ? TestFiles.GetPdfText(lFile)
+                : lFile.EndsWith(".rtf") ? new RichEditDocumentServer { RtfText = File.ReadAllText(lFile) }.Text
+                : string.Join("\n", XDocument.Load(new ZipArchive(File.OpenRead(lFile)).GetEntry("xl/worksheets/sheet1.xml").Open()).Descendants().Where(e => e.Name.LocalName == "t").Select(e => e.Value));
+            return lStatus;
+        }
+    }
+}
