@@ -1,3 +1,5 @@
+using DevExpress.XtraBars.Ribbon;
+
 using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Message;
 using Gartetix.GartetixX.Printing;
@@ -15,8 +17,8 @@ internal static partial class Program
         var lItemIds = aArgs[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
         var lTaskIds = aArgs[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
         var lSavePath = Path.GetFullPath(aArgs.Length > 3 ? aArgs[3] : ".");
-        var lOutput = lPrintType == PrintType.Preview ? null : Path.Combine(lSavePath, "Reporting." + aArgs[0]);
-        if (lOutput != null && File.Exists(lOutput))
+        var lOutput = Path.Combine(lSavePath, "Reporting." + (lPrintType == PrintType.Preview ? "txt" : aArgs[0]));
+        if (File.Exists(lOutput))
         {
             File.Delete(lOutput);
         }
@@ -37,22 +39,21 @@ internal static partial class Program
                 return Report(lStatus, lOutput);
             }
 
-            // the preview: print its pages and close it, as a user would after reading it
-            var lTimer = new System.Windows.Forms.Timer { Interval = 500 };
+            // the preview stays open until the user closes it; with a save path its pages are written to Reporting.txt and it is closed
+            var lTimer = new System.Windows.Forms.Timer { Interval = 500, Enabled = aArgs.Length > 3 };
             lTimer.Tick += (s, e) =>
             {
-                var lForm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Preview" && f.Visible);
-                if (lForm != null)
+                var lPreview = Application.OpenForms.OfType<RibbonForm>().FirstOrDefault();
+                if (lPreview != null)
                 {
                     lTimer.Stop();
-                    Console.WriteLine(lForm.Controls[0].Text);
-                    lForm.Close();
+                    File.WriteAllText(lOutput, lPreview.Controls[0].Text);
+                    lPreview.Close();
                 }
             };
-            lTimer.Start();
             var lShown = PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out _);
             lTimer.Dispose();
-            Report(lStatus, "preview window");
+            Report(lStatus, aArgs.Length > 3 ? lOutput : "preview window");
             return lShown ? 0 : 1;
         }
     }
