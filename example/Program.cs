@@ -91,6 +91,8 @@ internal static partial class Program
                 return AgendaHeader(aArgs);
             case "preview":
                 return Preview(aArgs);
+            case "print-reporting":
+                return PrintReporting(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;
