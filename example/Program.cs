@@ -69,12 +69,30 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-path":
+                return PrintPath(aArgs);
+            case "save-dialog":
+                return SaveDialog(aArgs);
+            case "check-locked":
+                return CheckLocked(aArgs);
+            case "word-check":
+                return WordCheck(aArgs);
+            case "open-file":
+                return OpenFile(aArgs);
+            case "store-print":
+                return StorePrint(aArgs);
+            case "work-log":
+                return WorkLog(aArgs);
+            case "email-name":
+                return EmailName(aArgs);
             case "protocol-parts":
                 return ProtocolParts(aArgs);
             case "agenda-header":
                 return AgendaHeader(aArgs);
             case "preview":
                 return Preview(aArgs);
+            case "print-reporting":
+                return PrintReporting(aArgs);
             case "print-report-word":
                 return PrintReportWord(aArgs);
             case "item-history":
