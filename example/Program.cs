@@ -23,7 +23,7 @@ internal static partial class Program
     {
         if (aArgs.Length == 0)
         {
-            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf");
+            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf, protocol-parts, agenda-header, preview");
             return 2;
         }
 
@@ -69,6 +69,36 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-path":
+                return PrintPath(aArgs);
+            case "save-dialog":
+                return SaveDialog(aArgs);
+            case "check-locked":
+                return CheckLocked(aArgs);
+            case "word-check":
+                return WordCheck(aArgs);
+            case "open-file":
+                return OpenFile(aArgs);
+            case "store-print":
+                return StorePrint(aArgs);
+            case "work-log":
+                return WorkLog(aArgs);
+            case "email-name":
+                return EmailName(aArgs);
+            case "protocol-parts":
+                return ProtocolParts(aArgs);
+            case "agenda-header":
+                return AgendaHeader(aArgs);
+            case "preview":
+                return Preview(aArgs);
+            case "print-reporting":
+                return PrintReporting(aArgs);
+            case "print-report-word":
+                return PrintReportWord(aArgs);
+            case "item-history":
+                return ItemHistory(aArgs);
+            case "check-documents":
+                return CheckDocuments(aArgs);
             case "address-list":
                 return AddressList(aArgs);
             case "project-address-list":
