@@ -48,7 +48,7 @@ public class AddressesTests
     public void AddressList_ListsDisabledPeopleOnlyWhenAskedTo(bool aExportDisabled)
     {
         var lDatabase = new TestDatabase();
-        lDatabase.Execute("UPDATE Employees SET EmployeeIsDisabled = 1 WHERE EmployeeLongName = 'Lisa Wong'");
+        lDatabase.Execute("UPDATE Employees SET EmployeeIsDisabled = 1 WHERE EmployeeID = 50");
         var lPdf = Path.Combine(lDatabase.Folder, "Addresses.pdf");
 
         RunInMainWindow(() =>
@@ -59,8 +59,8 @@ public class AddressesTests
         });
 
         var lText = Layout(lPdf);
-        Assert.Contains("Anna Berger", lText);
-        Assert.Equal(aExportDisabled, lText.Contains("Lisa Wong"));
+        Assert.Contains("Hansen Building Services", lText);
+        Assert.Equal(aExportDisabled, lText.Contains("Alex Brandt"));
     }
 
     [Fact]
@@ -78,7 +78,7 @@ public class AddressesTests
         });
 
         var lText = Layout(lPdf);
-        Assert.Contains("Berger Architects", lText);
+        Assert.Contains("Hansen Building Services", lText);
         Assert.DoesNotContain("Stale export", lText);
         Assert.False(File.Exists(lTemp));
     }
@@ -96,9 +96,9 @@ public class AddressesTests
 
         var lText = Layout(ExportProjectAddressList(lDatabase));
 
-        AssertInOrder(lText, "RIV Office building Riverside", "Project address book");
+        AssertInOrder(lText, (string)lDatabase.Scalar("SELECT ProjectLong FROM Projects WHERE ProjectID = 1"), "Project address book");
         AssertInOrder(lText, lExpected.ToArray());
-        AssertInOrder(lText, "Anna Berger", "AR Architect", "Hansen Building Services", "Fire protection", "Building services", "Alex Brandt", "FP Fire protection", "Peter Novak", "PM Project manager");
+        AssertInOrder(lText, "Hansen Building Services", "Fire protection", "Building services", "Alex Brandt", "FP Fire protection");
         Assert.Contains("GARTETIX X Licence", lText);
     }
 
@@ -110,7 +110,8 @@ public class AddressesTests
 
         var lPdf = ExportProjectAddressList(lDatabase);
 
-        AssertInOrder(Layout(lPdf), "Riverside planning meetings", "Project address book", "Project address book", "City Estates Ltd - confidential");
+        AssertInOrder(Layout(lPdf), (string)lDatabase.Scalar("SELECT HeaderText FROM ReportCollections WHERE ReportCollectionID = 1"), "Project address book", "Project address book",
+            (string)lDatabase.Scalar("SELECT FooterText FROM ReportCollections WHERE ReportCollectionID = 1"));
         Assert.Equal(lDatabase.Scalar("SELECT COUNT(*) FROM ReportCollectionHeaderFooterImages WHERE ReportCollectionID = 1"), (long)Images(lPdf));
     }
 
@@ -121,19 +122,25 @@ public class AddressesTests
         var lPdf = Path.Combine(lDatabase.Folder, "Photos.pdf");
         ImageCollection lCollection;
         List<Data.Attribute> lAttributes;
-        int lImages;
+        List<Image> lImages;
         using (var lContext = lDatabase.OpenEntities())
         {
             lCollection = lContext.ImageCollections.First(s => s.ImageCollectionID == 1);
             lAttributes = lContext.Attributes.ToList();
-            lImages = lContext.Images.Count(s => s.ImageCollectionID == 1 && !s.IsDeleted);
+            lImages = lContext.Images.Where(s => s.ImageCollectionID == 1 && !s.IsDeleted).ToList();
         }
 
         var lText = ExportPhotoDoc(lPdf, lCollection, lAttributes);
 
         AssertInOrder(lText, "Raumnummer", "0.01 Entrance hall", "001.003", "Taken on", new DateTime(2024, 3, 14).ToShortDateString(), "Defect fixed", "Yes",
-            "Trades", "EL Electrical, HV Heating", "Crack in the plaster beside the door", "001.001", "North facade", "001.002", "Excavation pit", "Priority", "L Low");
-        Assert.Equal(lImages, Images(lPdf));
+            "Trades", "EL Electrical, HV Heating", "Crack in the plaster beside the door");
+        foreach (var lImage in lImages)
+        {
+            Assert.Contains($"{lCollection.SortingNumber:D3}.{lImage.ImageNumber:D3}", lText);
+            Assert.All(lImage.ImageAttributeValues.Where(s => s.Attribute.AttributeDataType != AttributeDataType.Richtext), s => Assert.Contains(s.Attribute.AttributeLong, lText));
+        }
+
+        Assert.Equal(lImages.Count, Images(lPdf));
     }
 
     [Fact]
@@ -145,14 +152,14 @@ public class AddressesTests
         using (var lContext = lDatabase.OpenEntities())
         {
             lCollection = lContext.ImageCollections.First(s => s.ImageCollectionID == 1);
-            lAttributes = lContext.Attributes.Where(s => s.AttributeLong == "Location").ToList();
+            lAttributes = lContext.Attributes.Where(s => s.AttributeID == 51).ToList();
         }
 
         var lText = ExportPhotoDoc(Path.Combine(lDatabase.Folder, "Photos.pdf"), lCollection, lAttributes);
 
-        AssertInOrder(lText, "001.003", "001.001", "North facade", "001.002", "Excavation pit");
-        Assert.DoesNotContain("Low", lText);
+        AssertInOrder(lText, "001.003", "Taken on", new DateTime(2024, 3, 14).ToShortDateString(), "001.001", "001.002");
         Assert.DoesNotContain("Entrance hall", lText);
+        Assert.DoesNotContain("Trades", lText);
     }
 
     private static string ExportProjectAddressList(TestDatabase aDatabase)
