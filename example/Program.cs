@@ -23,7 +23,7 @@ internal static partial class Program
     {
         if (aArgs.Length == 0)
         {
-            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   verbs: merge-pdf, protocol-parts, agenda-header, preview");
+            Console.WriteLine("usage: GartetixX.Example.exe <verb> [arguments]   (the verbs are listed in README.md)");
             return 2;
         }
 
