@@ -69,6 +69,12 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-agenda":
+                return PrintAgenda(aArgs);
+            case "open-items":
+                return OpenItems(aArgs);
+            case "open-items-rtf":
+                return OpenItemsRtf(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

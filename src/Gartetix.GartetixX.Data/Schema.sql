@@ -1,4 +1,4 @@
-CREATE TABLE AgendaProjectDatas (AgendaProjectDataID INTEGER PRIMARY KEY, AgendaID INTEGER, SortingNumber INTEGER);
+CREATE TABLE AgendaProjectDatas (AgendaProjectDataID INTEGER PRIMARY KEY, AgendaID INTEGER, CompanyProjectDataID INTEGER, EmployeeProjectDataID INTEGER, SortingNumber INTEGER, InvitedFrom TEXT, InvitedTill TEXT, Comment TEXT);
 CREATE TABLE Agendas (AgendaID INTEGER PRIMARY KEY, ReportCollectionID INTEGER, ReportID INTEGER, AgendaCompanyID INTEGER, InvitationType INTEGER, AgendaHeadline TEXT, AgendaDocumentNumber TEXT, AgendaMeetingPlace TEXT, AgendaDate TEXT, AgendaDateTimeFrom TEXT, AgendaDateTimeTill TEXT, AgendaBeforeContentRTF TEXT, AgendaAfterContentRTF TEXT);
 CREATE TABLE AgendaTextBlocks (AgendaTextBlockID INTEGER PRIMARY KEY, AgendaID INTEGER, TextBlockTemplateID INTEGER, AgendaTextBlockPosition INTEGER, SortingNumber INTEGER);
 CREATE TABLE AttributeOptions (AttributeOptionID INTEGER PRIMARY KEY, AttributeID INTEGER, AttributeOptionShort TEXT, AttributeOptionLong TEXT, IsDeleted INTEGER);

@@ -14,6 +14,7 @@ public static class XRControlsGenerator
 
     /// <summary>
     /// A label that grows with its text. A height of 0 or less gives the height of one line in the label's font.
+    /// A tag names the data member the label shows per row.
     /// </summary>
     public static XRLabel CreateXRLabel(string text, TextAlignment alignment, float locationfX, float locationfY, float widthf, PaddingInfo padding, float height, string tag = "")
     {
@@ -31,6 +32,10 @@ public static class XRControlsGenerator
             Tag = tag
         };
         lLabel.HeightF = height > 0 ? height : GetLineHeight(lLabel);
+        if (!string.IsNullOrEmpty(tag))
+        {
+            lLabel.ExpressionBindings.Add(new ExpressionBinding("BeforePrint", "Text", "[" + tag + "]"));
+        }
         return lLabel;
     }
 

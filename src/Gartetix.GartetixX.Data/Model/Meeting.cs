@@ -101,12 +101,29 @@ public partial class Agenda
     public virtual ICollection<AgendaTextBlock> AgendaTextBlocks { get; set; }
 }
 
-/// <summary>A person invited by an agenda.</summary>
+/// <summary>A person (with its company) or a whole company invited by an agenda, with the time of the invitation; the print binds the Agenda* columns.</summary>
 public partial class AgendaProjectData
 {
     public int AgendaProjectDataID { get; set; }
     public int AgendaID { get; set; }
+    public int? CompanyProjectDataID { get; set; }
+    public int? EmployeeProjectDataID { get; set; }
     public int SortingNumber { get; set; }
+    public DateTime? InvitedFrom { get; set; }
+    public DateTime? InvitedTill { get; set; }
+    public string Comment { get; set; }
+
+    public virtual CompanyProjectData CompanyProjectData { get; set; }
+    public virtual EmployeeProjectData EmployeeProjectData { get; set; }
+
+    public string AgendaShortName => EmployeeProjectData?.EmployeeShort ?? string.Empty;
+    public string AgendaFunctionShort => (EmployeeProjectData != null
+        ? EmployeeProjectData.EmployeeProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function
+        : CompanyProjectData?.CompanyProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function)?.FunctionShort ?? string.Empty;
+    public string AgendaCompanyShort => (EmployeeProjectData?.CompanyProjectData ?? CompanyProjectData)?.CompanyShort ?? string.Empty;
+    public string AgendaInvitedFrom => Text.ShortTime(InvitedFrom);
+    public string AgendaInvitedTill => Text.ShortTime(InvitedTill);
+    public string AgendaComment => Comment ?? string.Empty;
 }
 
 public partial class AgendaTextBlock

@@ -216,7 +216,7 @@ internal sealed class ReportEngine
         foreach (var (lControl, lTop, lResult) in lResults)
         {
             var lHeight = Pt(lControl.HeightF, lControl.Dpi);
-            var lShift = lDone.Where(d => d.Bottom <= lTop + 0.5F).Select(d => d.Delta).DefaultIfEmpty(0F).Max();
+            var lShift = lDone.Where(d => d.Bottom <= lTop + 0.5F && d.Top < lTop).Select(d => d.Delta).DefaultIfEmpty(0F).Max();
             if (lResult == null)
             {
                 lDone.Add((lTop, lTop + lHeight, aContainer.CanShrink ? lShift - lHeight : lShift));
