@@ -95,7 +95,7 @@ namespace Gartetix.GartetixX.Printing
 				//PREPARE ONLY Agenda Data & only User Content
 				//=============================================================
 				AgendaComplete lAgenda = new AgendaComplete(aEnvironment, aLicence, aAgendaId, aUseProgress);
-				lAgenda.PrepareReport(aContext, out lStatus);
+				if (!lAgenda.PrepareReport(aContext, out lStatus)) return Status_PrintEngine.PrepareFailed;
 
 				lAgenda = FillDocumentMetaData(lAgenda, null, lAgenda.Agenda.ReportCollection, lAgenda.Project, PrintEntity.MinoArea) as AgendaComplete;
 
@@ -192,6 +192,7 @@ namespace Gartetix.GartetixX.Printing
 			catch (Exception ex)
 			{
 				aEnvironment.Log(ErrorLogLevel.Error, "EngangeGartetixXPrintEngine_ForAgenda", "Error while Preparing/Printing Agenda.", ex);
+				lStatus = Status_PrintEngine.ErrorMajor;
 			}
 
 			return lStatus;

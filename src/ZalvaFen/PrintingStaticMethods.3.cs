@@ -45,6 +45,7 @@ namespace Gartetix.GartetixX.Printing
             try
             {
                 int lCntReportItem = aReportItems.Count();
+                aChapters = aChapters?.ToList();
                 int lCntCols = 0;
 
                 if (aUseReportItemColumn)
@@ -91,7 +92,7 @@ namespace Gartetix.GartetixX.Printing
                                 {
                                     if (!ReferenceEquals(lCurrentChapter, lReportItem.Chapter))
                                     {
-                                        if (aShowEmptyChapters)
+                                        if (aShowEmptyChapters && aChapters.Contains(lReportItem.Chapter))
                                         {
                                             do
                                             {
@@ -193,7 +194,7 @@ namespace Gartetix.GartetixX.Printing
                                             MessageProgress.Step();
                                         }
                                     }
-                                    else if (aUseInvolvedColumn && lCntCol <= 1)
+                                    else if (aUseInvolvedColumn && lCntCol <= (aUseReportItemColumn ? 1 : 0))
                                     {
                                         List<string> lInvolvedList = new List<string>();
 
@@ -296,10 +297,9 @@ namespace Gartetix.GartetixX.Printing
 
                         lSb.Append("\\cellx10000\\clbrdrt\\clbrdrl\\clbrdrb\\clbrdrr");
                         lSb.Append("\\intbl\\b\\fs26 " + lChapter.ChapterCompleteWOBrackets + "\\b0 ");
-                        lSb.Append("\\intbl\\cell ");
+                        lSb.Append("\\intbl\\cell \\row");
                     }
 
-                    lSb.Append("\\intbl \\cell \\row");
                     lSb.Append("\\pard");
                     lSb.Append("}");
                 }

@@ -133,7 +133,7 @@ namespace Gartetix.GartetixX.Printing
 						_testReport.Bands[BandKind.Detail].HeightF = 0;
 					}
 					this.Setting.TemplateHeaderFooter.Fields = new TemplateHeaderFooterFields(
-						this.Agenda.Report.ReportCollection.Folder.Project,
+						this.Project,
 						this.Setting.ReportCollection, this.Setting, this.Agenda.Report, this._licence);
 
 					//merging

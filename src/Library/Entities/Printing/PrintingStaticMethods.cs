@@ -50,7 +50,7 @@ namespace Gartetix.GartetixX.Printing
 						.Include(s => s.Chapter)
 						.Include(s => s.InvolvedEntities)
 						.Include(s => s.ItemStatus)
-						.Where(s => s.ReportID == aReportId && s.ItemStatus.StatusType == ReportItemStatusType.StandardStatusInProgress).ToList();
+						.Where(s => s.ReportID == aReportId && s.ItemStatus.StatusType == ReportItemStatusType.StandardStatusOpen).ToList();
 					if (aUseMessageProgress) MessageProgress.Step();
 					if (aIncludeInProgress)
 					{
@@ -60,7 +60,7 @@ namespace Gartetix.GartetixX.Printing
 								.Include(s => s.Chapter)
 								.Include(s => s.InvolvedEntities)
 								.Include(s => s.ItemStatus)
-									.Where(s => s.ReportID == aReportId && s.ItemStatus.StatusType == ReportItemStatusType.StandardStatusOpen));
+									.Where(s => s.ReportID == aReportId && s.ItemStatus.StatusType == ReportItemStatusType.StandardStatusInProgress));
 					}
 					if (aUseMessageProgress) MessageProgress.Step();
 					// also add all items with permanent info write ups
