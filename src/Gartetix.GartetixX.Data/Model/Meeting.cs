@@ -117,9 +117,9 @@ public partial class AgendaProjectData
     public virtual EmployeeProjectData EmployeeProjectData { get; set; }
 
     public string AgendaShortName => EmployeeProjectData?.EmployeeShort ?? string.Empty;
-    public string AgendaFunctionShort => (EmployeeProjectData != null
-        ? EmployeeProjectData.EmployeeProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function
-        : CompanyProjectData?.CompanyProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function)?.FunctionShort ?? string.Empty;
+    public string AgendaFunctionShort => (EmployeeProjectData == null ? CompanyProjectData?.CompanyProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function
+        : EmployeeProjectData.UseStandardEmployeeFunctions ? EmployeeProjectData.EmployeeFunctions.FirstOrDefault(s => s.IsDefault)?.Function
+        : EmployeeProjectData.EmployeeProjectDataFunctions.FirstOrDefault(s => s.IsDefault)?.Function)?.FunctionShort ?? string.Empty;
     public string AgendaCompanyShort => (EmployeeProjectData?.CompanyProjectData ?? CompanyProjectData)?.CompanyShort ?? string.Empty;
     public string AgendaInvitedFrom => Text.ShortTime(InvitedFrom);
     public string AgendaInvitedTill => Text.ShortTime(InvitedTill);
