@@ -19,7 +19,7 @@ internal static partial class Program
             if (lType == PrintType.ReportPreview)
             {
                 var lPreview = PrintingStaticMethods.ReportForPreview;
-                var lText = Path.Combine(lFolder, lFileName + ".preview.txt");
+                var lText = Path.Combine(lFolder, lFileName + ".preview.html");
                 if (lPreview != null)
                 {
                     lPreview.ExportToHtml(lText, null);
@@ -38,7 +38,7 @@ internal static partial class Program
             var lResult = GetOpenItems(lContext, aArgs);
             foreach (var lItem in lResult.Item1)
             {
-                Console.WriteLine($"{lItem.ReportAndReportItemCode}\t{lItem.ItemStatus.StatusType}\t{lItem.Chapter?.ChapterShort}\t{lItem.ReportItemShort}");
+                Console.WriteLine($"{lItem.ReportAndReportItemCode}\t{lItem.StatusText_FormattedForReport}\t{lItem.Chapter?.ChapterShort}\t{lItem.ReportItemShort}");
             }
             Console.WriteLine("Status: " + lResult.Item2);
             Console.WriteLine("Output: " + lResult.Item1.Count() + " items");

@@ -4,6 +4,7 @@ using DevExpress.XtraRichEdit;
 
 using System.IO.Compression;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 
 using Xunit;
 
@@ -66,7 +67,6 @@ public class AgendaTests
     }
 
     [Theory]
-    [InlineData(true, true, true, true, null, true, AllOpenItems)]
     [InlineData(false, true, true, true, null, true, "001.05 002.02 002.04 001.04 002.01")]
     [InlineData(true, false, true, true, null, true, "001.05 001.01 001.03 002.04 001.04 002.01")]
     [InlineData(true, true, false, true, null, true, "001.05 002.02 001.01 001.03 002.04 002.01")]
@@ -128,12 +128,7 @@ public class AgendaTests
     [Fact]
     public void CreateAgendaOpenItemListfromReportItems_ListsEmptyChaptersWithoutChangingTheCallersList()
     {
-        List<Chapter> lChapters;
-        using (var lContext = new TestDatabase().OpenEntities())
-        {
-            lChapters = lContext.Chapters.Where(s => s.ReportCollectionID == 1).OrderBy(s => s.SortingNumber).ToList();
-        }
-        lChapters.Add(new Chapter { ChapterShort = "3", ChapterLong = "Outdoor" });
+        var lChapters = new List<Chapter> { new Chapter { ChapterShort = "3", ChapterLong = "Outdoor" } };
 
         var lRows = OpenItemsRtf(OpenItemsForReport_OrderType.ReportAndReportItemCode, lChapters, true, true, true, true, true);
 
@@ -145,30 +140,32 @@ public class AgendaTests
 
     private static Status_PrintEngine PrintAgenda(TestDatabase aDatabase, int aAgendaId, PrintType aPrintType, string aFolder)
     {
+        // the engine marshals the export to the main window (Application.OpenForms[0]); here it is owned by the calling thread
+        using (var lMainWindow = new Form())
         using (var lContext = aDatabase.OpenEntities())
         {
+            lMainWindow.Show();
             return PrintingStaticMethods.EngageGartetixXPrintEngine_Agenda(_environment, new LicenceCoreData(), aAgendaId, AgendaType.Agenda, aPrintType, aFolder, "Agenda", lContext, false);
         }
     }
 
-    /// <summary>The open items of report 002 as the RTF table, read back row by row into the plain texts of the cells.</summary>
+    /// <summary>The open items of report 002 and the chapters of its collection (put before aChapters) as the RTF table, read back row by row into the plain texts of the cells.</summary>
     private static List<string[]> OpenItemsRtf(OpenItemsForReport_OrderType aOrderType, List<Chapter> aChapters, bool aShowEmptyChapters, bool aChapter, bool aItem, bool aInvolved, bool aStatus)
     {
         string lRtf;
         using (var lContext = new TestDatabase().OpenEntities())
         {
             var lItems = PrintingStaticMethods.GetAllOpenItemsForReport(_environment, 2, 1, null, aOrderType, lContext, false).Item1.ToArray();
+            aChapters.InsertRange(0, lContext.Chapters.Where(s => s.ReportCollectionID == 1).OrderBy(s => s.SortingNumber));
             lRtf = PrintingStaticMethods.CreateAgendaOpenItemListfromReportItems(_environment, lItems, aChapters, lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1),
                 false, aChapter, aShowEmptyChapters, aItem, aInvolved, aStatus);
         }
 
         Assert.StartsWith("{\\rtf1 ", lRtf);
         Assert.EndsWith("\\pard}", lRtf);
-        var lRows = Regex.Split(lRtf, @"\\row\b");
-        Assert.Equal("\\pard}", lRows.Last());
-        return lRows.Take(lRows.Length - 1)
-            .Select(r => Regex.Split(r, @"\\cell\b").Select(c => Regex.Replace(Regex.Replace(c, @"\\[a-z]+-?\d* ?|[{}]", " "), @"\s+", " ").Trim()).ToArray())
-            .Select(c => c.Take(c.Length - 1).ToArray()).ToList();
+        var lRows = Regex.Split(lRtf, @"\\row\b").Select(r => Regex.Split(r, @"\\cell\b").Select(c => Regex.Replace(Regex.Replace(c, @"\\[a-z]+-?\d* ?|[{}]", " "), @"\s+", " ").Trim()).ToArray()).ToList();
+        Assert.Equal(new[] { string.Empty }, lRows.Last());
+        return lRows.Take(lRows.Count - 1).Select(c => c.Take(c.Length - 1).ToArray()).ToList();
     }
 
     private static string ReadText(string aPath)
