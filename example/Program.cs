@@ -105,6 +105,12 @@ internal static partial class Program
                 return ProjectAddressList(aArgs);
             case "photo-doc":
                 return PhotoDoc(aArgs);
+            case "print-agenda":
+                return PrintAgenda(aArgs);
+            case "open-items":
+                return OpenItems(aArgs);
+            case "open-items-rtf":
+                return OpenItemsRtf(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;
