@@ -182,7 +182,7 @@ public class ReportPartsTests
     }
 
     [Fact]
-    public async Task ShowPreviewToolDialog_ShowsReportForPreviewAndReleasesItWhenTheUserClosesTheWindow()
+    public void ShowPreviewToolDialog_ShowsReportForPreviewAndReleasesItWhenTheUserClosesTheWindow()
     {
         using (var lContext = new TestDatabase().OpenEntities())
         {
@@ -205,7 +205,7 @@ public class ReportPartsTests
 
             Assert.True(PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out _));
 
-            await lUser;
+            lUser.Wait();
             AssertContainsAll(lShown, "----- 1 / 1 -----", "Minutes of meeting", "Office building Riverside", "Planning meeting 2");
             Assert.Null(PrintingStaticMethods.ReportForPreview);
             Assert.True(lDisposed);
@@ -215,7 +215,7 @@ public class ReportPartsTests
     [Theory]
     [InlineData("buttonOK", false)]
     [InlineData("buttonCancel", true)]
-    public async Task CheckIfPreviewToolIsInUse_AsksAndClosesTheOpenPreview(string aButton, bool aStillOpen)
+    public void CheckIfPreviewToolIsInUse_AsksAndClosesTheOpenPreview(string aButton, bool aStillOpen)
     {
         using (var lContext = new TestDatabase().OpenEntities())
         {
@@ -232,7 +232,7 @@ public class ReportPartsTests
 
             PrintingUiStaticMethods.CheckIfPreviewToolIsInUse(lTool);
 
-            await lUser;
+            lUser.Wait();
             Assert.Equal(aStillOpen, !lWindow.IsDisposed && lWindow.Visible);
             lTool.Dispose();
         }
