@@ -210,21 +210,23 @@ internal sealed class ReportEngine
     private Block RenderChildren(XRControl aContainer, float aMinHeight)
     {
         var lBlock = new Block();
-        var lDone = new List<(float Top, float Bottom, float Delta)>();
+        var lDone = new List<(float Top, float Bottom, float Left, float Right, float Delta)>();
         var lRendered = aContainer._children.Where(c => c is not Band).ToList().Select(c => (Control: c, Result: Render(c))).ToList();
         var lResults = lRendered.Select(r => (r.Control, Top: Pt(r.Control.LocationF.Y, r.Control.Dpi), r.Result)).OrderBy(r => r.Top).ToList();
         foreach (var (lControl, lTop, lResult) in lResults)
         {
             var lHeight = Pt(lControl.HeightF, lControl.Dpi);
-            var lShift = lDone.Where(d => d.Bottom <= lTop + 0.5F && d.Top < lTop).Select(d => d.Delta).DefaultIfEmpty(0F).Max();
+            float lLeft = Pt(lControl.LocationF.X, lControl.Dpi), lRight = lLeft + Pt(lControl.WidthF, lControl.Dpi);
+            // pushed down by the growth of the controls above; of those at the same top only by the ones it stands under
+            var lShift = lDone.Where(d => d.Bottom <= lTop + 0.5F && (d.Top < lTop || d.Left < lRight && lLeft < d.Right)).Select(d => d.Delta).DefaultIfEmpty(0F).Max();
             if (lResult == null)
             {
-                lDone.Add((lTop, lTop + lHeight, aContainer.CanShrink ? lShift - lHeight : lShift));
+                lDone.Add((lTop, lTop + lHeight, lLeft, lRight, aContainer.CanShrink ? lShift - lHeight : lShift));
                 continue;
             }
             var lY = lTop + lShift;
-            lBlock.Append(lResult, Pt(lControl.LocationF.X, lControl.Dpi), lY);
-            lDone.Add((lTop, lTop + lHeight, lY + lResult.Height - (lTop + lHeight)));
+            lBlock.Append(lResult, lLeft, lY);
+            lDone.Add((lTop, lTop + lHeight, lLeft, lRight, lY + lResult.Height - (lTop + lHeight)));
             lBlock.Height = Math.Max(lBlock.Height, lY + lResult.Height);
         }
         lBlock.Height = Math.Max(lBlock.Height, aMinHeight);
