@@ -69,6 +69,10 @@ internal static partial class Program
         {
             case "merge-pdf":
                 return MergePdf(aArgs);
+            case "print-report":
+                return PrintReport(aArgs);
+            case "dms-file":
+                return DmsFile(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

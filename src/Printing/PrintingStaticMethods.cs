@@ -260,6 +260,7 @@ namespace Gartetix.GartetixX.Printing
 
                     try
                     {
+                        File.Delete(lPathForPrint);
                         File.Move(Path.Combine(lTempTargetPath, aFileName + @".rtf"), lPathForPrint);
                     }
                     catch (IOException ex)
@@ -412,6 +413,7 @@ namespace Gartetix.GartetixX.Printing
 
                 try
                 {
+                    File.Delete(lTargetPath);
                     File.Move(lTempPath, lTargetPath);
                 }
                 catch (IOException ex)
@@ -564,7 +566,7 @@ namespace Gartetix.GartetixX.Printing
                     while (File.Exists(lFile))
                     {
                         lFileName = String.Format("{0}_({1})", lBaseName, i);
-                        lFile = Path.Combine(lPathForPrint, lFileName + lExtension);
+                        lFile = Path.Combine(lPathForPrint, lFileName + Path.GetExtension(lFile));
                         i++;
                     }
 

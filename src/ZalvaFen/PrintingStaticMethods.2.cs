@@ -63,7 +63,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         lItems = aReportItemDataSource.Where(s => s.Chapter == null).OrderBy(s => s.ReportAndReportItemCode).ThenBy(s => s.Report.ReportCode)
                             .Concat(
-                            aReportItemDataSource.Where(s => s.Chapter != null).OrderBy(s => s.Chapter.SortingNumber).OrderBy(s => s.ReportAndReportItemCode).ThenBy(s => s.Report.ReportCode))
+                            aReportItemDataSource.Where(s => s.Chapter != null).OrderBy(s => s.Chapter.SortingNumber).ThenBy(s => s.ReportAndReportItemCode).ThenBy(s => s.Report.ReportCode))
                             .ToList();
                     }
                     else if (aSetting.ItemSortingForReport == ItemSortingForReport.OwnSortingFirst)
@@ -96,7 +96,7 @@ namespace Gartetix.GartetixX.Printing
 
                     }
 
-                    lAllDocuments = lItems.SelectMany(s => s.ReportItemDocuments)
+                    lAllDocuments = lItems.SelectMany(s => s.ReportItemDocuments ?? new List<ReportItemDocument>())
                                                                .Where(a => a.DocumentExtension == "pdf")
                                                                .ToList();
                     #endregion
@@ -228,6 +228,7 @@ namespace Gartetix.GartetixX.Printing
                 string lPath = GetPathForPrint(aEnvironment, aOriginReport, aCollection, aProject, aSavePath, aFileName, aPrintEntity, PrintType.Pdf, aUseProgress);
                 try
                 {
+                    File.Delete(lPath);
                     File.Move(Path.Combine(lTempDir, lTempFolder), lPath);
                 }
                 catch (IOException ioEx)

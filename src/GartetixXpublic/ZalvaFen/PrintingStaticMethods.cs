@@ -433,10 +433,10 @@ namespace Gartetix.GartetixX.Printing
                             {
                                 if (aPrintType == PrintType.PrintPdf || aPrintType == PrintType.PrintPdfAndRtf)
                                 {
-                                    string lFileName = aFileName;
+                                    string lFileName = Path.ChangeExtension(GetPathForPrint(aEnvironment, lOriginReport, lOriginReport.ReportCollection, lOriginReport.ReportCollection.Folder.Project, aSavePath, aFileName, PrintEntity.Document, PrintType.Pdf, false), null);
                                     if (lFileName.EndsWith(".pdf")) lFileName = lFileName.Replace(".pdf", "");
 
-                                    CreateDMSFile(aEnvironment, "GARTETIX_MEETING_REPORT", Path.Combine(aSavePath, lFileName) + ".xml", aReportID, aContext, aUseProgress, out lStatus);
+                                    CreateDMSFile(aEnvironment, "GARTETIX_MEETING_REPORT", lFileName + ".xml", aReportID, aContext, aUseProgress, out lStatus);
                                 }
                             }
                             else

@@ -1,0 +1,2 @@
+-- Meeting report print (J1, J5): the DMS index of collection JF also lists the participants with their attendance
+INSERT INTO DocumentTags (DocumentTagID, ReportCollectionID, ReportID, Name, Value) VALUES (4, 1, NULL, '<<ParticipantMailingItems>>', '');
