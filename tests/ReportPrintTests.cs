@@ -1,0 +1,246 @@
+using DevExpress.XtraReports.UI;
+
+using Gartetix.GartetixX.Data;
+using Gartetix.GartetixX.Message;
+
+using System.IO.Compression;
+using System.Windows.Forms;
+using System.Xml.Linq;
+
+using Xunit;
+
+namespace Gartetix.GartetixX.Printing.Tests;
+
+public class ReportPrintTests
+{
+    // current content of the sample report 002 (items 4 to 7) and the former content of report 001 (items 1 to 3)
+    private static readonly string[] _currentTexts = { "Schedule updated: start of works on 2 April.", "Samples approved by the client.", "Permit application submitted to the city.", "The architect delivers the fire protection concept." };
+    private static readonly string[] _formerTexts = { "The general contractor presents the draft schedule.", "Samples of the facade panels are requested.", "Apply for the crane permit." };
+
+    private readonly TestDatabase _database = new TestDatabase();
+    private readonly string _folder = TestFiles.CreateTempFolder();
+
+    [Fact]
+    public void PrintPdf_WritesCoverParticipantsChaptersItemsAndTheStampedAttachments()
+    {
+        Status_PrintEngine lStatus = Print(PrintType.PrintPdf, _folder, "Minutes");
+
+        string lPdf = Path.Combine(_folder, "Minutes.pdf");
+        Assert.Equal(Status_PrintEngine.None, lStatus);
+        int lPages = TestFiles.GetPdfPageCount(lPdf);
+        string lReportText = string.Concat(Enumerable.Range(1, lPages - 1).Select(i => TestFiles.GetPdfText(lPdf, i)));
+        Assert.All(new[] { "Minutes of meeting", "Office building Riverside", "Planning meeting 2", "Site office Riverside", "2024-017-002", "Licence: Unlicensed copy" },
+            s => Assert.Contains(s, lReportText));
+        AssertInOrder(lReportText, "Participants", "John Miller", "Anna Berger", "Peter Novak", "Lisa Wong", "Meeting 002 of project Office building Riverside",
+            "General", "Schedule", "Construction schedule", _currentTexts[0], "Crane permit", _currentTexts[2], "DOC-1 Permit application",
+            "Design", "Facade materials", _currentTexts[1], "Fire protection concept", _currentTexts[3], "Objections to these minutes");
+        Assert.DoesNotContain(_formerTexts[0], lReportText);
+
+        string lAttachment = TestFiles.GetPdfText(lPdf, lPages);
+        Assert.Contains("Crane permit application", lAttachment);
+        Assert.Contains("Attachment to item DOC-1", lAttachment);
+        Assert.DoesNotContain("Attachment to item", lReportText);
+        Assert.Contains("Title:           RIV JF 002", TestFiles.GetPdfInfo(lPdf));
+        Assert.True(File.Exists(Path.Combine(_folder, "Minutes.xml")));
+    }
+
+    [Fact]
+    public void CreateDMSFile_WritesTheTagsWithTheirMacrosAndTheParticipantsWithAttendance()
+    {
+        _database.Execute("UPDATE ParticipantMailingItems SET PartiallyPresent = 0 WHERE ParticipantMailingItemID = 6");
+        string lFile = Path.Combine(_folder, "dms.xml");
+
+        using (Entities lContext = _database.OpenEntities())
+        {
+            Assert.True(PrintingStaticMethods.CreateDMSFile(new CurrentUserEnvironment(), "GARTETIX_MEETING_REPORT", lFile, 2, lContext, false, out Status_PrintEngine lStatus));
+            Assert.Equal(Status_PrintEngine.None, lStatus);
+        }
+
+        XElement lRoot = XDocument.Load(lFile).Root;
+        Assert.Equal("GARTETIX_MEETING_REPORT", lRoot.Name.LocalName);
+        Assert.Equal("Office building Riverside", lRoot.Element("Project").Value);
+        Assert.StartsWith("002 ", lRoot.Element("Meeting").Value);
+        Assert.Equal("Planning meeting 2", lRoot.Element("Subject").Value);
+        XElement lParticipants = lRoot.Element("ParticipantMailingItems");
+        Assert.Equal(new[] { "JM:Present", "AB:Present", "PN:Not Attended", "LW:Excused" }, lParticipants.Elements().Select(s => s.Name.LocalName + ":" + (string)s.Attribute("Attendance")));
+        Assert.Equal("BARC", lParticipants.Element("LW").Element("Company").Value);
+    }
+
+    [Theory]
+    [InlineData("PrintSettingsForItemContent = 0", new[] { 1, 2, 3, 4, 5, 6, 7 })]
+    [InlineData("PrintSettingsForItemContent = 1", new[] { 4, 5, 6, 7 })]
+    [InlineData("PrintSettingsForItemContent = 2, N_entriesForPrintSettingsForItemContent = 1", new[] { 4, 5, 6, 7 })]
+    [InlineData("PrintSettingsForItemContent = 3", new[] { 4, 5, 6, 7 })]
+    [InlineData("PrintSettingsForItemContent = 3, IncludeAllPreviousItems = 1", new[] { 1, 2, 3, 4, 5, 6, 7 })]
+    [InlineData("PrintSettingsForItemContent = 0, Prepare_PrintOnlyOpenItems = 1", new[] { 7 })]
+    [InlineData("PrintSettingsForItemContent = 1, PrintOnlyItemsWithContentOrDifferencesInInvolvedEmployees = 1; UPDATE ReportItems SET ChangesWereMade = 0 WHERE ReportItemID = 5", new[] { 2, 4, 6, 7 })]
+    public void ItemRangeSettings_SelectTheItemsOfThePrint(string aSettings, int[] aExpectedItemIds)
+    {
+        _database.Execute("UPDATE ReportCollectionSettings SET " + aSettings);
+
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintReportPreviewInCollectionManager, _folder));
+
+        var lReport = (ReportComplete)PrintingStaticMethods.ReportForPreviewInCollectionManager;
+        Assert.Equal(aExpectedItemIds, lReport.ReportItemDataSource.Select(s => s.ReportItemID).OrderBy(s => s));
+    }
+
+    [Theory]
+    [InlineData(PrintType.PrintRTF, "Minutes.rtf")]
+    [InlineData(PrintType.PrintXLS, "Minutes.xlsx")]
+    [InlineData(PrintType.PrintReportPreview, null)]
+    [InlineData(PrintType.PrintReportPreviewInCollectionManager, null)]
+    [InlineData(PrintType.CSV, null)]
+    public void PrintTypes_WriteTheirFileOrKeepTheReportForThePreview(PrintType aPrintType, string aFile)
+    {
+        _database.Execute("UPDATE ReportCollectionSettings SET PrintSettingsForItemContent = 0");
+        PrintingStaticMethods.ReportForPreview = PrintingStaticMethods.ReportForPreviewInCollectionManager = null;
+
+        Status_PrintEngine lStatus = Print(aPrintType, _folder, "Minutes");
+
+        Assert.Equal(aPrintType == PrintType.CSV ? Status_PrintEngine.PrinttypeNone : Status_PrintEngine.None, lStatus);
+        Assert.Equal(aFile == null ? new string[0] : new[] { aFile }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+        XtraReport lPreview = aPrintType == PrintType.PrintReportPreview ? PrintingStaticMethods.ReportForPreview : PrintingStaticMethods.ReportForPreviewInCollectionManager;
+        Assert.Equal(aPrintType == PrintType.PrintReportPreview || aPrintType == PrintType.PrintReportPreviewInCollectionManager, lPreview is ReportComplete);
+        if (aPrintType == PrintType.PrintReportPreview)
+        {
+            // the quick preview holds the first five items only
+            Assert.Equal(5, ((ReportComplete)lPreview).ReportItemDataSource.Count);
+        }
+        else if (aFile != null)
+        {
+            string lText = aFile.EndsWith(".rtf") ? File.ReadAllText(Path.Combine(_folder, aFile)) : ReadXlsxText(Path.Combine(_folder, aFile));
+            AssertInOrder(lText, "Planning meeting 2", "Participants", "Anna Berger", "General", _formerTexts[0], _currentTexts[0]);
+            Assert.All(_formerTexts.Concat(_currentTexts), s => Assert.Contains(s, lText));
+        }
+    }
+
+    [Theory]
+    [InlineData("TemplateReportCoreDataID = NULL", Status_PrintEngine.TemplateReportCoreDataIDIsNull)]
+    [InlineData("TemplateReportCoreDataID = 99", Status_PrintEngine.EmptyTemplateReportCoreData)]
+    [InlineData("TemplateParticipantsID = NULL", Status_PrintEngine.TemplateParticipantsIDIsNull)]
+    [InlineData("TemplateChapterID = 99", Status_PrintEngine.EmptyTemplateChapter)]
+    [InlineData("TemplateReportItemChainsID = NULL", Status_PrintEngine.TemplateReportItemChainsIDIsNull)]
+    public void MissingTemplate_LeavesItsStatusForTheAsyncPrint(string aSettings, Status_PrintEngine aExpectedStatus)
+    {
+        _database.Execute("UPDATE ReportCollectionSettings SET " + aSettings);
+
+        Assert.Equal(aExpectedStatus, PrintAsync(PrintType.PrintPdf));
+        Assert.Empty(Directory.GetFiles(_folder));
+    }
+
+    [Fact]
+    public void EmptyTemplateXml_LeavesItsStatusForTheAsyncPrint()
+    {
+        _database.Execute("UPDATE TemplateChapters SET TemplateXML = ''");
+
+        Assert.Equal(Status_PrintEngine.NoTemplateChapterTemplateChapterIDIsNull, PrintAsync(PrintType.PrintPdf));
+    }
+
+    [Theory]
+    [InlineData("DELETE FROM ReportItemDocuments", new string[0])]
+    [InlineData("UPDATE ReportItemDocuments SET AttachmentType = 1 WHERE ReportItemDocumentID = 1", new string[0])]
+    [InlineData("UPDATE ReportItemDocuments SET DocumentFullPath = '{linked}' WHERE ReportItemDocumentID = 2", new[] { "Attachment to item DOC-1", "DOC-2" })]
+    [InlineData("UPDATE ReportItemDocuments SET ReportItemID = 5, DocumentFullPath = '{linked}' WHERE ReportItemDocumentID = 2", new[] { "Attachment to item DOC-1", "DOC-2" })]
+    public void PdfAttachments_AreMergedInChapterOrderWithTheirStamps(string aChange, string[] aExpectedStamps)
+    {
+        // item 5 (001.02) is in the later chapter "Design", item 6 (001.03) in "Schedule": attachments follow the chapters
+        string lLinked = TestFiles.CreatePdf(Path.Combine(_folder, "linked.pdf"), "Site plan page");
+        _database.Execute(aChange.Replace("{linked}", lLinked));
+        string lTarget = Path.Combine(_folder, "out");
+        Directory.CreateDirectory(lTarget);
+
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, lTarget, "Minutes"));
+
+        string lPdf = Path.Combine(lTarget, "Minutes.pdf");
+        int lPages = TestFiles.GetPdfPageCount(lPdf);
+        string[] lStamps = Enumerable.Range(lPages - aExpectedStamps.Length + 1, aExpectedStamps.Length).Select(i => TestFiles.GetPdfText(lPdf, i)).ToArray();
+        for (int i = 0; i < aExpectedStamps.Length; i++)
+        {
+            Assert.Contains(aExpectedStamps[i], lStamps[i]);
+        }
+        Assert.DoesNotContain("Attachment to item", TestFiles.GetPdfText(lPdf, lPages - aExpectedStamps.Length));
+    }
+
+    [Fact]
+    public void PrintPdf_WithoutSavePathAndName_WritesToTheCollectionPathAndOverwritesTheEarlierPrint()
+    {
+        _database.Execute($"UPDATE ReportCollections SET CollectionDocumentPath = '{_folder}'");
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, null, null));
+        _database.Execute("UPDATE Reports SET ReportSubject = 'Planning meeting two' WHERE ReportID = 2");
+
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, null, null));
+
+        Assert.Equal(new[] { "2024-017-002.pdf", "2024-017-002.xml" }, Directory.GetFiles(_folder).Select(Path.GetFileName).OrderBy(s => s));
+        Assert.Contains("Planning meeting two", TestFiles.GetPdfText(Path.Combine(_folder, "2024-017-002.pdf")));
+        Assert.Equal("Planning meeting two", XDocument.Load(Path.Combine(_folder, "2024-017-002.xml")).Root.Element("Subject").Value);
+    }
+
+    [Fact]
+    public void PrintToPdf_WithoutOriginReport_KeepsTheExtensionOfAFreeName()
+    {
+        File.WriteAllText(Path.Combine(_folder, "Export.pdf"), "earlier");
+
+        using (var lForm = OpenMainForm())
+        {
+            PrintingStaticMethods.PrintToPdf(new CurrentUserEnvironment(), new XtraReport(), PrintEntity.Collection, null, null, new ReportCollectionSetting(), null, null, true, false,
+                0, 0, _folder, "Export.pdf", false, out _, null);
+        }
+
+        Assert.Equal(new[] { "Export.pdf", "Export_(1).pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName).OrderBy(s => s));
+    }
+
+    private static Form OpenMainForm()
+    {
+        // the application's main window: the engine runs the exports on its thread
+        var lForm = new Form { ShowInTaskbar = false };
+        lForm.Show();
+        return lForm;
+    }
+
+    private Status_PrintEngine Print(PrintType aPrintType, string aSavePath, string aFileName = null)
+    {
+        using (var lForm = OpenMainForm())
+        using (Entities lContext = _database.OpenEntities())
+        {
+            return PrintingStaticMethods.EngangeGartetixXPrintEngine_ForPrint(new CurrentUserEnvironment(), new LicenceCoreData(), 2, aPrintType, aSavePath, aFileName, lContext, false, false, false);
+        }
+    }
+
+    private Status_PrintEngine PrintAsync(PrintType aPrintType)
+    {
+        // as the application: the engine runs in the background while the progress window is shown on the UI thread
+        SynchronizationContext lContextBefore = SynchronizationContext.Current;
+        using (var lForm = OpenMainForm())
+        using (Entities lContext = _database.OpenEntities())
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                PrintingStaticMethods.EngangeGartetixXPrintEngineAsync(new CurrentUserEnvironment(), new LicenceCoreData(), 2, aPrintType, _folder, "Minutes", lContext, false, false, true);
+                MessageProgress.Show(PrintingStaticMethods.StepsInReport, false, lForm);
+                return PrintingStaticMethods.StatusForAsyncPrinting;
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(lContextBefore);
+            }
+        }
+    }
+
+    private static string ReadXlsxText(string aPath)
+    {
+        ZipFile.ExtractToDirectory(aPath, aPath + "_");
+        return string.Join(" ", XDocument.Load(Path.Combine(aPath + "_", "xl", "worksheets", "sheet1.xml")).Descendants().Where(s => !s.HasElements).Select(s => s.Value));
+    }
+
+    private static void AssertInOrder(string aText, params string[] aParts)
+    {
+        int lPosition = 0;
+        foreach (string lPart in aParts)
+        {
+            int lFound = aText.IndexOf(lPart, lPosition, StringComparison.Ordinal);
+            Assert.True(lFound >= 0, $"'{lPart}' not found after position {lPosition} in:\n{aText}");
+            lPosition = lFound + lPart.Length;
+        }
+    }
+}
