@@ -25,7 +25,10 @@ internal static partial class Program
         using (Entities lContext = OpenEntities())
         {
             string lFolder = lSavePath ?? lContext.Reports.First(s => s.ReportID == lReportId).ReportCollection.CollectionDocumentPath;
-            DateTime lStart = DateTime.Now.AddSeconds(-1);
+            Dictionary<string, DateTime> lBefore = Directory.Exists(lFolder) ? Directory.GetFiles(lFolder).ToDictionary(s => s, File.GetLastWriteTimeUtc) : new Dictionary<string, DateTime>();
+            string NewFile(string aExtension) => Directory.Exists(lFolder)
+                ? Directory.GetFiles(lFolder, "*" + aExtension).FirstOrDefault(s => !lBefore.TryGetValue(s, out DateTime lTime) || lTime != File.GetLastWriteTimeUtc(s))
+                : null;
 
             // as the main application: the engine runs in the background while the progress window is shown; missing attachments
             // are listed, then the print is repeated without the check
@@ -46,35 +49,31 @@ internal static partial class Program
                 lStatus = Print(false);
             }
 
-            if (lPrintType == PrintType.PrintReportPreview)
+            if (lPrintType == PrintType.PrintReportPreview || lPrintType == PrintType.PrintReportPreviewInCollectionManager)
             {
-                // the preview window closes itself once it has appeared, so the verb ends
-                var lTimer = new System.Windows.Forms.Timer { Interval = 1500 };
-                lTimer.Tick += (s, e) => Application.OpenForms.OfType<DevExpress.XtraBars.Ribbon.RibbonForm>().FirstOrDefault()?.Close();
-                lTimer.Start();
-                bool lShown = PrintingStaticMethods.ReportForPreview != null && PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out _);
-                lTimer.Dispose();
-                Report(lStatus, lShown ? "preview window" : null);
-                return lShown ? 0 : 1;
-            }
+                var lPreview = (ReportComplete)(lPrintType == PrintType.PrintReportPreview ? PrintingStaticMethods.ReportForPreview : PrintingStaticMethods.ReportForPreviewInCollectionManager);
+                string lOutput = lPreview == null ? null : $"{(lPrintType == PrintType.PrintReportPreview ? "preview window" : "ReportForPreviewInCollectionManager")} ({lPreview.ReportItemDataSource.Count} items)";
+                if (lPreview != null && lPrintType == PrintType.PrintReportPreview)
+                {
+                    // the preview window closes itself once it has appeared, so the verb ends
+                    var lTimer = new System.Windows.Forms.Timer { Interval = 1500 };
+                    lTimer.Tick += (s, e) => Application.OpenForms.OfType<DevExpress.XtraBars.Ribbon.RibbonForm>().FirstOrDefault()?.Close();
+                    lTimer.Start();
+                    lOutput = PrintingUiStaticMethods.ShowPreviewToolDialog(null, null, out _) ? lOutput : null;
+                    lTimer.Dispose();
+                }
 
-            if (lPrintType == PrintType.PrintReportPreviewInCollectionManager)
-            {
-                Report(lStatus, PrintingStaticMethods.ReportForPreviewInCollectionManager?.GetType().Name);
-                return PrintingStaticMethods.ReportForPreviewInCollectionManager != null ? 0 : 1;
+                Report(lStatus, lOutput);
+                return lOutput != null ? 0 : 1;
             }
 
             string lExtension = lPrintType == PrintType.PrintXLS ? ".xlsx" : lPrintType == PrintType.PrintPdf ? ".pdf" : ".rtf";
-            string lOutput = Directory.Exists(lFolder)
-                ? new DirectoryInfo(lFolder).GetFiles("*" + lExtension).Where(s => s.LastWriteTime >= lStart).OrderByDescending(s => s.LastWriteTime).FirstOrDefault()?.FullName
-                : null;
-            string lDms = lOutput == null ? null : Path.ChangeExtension(lOutput, ".xml");
-            if (lDms != null && File.Exists(lDms) && File.GetLastWriteTime(lDms) >= lStart)
+            if (NewFile(".xml") != null)
             {
-                Console.WriteLine("DMS: " + lDms);
+                Console.WriteLine("DMS: " + NewFile(".xml"));
             }
 
-            return Report(lStatus, lOutput);
+            return Report(lStatus, NewFile(lExtension));
         }
     }
 
