@@ -176,6 +176,15 @@ public class ReportPrintTests
     }
 
     [Fact]
+    public void PrintPdf_OfACollectionWithoutDocumentTags_WritesNoDmsFile()
+    {
+        // report 41 belongs to collection SM, which has no document tags (collection JF has)
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, _folder, "Site", 41));
+
+        Assert.Equal(new[] { "Site.pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+    }
+
+    [Fact]
     public void PrintToPdf_WithoutOriginReport_KeepsTheExtensionOfAFreeName()
     {
         File.WriteAllText(Path.Combine(_folder, "Export.pdf"), "earlier");
@@ -197,12 +206,12 @@ public class ReportPrintTests
         return lForm;
     }
 
-    private Status_PrintEngine Print(PrintType aPrintType, string aSavePath, string aFileName = null)
+    private Status_PrintEngine Print(PrintType aPrintType, string aSavePath, string aFileName = null, int aReportId = 2)
     {
         using (var lForm = OpenMainForm())
         using (Entities lContext = _database.OpenEntities())
         {
-            return PrintingStaticMethods.EngangeGartetixXPrintEngine_ForPrint(new CurrentUserEnvironment(), new LicenceCoreData(), 2, aPrintType, aSavePath, aFileName, lContext, false, false, false);
+            return PrintingStaticMethods.EngangeGartetixXPrintEngine_ForPrint(new CurrentUserEnvironment(), new LicenceCoreData(), aReportId, aPrintType, aSavePath, aFileName, lContext, false, false, false);
         }
     }
 

@@ -72,7 +72,7 @@ namespace Gartetix.GartetixX.Printing
                 }
                 lReportCollection = aDifferingCollection != null ? aDifferingCollection : lOriginReport.ReportCollection;
 
-                lReportCollection.DocumentTags = aContext.DocumentTags.Where(s => s.ReportCollectionID == lReportCollection.ReportCollectionID || s.ReportID == null).ToList();
+                lReportCollection.DocumentTags = aContext.DocumentTags.Where(s => s.ReportCollectionID == lReportCollection.ReportCollectionID && s.ReportID == null).ToList();
 
                 if (aUseProgress)
                 {
