@@ -97,6 +97,18 @@ internal static partial class Program
                 return Preview(aArgs);
             case "print-reporting":
                 return PrintReporting(aArgs);
+            case "print-report-word":
+                return PrintReportWord(aArgs);
+            case "item-history":
+                return ItemHistory(aArgs);
+            case "check-documents":
+                return CheckDocuments(aArgs);
+            case "address-list":
+                return AddressList(aArgs);
+            case "project-address-list":
+                return ProjectAddressList(aArgs);
+            case "photo-doc":
+                return PhotoDoc(aArgs);
             default:
                 Console.WriteLine("Unknown verb: " + aVerb);
                 return 2;

@@ -292,7 +292,7 @@ internal sealed class ReportEngine
                 lItem.H = lBlock.Height;
                 return lBlock;
             case XRPictureBox lPicture:
-                lItem.Image = lPicture.Image;
+                lItem.Image = lPicture.Image ?? (File.Exists(lPicture.ImageUrl) ? Image.FromFile(lPicture.ImageUrl) : null);
                 lBlock.Items.Add(lItem);
                 return lBlock;
             case XRLine lLine:
