@@ -86,11 +86,12 @@ public class ReportPrintTests
 
     [Theory]
     [InlineData(PrintType.PrintRTF, "Minutes.rtf")]
+    [InlineData(PrintType.PrintPdfAndRtf, "Minutes.rtf", "Minutes.xml")]
     [InlineData(PrintType.PrintXLS, "Minutes.xlsx")]
     [InlineData(PrintType.PrintReportPreview, null)]
     [InlineData(PrintType.PrintReportPreviewInCollectionManager, null)]
     [InlineData(PrintType.CSV, null)]
-    public void PrintTypes_WriteTheirFileOrKeepTheReportForThePreview(PrintType aPrintType, string aFile)
+    public void PrintTypes_WriteTheirFileOrKeepTheReportForThePreview(PrintType aPrintType, string aFile, string aDmsFile = null)
     {
         _database.Execute("UPDATE ReportCollectionSettings SET PrintSettingsForItemContent = 0");
         PrintingStaticMethods.ReportForPreview = PrintingStaticMethods.ReportForPreviewInCollectionManager = null;
@@ -98,7 +99,7 @@ public class ReportPrintTests
         Status_PrintEngine lStatus = Print(aPrintType, _folder, "Minutes");
 
         Assert.Equal(aPrintType == PrintType.CSV ? Status_PrintEngine.PrinttypeNone : Status_PrintEngine.None, lStatus);
-        Assert.Equal(aFile == null ? new string[0] : new[] { aFile }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+        Assert.Equal(new[] { aFile, aDmsFile }.Where(s => s != null), Directory.GetFiles(_folder).Select(Path.GetFileName).OrderBy(s => s));
         XtraReport lPreview = aPrintType == PrintType.PrintReportPreview ? PrintingStaticMethods.ReportForPreview : PrintingStaticMethods.ReportForPreviewInCollectionManager;
         Assert.Equal(aPrintType == PrintType.PrintReportPreview || aPrintType == PrintType.PrintReportPreviewInCollectionManager, lPreview is ReportComplete);
         if (aPrintType == PrintType.PrintReportPreview)
