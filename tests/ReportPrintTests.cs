@@ -95,6 +95,11 @@ public class ReportPrintTests
     {
         _database.Execute("UPDATE ReportCollectionSettings SET PrintSettingsForItemContent = 0");
         PrintingStaticMethods.ReportForPreview = PrintingStaticMethods.ReportForPreviewInCollectionManager = null;
+        if (aFile != null)
+        {
+            // an earlier print of the same name is replaced
+            File.WriteAllText(Path.Combine(_folder, aFile), "earlier print");
+        }
 
         Status_PrintEngine lStatus = Print(aPrintType, _folder, "Minutes");
 
