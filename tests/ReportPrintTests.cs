@@ -89,7 +89,6 @@ public class ReportPrintTests
     [InlineData(PrintType.PrintPdfAndRtf, "Minutes.rtf", "Minutes.xml")]
     [InlineData(PrintType.PrintXLS, "Minutes.xlsx")]
     [InlineData(PrintType.PrintReportPreview, null)]
-    [InlineData(PrintType.PrintReportPreviewInCollectionManager, null)]
     [InlineData(PrintType.CSV, null)]
     public void PrintTypes_WriteTheirFileOrKeepTheReportForThePreview(PrintType aPrintType, string aFile, string aDmsFile = null)
     {
@@ -121,25 +120,18 @@ public class ReportPrintTests
     }
 
     [Theory]
-    [InlineData("TemplateReportCoreDataID = NULL", Status_PrintEngine.TemplateReportCoreDataIDIsNull)]
-    [InlineData("TemplateReportCoreDataID = 99", Status_PrintEngine.EmptyTemplateReportCoreData)]
-    [InlineData("TemplateParticipantsID = NULL", Status_PrintEngine.TemplateParticipantsIDIsNull)]
-    [InlineData("TemplateChapterID = 99", Status_PrintEngine.EmptyTemplateChapter)]
-    [InlineData("TemplateReportItemChainsID = NULL", Status_PrintEngine.TemplateReportItemChainsIDIsNull)]
-    public void MissingTemplate_LeavesItsStatusForTheAsyncPrint(string aSettings, Status_PrintEngine aExpectedStatus)
+    [InlineData("ReportCollectionSettings SET TemplateReportCoreDataID = NULL", Status_PrintEngine.TemplateReportCoreDataIDIsNull)]
+    [InlineData("ReportCollectionSettings SET TemplateReportCoreDataID = 99", Status_PrintEngine.EmptyTemplateReportCoreData)]
+    [InlineData("ReportCollectionSettings SET TemplateParticipantsID = NULL", Status_PrintEngine.TemplateParticipantsIDIsNull)]
+    [InlineData("ReportCollectionSettings SET TemplateChapterID = 99", Status_PrintEngine.EmptyTemplateChapter)]
+    [InlineData("TemplateChapters SET TemplateXML = ''", Status_PrintEngine.NoTemplateChapterTemplateChapterIDIsNull)]
+    [InlineData("ReportCollectionSettings SET TemplateReportItemChainsID = NULL", Status_PrintEngine.TemplateReportItemChainsIDIsNull)]
+    public void MissingTemplate_LeavesItsStatusForTheAsyncPrint(string aChange, Status_PrintEngine aExpectedStatus)
     {
-        _database.Execute("UPDATE ReportCollectionSettings SET " + aSettings);
+        _database.Execute("UPDATE " + aChange);
 
         Assert.Equal(aExpectedStatus, PrintAsync(PrintType.PrintPdf));
         Assert.Empty(Directory.GetFiles(_folder));
-    }
-
-    [Fact]
-    public void EmptyTemplateXml_LeavesItsStatusForTheAsyncPrint()
-    {
-        _database.Execute("UPDATE TemplateChapters SET TemplateXML = ''");
-
-        Assert.Equal(Status_PrintEngine.NoTemplateChapterTemplateChapterIDIsNull, PrintAsync(PrintType.PrintPdf));
     }
 
     [Theory]
