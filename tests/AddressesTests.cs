@@ -2,7 +2,6 @@ using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Example;
 
 using System.Diagnostics;
-using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 using Xunit;
@@ -27,7 +26,7 @@ public class AddressesTests
                 .SelectMany(c => new[] { c.CompanyLong }.Concat(lContext.Employees.Where(s => s.CompanyID == c.CompanyID).ToList().OrderBy(s => s.EmployeeShort).Select(s => s.EmployeeLongName))).ToList();
         }
 
-        var lReport = RunInMainWindow(() =>
+        var lReport = MainWindow.Run(() =>
         {
             SaveFileDialogUser.Answer(lPdf);
             var lAddresses = new XtraReportExportPdf(false, null, null, "<b>Filter:</b> all companies");
@@ -51,7 +50,7 @@ public class AddressesTests
         lDatabase.Execute("UPDATE Employees SET EmployeeIsDisabled = 1 WHERE EmployeeID = 50");
         var lPdf = Path.Combine(lDatabase.Folder, "Addresses.pdf");
 
-        RunInMainWindow(() =>
+        MainWindow.Run(() =>
         {
             SaveFileDialogUser.Answer(lPdf);
             var lAddresses = new XtraReportExportPdf(aExportDisabled, null, null, string.Empty);
@@ -70,7 +69,7 @@ public class AddressesTests
         var lPdf = Path.Combine(lDatabase.Folder, "Addresses.pdf");
         var lTemp = TestFiles.CreatePdf(Path.Combine(lDatabase.Folder, "Temp.pdf"), "Stale export");
 
-        RunInMainWindow(() =>
+        MainWindow.Run(() =>
         {
             SaveFileDialogUser.Answer(lPdf);
             var lAddresses = new XtraReportExportPdf(false, null, null, string.Empty, lTemp);
@@ -173,7 +172,7 @@ public class AddressesTests
             lSetting = lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1);
         }
 
-        RunInMainWindow(() =>
+        MainWindow.Run(() =>
         {
             SaveFileDialogUser.Answer(lPdf);
             var lAddresses = new XtraReportExportPdfProject(new CurrentUserEnvironment(), new LicenceCoreData(), false, null, null, string.Empty, lProject, lSetting);
@@ -185,7 +184,7 @@ public class AddressesTests
 
     private static string ExportPhotoDoc(string aPdf, ImageCollection aCollection, List<Data.Attribute> aAttributes)
     {
-        RunInMainWindow(() =>
+        MainWindow.Run(() =>
         {
             SaveFileDialogUser.Answer(aPdf);
             var lPhotos = new ImageCollectionReportX1(new List<int>(), aCollection, aAttributes);
@@ -193,58 +192,6 @@ public class AddressesTests
             return lPhotos;
         });
         return Layout(aPdf);
-    }
-
-    /// <summary>
-    /// Runs the job on a new UI thread from the Shown event of a main window (Application.OpenForms[0]), as the example does. Mono's
-    /// WindowsFormsSynchronizationContext posts to the first UI thread of the process, so the window's own context stands in for it.
-    /// </summary>
-    private static T RunInMainWindow<T>(Func<T> aJob)
-    {
-        T lResult = default;
-        ExceptionDispatchInfo lError = null;
-        var lThread = new Thread(() =>
-        {
-            using (var lMainForm = new Form { Text = "GartetixX" })
-            {
-                lMainForm.Shown += (s, e) =>
-                {
-                    WindowsFormsSynchronizationContext.AutoInstall = false;
-                    SynchronizationContext.SetSynchronizationContext(new MainWindowContext(lMainForm));
-                    try
-                    {
-                        lResult = aJob();
-                    }
-                    catch (Exception ex)
-                    {
-                        lError = ExceptionDispatchInfo.Capture(ex);
-                    }
-                    finally
-                    {
-                        WindowsFormsSynchronizationContext.AutoInstall = true;
-                    }
-
-                    lMainForm.Close();
-                };
-                Application.Run(lMainForm);
-            }
-        });
-        lThread.SetApartmentState(ApartmentState.STA);
-        lThread.Start();
-        lThread.Join();
-        lError?.Throw();
-        return lResult;
-    }
-
-    private sealed class MainWindowContext : SynchronizationContext
-    {
-        private readonly Form _form;
-
-        public MainWindowContext(Form aForm) => _form = aForm;
-
-        public override void Post(SendOrPostCallback aCallback, object aState) => _form.BeginInvoke(aCallback, aState);
-
-        public override void Send(SendOrPostCallback aCallback, object aState) => _form.Invoke(aCallback, aState);
     }
 
     private static void AssertInOrder(string aText, params string[] aParts)

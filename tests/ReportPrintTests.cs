@@ -216,22 +216,15 @@ public class ReportPrintTests
     private Status_PrintEngine PrintAsync(PrintType aPrintType)
     {
         // as the application: the engine runs in the background while the progress window is shown on the UI thread
-        SynchronizationContext lContextBefore = SynchronizationContext.Current;
-        using (var lForm = OpenMainForm())
-        using (Entities lContext = _database.OpenEntities())
+        return MainWindow.Run(() =>
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            try
+            using (Entities lContext = _database.OpenEntities())
             {
                 PrintingStaticMethods.EngangeGartetixXPrintEngineAsync(new CurrentUserEnvironment(), new LicenceCoreData(), 2, aPrintType, _folder, "Minutes", lContext, false, false, true);
-                MessageProgress.Show(PrintingStaticMethods.StepsInReport, false, lForm);
+                MessageProgress.Show(PrintingStaticMethods.StepsInReport, false, Application.OpenForms[0]);
                 return PrintingStaticMethods.StatusForAsyncPrinting;
             }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(lContextBefore);
-            }
-        }
+        });
     }
 
     private static string ReadXlsxText(string aPath)
