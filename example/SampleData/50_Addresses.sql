@@ -1,10 +1,10 @@
--- Address lists and photo documentation (ids from 50): a company and a person whose default mail address and phone number
--- are not filled in, project functions that differ from the central ones, a second project person with the short name AB,
--- and an image with a room number, a date, a yes/no value, several options and a rich text.
+-- Address lists and photo documentation (ids from 50): a company without a homepage, a company and a person whose default
+-- mail address and phone number are not filled in, project functions that differ from the central ones, a second project
+-- person with the short name AB, and an image with a room number, a date, a yes/no value, several options and a rich text.
 
 INSERT INTO Functions (FunctionID, FunctionShort, FunctionLong) VALUES (50, 'BS', 'Building services'), (51, 'FP', 'Fire protection');
 INSERT INTO Companies (CompanyID, CompanyShort, CompanyLong, CompanyAddress, CompanyPostalCode, CompanyCity, CompanyState, CompanyCountry, CompanyHomepage, CompanyIsDisabled, IsDeleted) VALUES
-    (50, 'HANS', 'Hansen Building Services', 'Am Kanal 3', '21073', 'Hamburg', NULL, 'DE', '', 0, 0);
+    (50, 'HANS', 'Hansen Building Services', 'Am Kanal 3', '21073', 'Hamburg', NULL, 'DE', NULL, 0, 0);
 INSERT INTO CompanyFunctions (CompanyFunctionID, CompanyID, FunctionID, IsDefault) VALUES (50, 50, 50, 1);
 INSERT INTO CompanyMailAddresses (CompanyMailAddressID, CompanyID, IsDefault, Address) VALUES (50, 50, 1, NULL);
 INSERT INTO CompanyTelephones (CompanyTelephoneID, CompanyID, IsDefault, Type, Number) VALUES (50, 50, 1, 0, NULL), (51, 50, 0, 1, '+49 40 7770199');
@@ -14,7 +14,7 @@ INSERT INTO EmployeeMailAddresses (EmployeeMailAddressID, EmployeeID, IsDefault,
 INSERT INTO EmployeeTelephones (EmployeeTelephoneID, EmployeeID, IsDefault, Type, Number) VALUES (50, 50, 1, 0, NULL), (51, 50, 0, 2, '+49 172 7770150');
 
 INSERT INTO CompanyProjectData (CompanyProjectDataID, ProjectID, CompanyID, CompanyShort, CompanyLong, CompanyAddress, CompanyPostalCode, CompanyCity, CompanyState, CompanyCountry, CompanyHomepage, CompanyIsDisabled, IsDeleted) VALUES
-    (50, 1, 50, 'HANS', 'Hansen Building Services', 'Am Kanal 3', '21073', 'Hamburg', NULL, 'DE', '', 0, 0);
+    (50, 1, 50, 'HANS', 'Hansen Building Services', 'Am Kanal 3', '21073', 'Hamburg', NULL, 'DE', NULL, 0, 0);
 INSERT INTO CompanyProjectDataFunctions (CompanyProjectDataFunctionID, CompanyProjectDataID, FunctionID, IsDefault) VALUES (50, 50, 51, 1), (51, 50, 50, 0);
 INSERT INTO EmployeeProjectData (EmployeeProjectDataID, CompanyProjectDataID, EmployeeID, DepartmentID, EmployeeShort, EmployeeLongName, Gender, EmployeeIsDisabled, UseStandardEmployeeFunctions) VALUES
     (50, 50, 50, NULL, 'AB', 'Alex Brandt', 0, 0, 0);

@@ -6,7 +6,7 @@ namespace Gartetix.GartetixX.Data;
 public static class DataTableConverter
 {
     /// <summary>
-    /// One column per public property of T, the "...Short" name first. Scalar values get typed columns; collections (with aWithCollections)
+    /// One column per public property of T, the "...Short" name first. Scalar values get typed columns (a null string an empty one); collections (with aWithCollections)
     /// go into object columns as HashSet of their actual element type (e.g. HashSet&lt;CompanyMailAddress&gt;); single navigations are left out.
     /// </summary>
     public static DataTable ToDataTableExportAddressbook<T>(List<T> aList, bool aWithCollections)
@@ -47,7 +47,7 @@ public static class DataTableConverter
                     lValue = lSetType.IsInstanceOfType(lValue) ? lValue : Activator.CreateInstance(lSetType, lValue);
                 }
 
-                lRow[lProperty.Name] = lValue ?? DBNull.Value;
+                lRow[lProperty.Name] = lValue ?? (lProperty.PropertyType == typeof(string) ? string.Empty : DBNull.Value);
             }
 
             lTable.Rows.Add(lRow);
