@@ -70,11 +70,13 @@ internal static partial class Program
 /// <summary>
 /// Plays the user at the next save dialog. Mono's SaveFileDialog is a managed form in Application.OpenForms: another thread finds it,
 /// types the path into its focused file name box, presses Save (its accept button) and confirms the question whether to replace an existing file.
+/// The desktop folder, where the dialog falls back to when the folder it remembers is gone, is made sure to exist first.
 /// </summary>
 public static class SaveFileDialogUser
 {
     public static void Answer(string aPath)
     {
+        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify));
         var lMainForm = Application.OpenForms[0];
         var lTyped = false;
         new Thread(() =>
