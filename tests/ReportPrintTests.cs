@@ -1,6 +1,7 @@
 using DevExpress.XtraReports.UI;
 
 using Gartetix.GartetixX.Data;
+using Gartetix.GartetixX.Localization;
 using Gartetix.GartetixX.Message;
 
 using System.IO.Compression;
@@ -157,6 +158,13 @@ public class ReportPrintTests
             Assert.Contains(aExpectedStamps[i], lStamps[i]);
         }
         Assert.DoesNotContain("Attachment to item", TestFiles.GetPdfText(lPdf, lPages - aExpectedStamps.Length));
+    }
+
+    [Fact]
+    public void Hyphenation_KeepsTheSchClusterTogether()
+    {
+        // the hyphenation of item texts (collection setting HyphenationActive): "Men-schen", not "Mens-chen"
+        Assert.Equal(new[] { 3 }, Hyphenation.GetHyphenationPoints("Menschen", Hyphenation.HyphenDictionary.German));
     }
 
     [Fact]

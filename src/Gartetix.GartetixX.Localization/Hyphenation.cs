@@ -75,7 +75,7 @@ public static class Hyphenation
 
         for (int i = MinPart; i <= aWord.Length - MinPart; i++)
         {
-            if (IsVowel(aWord[i]) || !aWord.Substring(0, i).Any(IsVowel) || !IsVowel(aWord[i - 1]) && IsOnset(aWord.Substring(i - 1, 2)))
+            if (IsVowel(aWord[i]) || !aWord.Substring(0, i).Any(IsVowel) || !IsVowel(aWord[i - 1]) && IsOnset(aWord.Substring(i - 1, 2)) || aWord.Substring(i - 1).StartsWith("sch"))
             {
                 continue;
             }
