@@ -91,7 +91,7 @@ public static class MessageProgress
     {
         lock (_lock)
         {
-            _hidePending = _form != null;
+            _hidePending = true;
         }
 
         InvokeOnForm(aForm =>
