@@ -114,7 +114,7 @@ public partial class ReportItem
             }
 
             string lFormat = SettingForPrint?.DateFormatForColumns_Formatted;
-            return Text.Join(lCode, string.IsNullOrWhiteSpace(lFormat) ? Text.ShortDate(Report.MeetingDate, SettingForPrint?.CultureInfoForPrinting) : Report.MeetingDate.Value.ToString(lFormat));
+            return Text.Join(lCode, string.IsNullOrWhiteSpace(lFormat) ? Text.ShortDate(Report.MeetingDate, SettingForPrint?.CultureInfoForPrinting) : Report.MeetingDate.Value.ToString(lFormat, SettingForPrint.CultureInfoForPrinting));
         }
     }
 }
