@@ -41,7 +41,7 @@ internal static partial class Program
         var lProject = lCollection.Folder.Project;
         var lParts = new List<KeyValuePair<string, XtraReport>>();
         void Add(string aName, XtraReport aPart) => lParts.Add(new KeyValuePair<string, XtraReport>(aName, aPart));
-        var lItem = lReport.ReportItems.Where(s => !s.IsDeleted && !s._IsSubReportItem).OrderBy(s => s.SortingNumber).First();
+        var lItem = lReport.ReportItems.Where(s => !s.IsDeleted && !s._IsSubReportItem).OrderBy(s => s.SortingNumber).FirstOrDefault();
 
         if (XControllerXtraReportLoad.PrepareCoreDataAndHeaderXtraReports(_environment, _licence, aContext, false, lReport, lCollection, lSetting, lProject, out var lCover, out aMessage))
         {
@@ -61,7 +61,7 @@ internal static partial class Program
         {
             Add("06_Participants", lParticipants);
         }
-        if (aMessage == string.Empty && XControllerXtraReportLoad.PrepareChapterXtraReport(_environment, aContext, lItem.ChapterID ?? 0, lSetting, out var lChapter, out aMessage, true))
+        if (aMessage == string.Empty && XControllerXtraReportLoad.PrepareChapterXtraReport(_environment, aContext, lItem?.ChapterID ?? 0, lSetting, out var lChapter, out aMessage, true))
         {
             Add("07_Chapter", lChapter);
         }
@@ -77,7 +77,7 @@ internal static partial class Program
         {
             Add("10_ItemHeader", lItemHeader);
         }
-        if (aMessage == string.Empty && XControllerXtraReportLoad.PrepareReportItemXtraReport(_environment, aContext, lItem, lReport, lSetting, false, out var lItemPart, out aMessage, true))
+        if (aMessage == string.Empty && lItem != null && XControllerXtraReportLoad.PrepareReportItemXtraReport(_environment, aContext, lItem, lReport, lSetting, false, out var lItemPart, out aMessage, true))
         {
             Add("11_Item", lItemPart);
         }
