@@ -33,11 +33,12 @@ public static class MessageDialog
     {
         using (var lForm = new Form { Name = nameof(MessageDialog), Text = aTitle, FormBorderStyle = FormBorderStyle.FixedDialog, MinimizeBox = false, MaximizeBox = false,
             ShowInTaskbar = false, StartPosition = FormStartPosition.CenterScreen, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(12) })
+        using (var lImage = aIcon == MessageDialogIcon.None ? null : (aIcon == MessageDialogIcon.Warning ? SystemIcons.Warning : SystemIcons.Question).ToBitmap())
         {
             var lLayout = new TableLayoutPanel { AutoSize = true, ColumnCount = 2, Dock = DockStyle.Fill };
             if (aIcon != MessageDialogIcon.None)
             {
-                lLayout.Controls.Add(new PictureBox { Image = (aIcon == MessageDialogIcon.Warning ? SystemIcons.Warning : SystemIcons.Question).ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize }, 0, 0);
+                lLayout.Controls.Add(new PictureBox { Image = lImage, SizeMode = PictureBoxSizeMode.AutoSize }, 0, 0);
             }
 
             lLayout.Controls.Add(new Label { Name = "labelMessage", Text = aText, AutoSize = true, MaximumSize = new Size(420, 0), Margin = new Padding(8) }, 1, 0);
