@@ -107,6 +107,7 @@ public class SubReport_TaskComments : XtraReport
     protected override void Dispose(bool disposing)
     {
         _setting = null;
+        _defaultFont?.Dispose();
         if (disposing && (components != null))
         {
             components.Dispose();
