@@ -183,6 +183,14 @@ public class ReportPrintTests
     }
 
     [Fact]
+    public void PrintPdf_ToAMissingFolder_FailsAndWritesNoDmsFile()
+    {
+        Assert.Equal(Status_PrintEngine.Error_GeneralPdf, Print(PrintType.PrintPdf, Path.Combine(_folder, "missing"), "Minutes"));
+
+        Assert.Empty(Directory.GetFileSystemEntries(_folder));
+    }
+
+    [Fact]
     public void PrintToPdf_WithoutOriginReport_KeepsTheExtensionOfAFreeName()
     {
         File.WriteAllText(Path.Combine(_folder, "Export.pdf"), "earlier");

@@ -270,6 +270,8 @@ namespace Gartetix.GartetixX.Printing
                         if (!File.Exists(lPathForPrint))
                         {
                             aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File not found!");
+                            aStatus = Status_PrintEngine.RtfCreationFailed;
+                            Directory.Delete(lTempTargetPath, true);
                             return false;
                         }
                         aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File was found, proceeding without issues");
@@ -423,6 +425,7 @@ namespace Gartetix.GartetixX.Printing
                     if (!File.Exists(lTargetPath))
                     {
                         aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToPdf()", "File not found!");
+                        aStatus = Status_PrintEngine.XlsCreationFailed;
                         return false;
                     }
                     aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File was found, proceeding without issues");

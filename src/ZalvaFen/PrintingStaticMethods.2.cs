@@ -248,6 +248,7 @@ namespace Gartetix.GartetixX.Printing
                         catch (Exception ex)
                         {
                             aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "Retrying Moving file failed!", ex);
+                            aStatus = Status_PrintEngine.Error_GeneralPdf;
                             return false;
                         }
                     }
@@ -258,6 +259,7 @@ namespace Gartetix.GartetixX.Printing
                         if (!File.Exists(lPath))
                         {
                             aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "File not found!");
+                            aStatus = Status_PrintEngine.Error_GeneralPdf;
                             return false;
                         }
                     }

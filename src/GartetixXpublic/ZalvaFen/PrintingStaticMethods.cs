@@ -431,7 +431,7 @@ namespace Gartetix.GartetixX.Printing
 
                             if (lOriginReport.ReportCollection.DocumentTags != null && lOriginReport.ReportCollection.DocumentTags.Any())
                             {
-                                if (aPrintType == PrintType.PrintPdf || aPrintType == PrintType.PrintPdfAndRtf)
+                                if (lReadyForPrint && (aPrintType == PrintType.PrintPdf || aPrintType == PrintType.PrintPdfAndRtf))
                                 {
                                     string lFileName = Path.ChangeExtension(GetPathForPrint(aEnvironment, lOriginReport, lOriginReport.ReportCollection, lOriginReport.ReportCollection.Folder.Project, aSavePath, aFileName, PrintEntity.Document, PrintType.Pdf, false), null);
                                     if (lFileName.EndsWith(".pdf")) lFileName = lFileName.Replace(".pdf", "");
