@@ -191,6 +191,25 @@ public class ReportPrintTests
     }
 
     [Fact]
+    public void PrintToPdf_WithoutEntities_MergesTheAttachmentsOfTheItems()
+    {
+        string lLinked = TestFiles.CreatePdf(Path.Combine(_folder, "linked.pdf"), "Site plan page");
+        _database.Execute($"UPDATE ReportItemDocuments SET DocumentFullPath = '{lLinked}' WHERE ReportItemDocumentID = 2");
+
+        using (var lForm = OpenMainForm())
+        using (Entities lContext = _database.OpenEntities())
+        {
+            Assert.True(PrintingStaticMethods.PrintToPdf(new CurrentUserEnvironment(), new XtraReport(), PrintEntity.Collection, null, null, lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1),
+                null, lContext.ReportItems.Where(s => s.ReportID == 2).ToList(), true, false, 0, 0, _folder, "Export.pdf", false, out _, null));
+        }
+
+        string lPdf = Path.Combine(_folder, "Export.pdf");
+        int lPages = TestFiles.GetPdfPageCount(lPdf);
+        Assert.Contains("Attachment to item DOC-1", TestFiles.GetPdfText(lPdf, lPages - 1));
+        Assert.Contains("Site plan page", TestFiles.GetPdfText(lPdf, lPages));
+    }
+
+    [Fact]
     public void PrintToPdf_WithoutOriginReport_KeepsTheExtensionOfAFreeName()
     {
         File.WriteAllText(Path.Combine(_folder, "Export.pdf"), "earlier");

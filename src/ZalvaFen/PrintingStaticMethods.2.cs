@@ -135,7 +135,6 @@ namespace Gartetix.GartetixX.Printing
 
                     lStampingTextMain.Add("");
 
-                    if (aOptionalEntities != null)
                     {
                         #region Document für das Merge vorbereiten
                         foreach (ReportItemDocument lDocument in lAllDocuments)
