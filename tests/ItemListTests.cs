@@ -51,7 +51,7 @@ public class ItemListTests
     [InlineData("PrintSettingsForItemContent = 1", "6103,6105,6109")]
     [InlineData("PrintSettingsForItemContent = 2", "6102,6103,6104,6105,6108,6109")]
     [InlineData("PrintSettingsForItemContent = 3", "6103,6109")]
-    [InlineData("PrintSettingsForItemContent = 3, IfPermanentInfoPrintOnlyLastEntry = 1", "6103,6107,6108,6109")]
+    [InlineData("PrintSettingsForItemContent = 3, IfPermanentInfoPrintOnlyLastEntry = 1", "6103,6109")]
     [InlineData("PrintSettingsForItemContent = 3, IncludeAllPreviousItems = 1", "6101,6102,6103,6107,6108,6109")]
     public void GetReportItemsListToBePrinted_SelectsTheItemsPerSetting(string aSetting, string aExpectedIds)
     {

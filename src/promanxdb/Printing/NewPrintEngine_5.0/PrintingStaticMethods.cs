@@ -195,9 +195,9 @@ namespace Gartetix.GartetixX.Printing
                                         .Include(s => s.Chapter)
                                         .Include(s => s.ItemStatus)
                                         .Include(s => s.Report).ToList();
-                                    if (lReportItemListPart.Any())
+                                    if (lReportItemListPart.Any() && !aReportItemList.Contains(lReportItemListPart.Last()))
                                     {
-                                        aReportItemList.AddRange(lReportItemListPart);
+                                        aReportItemList.Add(lReportItemListPart.Last()); // only the last entry of the permanent information
                                     }
                                 }
                             }
