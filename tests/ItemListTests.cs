@@ -24,6 +24,17 @@ public class ItemListTests
         }
     }
 
+    [Fact]
+    public void SetReportItemIdsToBePrintedFromThisItem_FailsForAnItemThatIsNotThere()
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            Assert.False(PrintingStaticMethods.SetReportItemIdsToBePrintedFromThisItem(_environment, 999, null, out var lStatus, lContext));
+
+            Assert.Equal(Status_PrintEngine.ReportItemNotFound, lStatus);
+        }
+    }
+
     [Theory]
     [InlineData("/nonexistent/GartetixX/Site plan.pdf", Status_PrintEngine.FILE_MISSING, "DOC-2")]
     [InlineData("", Status_PrintEngine.SUCCESSFUL, "")]

@@ -35,6 +35,12 @@ namespace Gartetix.GartetixX.Printing
             ReportItem thisReportitem = aContext.ReportItems.Include(s => s.Report).FirstOrDefault(s => s.ReportItemID == aReportItemId);
             List<int> listVal = new List<int>();
 
+            if (thisReportitem == null)
+            {
+                aStatus = Status_PrintEngine.ReportItemNotFound;
+                return false;
+            }
+
             retval = GetReportItemWithHistoryIDsToBePrinted(aEnvironment, thisReportitem, thisReportitem.Report, aReportCollection, out listVal, out aStatus, aContext, ref retval);
 
             thisReportitem.ReportItemIdsToBePrintedFromThisItem = listVal;
