@@ -25,12 +25,21 @@ namespace Gartetix.GartetixX.Printing
             //Fixing Return value
             CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = string.Empty;
 
-            //Run async Task
-            CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = await Task.Run(() => CreateAgendaOpenItemListfromReportItems(aEnvironment, aReportItems, aChapters, aSetting, aUseMessageProgress, aUseChapterColumn, aShowEmptyChapters, aUseReportItemColumn, aUseInvolvedColumn, aUseStatusColumn));
-
-            if (aUseMessageProgress)
+            try
             {
-                MessageProgress.Hide();
+                //Run async Task
+                CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = await Task.Run(() => CreateAgendaOpenItemListfromReportItems(aEnvironment, aReportItems, aChapters, aSetting, aUseMessageProgress, aUseChapterColumn, aShowEmptyChapters, aUseReportItemColumn, aUseInvolvedColumn, aUseStatusColumn));
+            }
+            catch (Exception e)
+            {
+                aEnvironment.Log(ErrorLogLevel.Error, nameof(PrintingStaticMethods) + ".CreateAgendaOpenItemListfromReportItems_Async()", "Error while building RTF-Table async.", e);
+            }
+            finally
+            {
+                if (aUseMessageProgress)
+                {
+                    MessageProgress.Hide();
+                }
             }
         }
 
