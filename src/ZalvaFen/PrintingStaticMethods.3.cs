@@ -134,7 +134,7 @@ namespace Gartetix.GartetixX.Printing
 
                                             lCellXPos = 4500;
                                             lSb.Append("\\cellx" + lCellXPos + "\\clbrdrt\\clbrdrl\\clbrdrb\\clbrdrr");
-                                            lSb.Append("\\intbl\\b\\fs26 " + lReportItem.Chapter.ChapterCompleteWOBrackets + "\\b0 ");
+                                            lSb.Append("\\intbl\\b\\fs26 " + lReportItem.Chapter?.ChapterCompleteWOBrackets + "\\b0 ");
                                             lSb.Append("\\intbl\\cell ");
 
                                             lCellXPos = 7500;
