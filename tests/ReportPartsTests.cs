@@ -182,6 +182,15 @@ public class ReportPartsTests
     }
 
     [Fact]
+    public void MeasureStringForPrint_InPixels_WrapsAtTheGivenWidth()
+    {
+        var lFont = new System.Drawing.Font("DejaVu Sans", 10F);
+
+        Assert.Equal(PrintingStaticMethods.MeasureStringForPrint(_environment, "Fire", lFont, ReportUnit.Pixels, 400).Height,
+            PrintingStaticMethods.MeasureStringForPrint(_environment, "Fire protection concept", lFont, ReportUnit.Pixels, 400).Height);
+    }
+
+    [Fact]
     public void ShowPreviewToolDialog_ShowsReportForPreviewAndReleasesItWhenTheUserClosesTheWindow()
     {
         using (var lContext = new TestDatabase().OpenEntities())

@@ -346,7 +346,7 @@ namespace Gartetix.GartetixX.Printing
                         return lSize;
 
                     case DevExpress.XtraReports.UI.ReportUnit.Pixels:
-                        return DevExpress.XtraPrinting.BrickGraphics.MeasureString(aText, CacheManager.CheckFontCache(aFont.Name, aFont.Size, aFont.Bold, aFont.Italic, aFont.Underline, false, 1), aMaxWidth/10, new StringFormat(), GraphicsUnit.Pixel);
+                        return DevExpress.XtraPrinting.BrickGraphics.MeasureString(aText, CacheManager.CheckFontCache(aFont.Name, aFont.Size, aFont.Bold, aFont.Italic, aFont.Underline, false, 1), aMaxWidth, new StringFormat(), GraphicsUnit.Pixel);
 
                 }
 
