@@ -380,19 +380,19 @@ namespace Gartetix.GartetixX.Printing
             //check for more than two lines
             if (lSize.Height > 69) // Font Size 17 = two lines --> 1 Line = 34.55
             {
-                aBookmarkText = aBookmarkText.Substring(0, aBookmarkText.Length - 3);
+                aBookmarkText = aBookmarkText.Substring(0, Math.Max(0, aBookmarkText.Length - 3));
                 aBookmarkText += "...";
 
                 do
                 {
 
-                    aBookmarkText = aBookmarkText.Substring(0, aBookmarkText.Length - 4);
+                    aBookmarkText = aBookmarkText.Substring(0, Math.Max(0, aBookmarkText.Length - 4));
                     aBookmarkText += "...";
 
                     // calculate again
                     lSize = MeasureStringForPrint(aEnvironment, aBookmarkText, aFont, aReportUnit, aEstimatedSpace);
 
-                } while (lSize.Height > 69);
+                } while (lSize.Height > 69 && aBookmarkText.Length > 3);
             }
 
             return aBookmarkText;
