@@ -397,6 +397,10 @@ namespace Gartetix.GartetixX.Printing
 					{
 						aEnvironment.Log(ErrorLogLevel.Error, "EngangeGartetixXPrintEngine_ForReporting", "Error while Preparing/Printing Report.", ex);
 						lSuccess = false;
+						if (lResult == Status_PrintEngine.None)
+						{
+							lResult = Status_PrintEngine.Print_Engine_Failed;
+						}
 					}
 
 

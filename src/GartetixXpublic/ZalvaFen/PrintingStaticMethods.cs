@@ -461,6 +461,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         aEnvironment.Log(ErrorLogLevel.Simple, "EngangeGartetixXPrintEngine", "Error while Preparing/Printing Report.", e);
                         lReadyForPrint = false;
+                        if (lStatus == Status_PrintEngine.None) lStatus = Status_PrintEngine.Print_Engine_Failed;
                     }
                 }
             }
