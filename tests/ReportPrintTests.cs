@@ -3,6 +3,7 @@ using DevExpress.XtraReports.UI;
 using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Message;
 
+using System.Globalization;
 using System.IO.Compression;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -221,6 +222,27 @@ public class ReportPrintTests
         }
 
         Assert.Equal(new[] { "Export.pdf", "Export_(1).pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName).OrderBy(s => s));
+    }
+
+    [Fact]
+    public void PrintToPdf_OfACollectionWithoutFileName_KeepsTheSlashesOfTheDateOutOfThePath()
+    {
+        CultureInfo lCulture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        try
+        {
+            using (var lForm = OpenMainForm())
+            {
+                Assert.True(PrintingStaticMethods.PrintToPdf(new CurrentUserEnvironment(), new XtraReport(), PrintEntity.Collection, null, null, new ReportCollectionSetting(), new Project { ProjectShort = "RIV" },
+                    null, false, false, 0, 0, _folder, null, false, out _, null));
+            }
+
+            Assert.Equal(new[] { "Report_RIV_" + DateTime.Now.ToShortDateString().Replace('/', '-') + ".pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = lCulture;
+        }
     }
 
     private static Form OpenMainForm()

@@ -501,7 +501,7 @@ namespace Gartetix.GartetixX.Printing
                         case PrintEntity.Collection:
                             if (aOriginReport == null)
                             {
-                                lFileName = String.Format("Report_{0}_{1}", aProject.ProjectShort, DateTime.Now.ToShortDateString());
+                                lFileName = String.Format("Report_{0}_{1}", aProject.ProjectShort, DateTime.Now.ToShortDateString().Replace('/', '-'));
                             }
                             break;
                     }
