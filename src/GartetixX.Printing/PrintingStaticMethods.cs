@@ -123,7 +123,7 @@ namespace Gartetix.GartetixX.Printing
                                 }
 
                                 String text = aServer.Document.Text;
-                                foreach (Hyperlink lHyperlink in aServer.Document.Hyperlinks)
+                                foreach (Hyperlink lHyperlink in aServer.Document.Hyperlinks.OrderByDescending((Hyperlink s) => s.Range.Start.ToInt()))
                                 {
                                     var lIHyperlink = aServer.Document.Fields
                                         .FirstOrDefault((DevExpress.XtraRichEdit.API.Native.Field s) =>

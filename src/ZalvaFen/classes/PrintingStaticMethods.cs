@@ -323,7 +323,7 @@ namespace Gartetix.GartetixX.Printing
 
                 try
                 {
-                  foreach (Hyperlink lHyperlink in aServer.Document.Hyperlinks)
+                  foreach (Hyperlink lHyperlink in aServer.Document.Hyperlinks.OrderByDescending(s => s.Range.Start.ToInt()))
                   {
                     var y = aServer.Document.Fields.FirstOrDefault(s => (s.ResultRange.Start == lHyperlink.Range.Start &&
                         s.ResultRange.End == lHyperlink.Range.End &&
