@@ -152,7 +152,7 @@ namespace Gartetix.GartetixX.Printing
                   aServer.Document.DefaultCharacterProperties.Underline = DevExpress.XtraRichEdit.API.Native.UnderlineType.Single;
                 }
               }
-                if (!aSetting.ApplyNewStyleToCompleted)
+                if (aSetting != null && !aSetting.ApplyNewStyleToCompleted)
                 {
                     lTriggerNewStyle = true;
                 }
@@ -279,7 +279,7 @@ namespace Gartetix.GartetixX.Printing
 
           try
           {
-            if (aSetting.HyphenationActive &&
+            if (aSetting != null && aSetting.HyphenationActive &&
                 aServer.Document != null &&
                 aServer.Document.Text != null &&
                 aServer.Document.Text.Length > 1)
