@@ -240,6 +240,7 @@ namespace Gartetix.GartetixX.Printing
                         aDocServer.Dispose();
                         aDocServer = new RichEditDocumentServer();
                         aDocServer.RtfText = aRtf;
+                        lDocServerReplaced = true;
                     }
                     lErrorLocation = 2;
 
