@@ -381,7 +381,7 @@ namespace Gartetix.GartetixX.Printing
                     string lPath = Path.GetFullPath(aPath);
                     aFileName += @".rtf";
                     string lPathForPrint = GetPathForPrint(aEnvironment, aOriginReport, aCollection, aProject, lPath, aFileName, aPrintEntity, PrintType.Rtf, aUseProgress);
-                    File.Move(lSaveDirectory, lPathForPrint);
+                    if (File.Exists(lSaveDirectory)) File.Move(lSaveDirectory, lPathForPrint);
 
                     Directory.Delete(Path.GetDirectoryName(lExportDirectory), true);
                     Directory.Delete(Path.GetDirectoryName(lSaveDirectory), true);
