@@ -108,6 +108,7 @@ namespace Gartetix.GartetixX.Printing {
 				}
 
 				if (!CreateReportItemsListToBePrinted(aEnvironment, aReport, collection, id, aContext, aCheckDocumentAvailability, aIncludeAdditionalChanges, out aStatus, out IDList, out aChapterList, aDifferingCollection)) {
+					SearchValue.DeleteData(id, ((System.Data.Entity.DbContext)aContext).Database.Connection);
 					return IDList;
 				}
 
