@@ -117,7 +117,7 @@ namespace Gartetix.GartetixX.Printing
             }
             catch (Exception e)
             {
-                lStatus = Status_PrintEngine.UnsetHeaderAndFooterTemplateNumber;
+                lStatus = Status_PrintEngine.SomethingWrongWithCoreData;
                 aEnvironment.Log(ErrorLogLevel.Simple, "EngangeGartetixXPrintEngine", "Error while fetching Report/ReportCollection/ReportCollectionSetting.", e);
                 lReadyForPrint = false;
             }
@@ -135,14 +135,14 @@ namespace Gartetix.GartetixX.Printing
                                                                    out List<Chapter> lReportChapter,
                                                                    aDifferingCollection);
 
-                    if (aPrintType == PrintType.PrintReportPreview)
-                    {
-                        ReportItemList = ReportItemList.Take(5).ToList();
-                    }
-
                     if (aPrintingFilter != null)
                     {
                         ReportItemList = FilterReportItemForPrint(aPrintingFilter, ReportItemList, aContext);
+                    }
+
+                    if (aPrintType == PrintType.PrintReportPreview)
+                    {
+                        ReportItemList = ReportItemList.Take(5).ToList();
                     }
 
                     if (aUseProgress)
