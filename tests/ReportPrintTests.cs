@@ -206,7 +206,7 @@ public class ReportPrintTests
 
         string lPdf = Path.Combine(_folder, "Export.pdf");
         int lPages = TestFiles.GetPdfPageCount(lPdf);
-        Assert.Contains("Attachment to item DOC-1", TestFiles.GetPdfText(lPdf, lPages - 1));
+        Assert.Contains("Crane permit application", TestFiles.GetPdfText(lPdf, lPages - 1));
         Assert.Contains("Site plan page", TestFiles.GetPdfText(lPdf, lPages));
     }
 
