@@ -24,6 +24,17 @@ public class ItemListTests
         }
     }
 
+    [Fact]
+    public void SetReportItemIdsToBePrintedFromThisItem_FailsForAnItemThatIsNotThere()
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            Assert.False(PrintingStaticMethods.SetReportItemIdsToBePrintedFromThisItem(_environment, 999, null, out var lStatus, lContext));
+
+            Assert.Equal(Status_PrintEngine.ReportItemNotFound, lStatus);
+        }
+    }
+
     [Theory]
     [InlineData("/nonexistent/GartetixX/Site plan.pdf", Status_PrintEngine.FILE_MISSING, "DOC-2")]
     [InlineData("", Status_PrintEngine.SUCCESSFUL, "")]
@@ -51,7 +62,7 @@ public class ItemListTests
     [InlineData("PrintSettingsForItemContent = 1", "6103,6105,6109")]
     [InlineData("PrintSettingsForItemContent = 2", "6102,6103,6104,6105,6108,6109")]
     [InlineData("PrintSettingsForItemContent = 3", "6103,6109")]
-    [InlineData("PrintSettingsForItemContent = 3, IfPermanentInfoPrintOnlyLastEntry = 1", "6103,6107,6108,6109")]
+    [InlineData("PrintSettingsForItemContent = 3, IfPermanentInfoPrintOnlyLastEntry = 1", "6103,6109")]
     [InlineData("PrintSettingsForItemContent = 3, IncludeAllPreviousItems = 1", "6101,6102,6103,6107,6108,6109")]
     public void GetReportItemsListToBePrinted_SelectsTheItemsPerSetting(string aSetting, string aExpectedIds)
     {

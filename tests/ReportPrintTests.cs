@@ -4,6 +4,7 @@ using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Localization;
 using Gartetix.GartetixX.Message;
 
+using System.Globalization;
 using System.IO.Compression;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -191,6 +192,33 @@ public class ReportPrintTests
     }
 
     [Fact]
+    public void PrintPdf_ToAMissingFolder_FailsAndWritesNoDmsFile()
+    {
+        Assert.Equal(Status_PrintEngine.Error_GeneralPdf, Print(PrintType.PrintPdf, Path.Combine(_folder, "missing"), "Minutes"));
+
+        Assert.Empty(Directory.GetFileSystemEntries(_folder));
+    }
+
+    [Fact]
+    public void PrintToPdf_WithoutEntities_MergesTheAttachmentsOfTheItems()
+    {
+        string lLinked = TestFiles.CreatePdf(Path.Combine(_folder, "linked.pdf"), "Site plan page");
+        _database.Execute($"UPDATE ReportItemDocuments SET DocumentFullPath = '{lLinked}' WHERE ReportItemDocumentID = 2");
+
+        using (var lForm = OpenMainForm())
+        using (Entities lContext = _database.OpenEntities())
+        {
+            Assert.True(PrintingStaticMethods.PrintToPdf(new CurrentUserEnvironment(), new XtraReport(), PrintEntity.Collection, null, null, lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1),
+                null, lContext.ReportItems.Where(s => s.ReportID == 2).ToList(), true, false, 0, 0, _folder, "Export.pdf", false, out _, null));
+        }
+
+        string lPdf = Path.Combine(_folder, "Export.pdf");
+        int lPages = TestFiles.GetPdfPageCount(lPdf);
+        Assert.Contains("Crane permit application", TestFiles.GetPdfText(lPdf, lPages - 1));
+        Assert.Contains("Site plan page", TestFiles.GetPdfText(lPdf, lPages));
+    }
+
+    [Fact]
     public void PrintToPdf_WithoutOriginReport_KeepsTheExtensionOfAFreeName()
     {
         File.WriteAllText(Path.Combine(_folder, "Export.pdf"), "earlier");
@@ -202,6 +230,27 @@ public class ReportPrintTests
         }
 
         Assert.Equal(new[] { "Export.pdf", "Export_(1).pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName).OrderBy(s => s));
+    }
+
+    [Fact]
+    public void PrintToPdf_OfACollectionWithoutFileName_KeepsTheSlashesOfTheDateOutOfThePath()
+    {
+        CultureInfo lCulture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+        try
+        {
+            using (var lForm = OpenMainForm())
+            {
+                Assert.True(PrintingStaticMethods.PrintToPdf(new CurrentUserEnvironment(), new XtraReport(), PrintEntity.Collection, null, null, new ReportCollectionSetting(), new Project { ProjectShort = "RIV" },
+                    null, false, false, 0, 0, _folder, null, false, out _, null));
+            }
+
+            Assert.Equal(new[] { "Report_RIV_" + DateTime.Now.ToShortDateString().Replace('/', '-') + ".pdf" }, Directory.GetFiles(_folder).Select(Path.GetFileName));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = lCulture;
+        }
     }
 
     private static Form OpenMainForm()

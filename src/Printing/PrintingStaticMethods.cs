@@ -270,6 +270,8 @@ namespace Gartetix.GartetixX.Printing
                         if (!File.Exists(lPathForPrint))
                         {
                             aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File not found!");
+                            aStatus = Status_PrintEngine.RtfCreationFailed;
+                            Directory.Delete(lTempTargetPath, true);
                             return false;
                         }
                         aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File was found, proceeding without issues");
@@ -379,7 +381,7 @@ namespace Gartetix.GartetixX.Printing
                     string lPath = Path.GetFullPath(aPath);
                     aFileName += @".rtf";
                     string lPathForPrint = GetPathForPrint(aEnvironment, aOriginReport, aCollection, aProject, lPath, aFileName, aPrintEntity, PrintType.Rtf, aUseProgress);
-                    File.Move(lSaveDirectory, lPathForPrint);
+                    if (File.Exists(lSaveDirectory)) File.Move(lSaveDirectory, lPathForPrint);
 
                     Directory.Delete(Path.GetDirectoryName(lExportDirectory), true);
                     Directory.Delete(Path.GetDirectoryName(lSaveDirectory), true);
@@ -423,6 +425,7 @@ namespace Gartetix.GartetixX.Printing
                     if (!File.Exists(lTargetPath))
                     {
                         aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToPdf()", "File not found!");
+                        aStatus = Status_PrintEngine.XlsCreationFailed;
                         return false;
                     }
                     aEnvironment.Log(ErrorLogLevel.Critical, "PrintingStaticMethods.PrintToRtf()", "File was found, proceeding without issues");
@@ -498,7 +501,7 @@ namespace Gartetix.GartetixX.Printing
                         case PrintEntity.Collection:
                             if (aOriginReport == null)
                             {
-                                lFileName = String.Format("Report_{0}_{1}", aProject.ProjectShort, DateTime.Now.ToShortDateString());
+                                lFileName = String.Format("Report_{0}_{1}", aProject.ProjectShort, DateTime.Now.ToShortDateString().Replace('/', '-'));
                             }
                             break;
                     }

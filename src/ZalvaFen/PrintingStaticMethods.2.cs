@@ -135,7 +135,6 @@ namespace Gartetix.GartetixX.Printing
 
                     lStampingTextMain.Add("");
 
-                    if (aOptionalEntities != null)
                     {
                         #region Document für das Merge vorbereiten
                         foreach (ReportItemDocument lDocument in lAllDocuments)
@@ -248,6 +247,7 @@ namespace Gartetix.GartetixX.Printing
                         catch (Exception ex)
                         {
                             aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "Retrying Moving file failed!", ex);
+                            aStatus = Status_PrintEngine.Error_GeneralPdf;
                             return false;
                         }
                     }
@@ -258,6 +258,7 @@ namespace Gartetix.GartetixX.Printing
                         if (!File.Exists(lPath))
                         {
                             aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "File not found!");
+                            aStatus = Status_PrintEngine.Error_GeneralPdf;
                             return false;
                         }
                     }

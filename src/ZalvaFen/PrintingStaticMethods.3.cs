@@ -25,12 +25,21 @@ namespace Gartetix.GartetixX.Printing
             //Fixing Return value
             CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = string.Empty;
 
-            //Run async Task
-            CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = await Task.Run(() => CreateAgendaOpenItemListfromReportItems(aEnvironment, aReportItems, aChapters, aSetting, aUseMessageProgress, aUseChapterColumn, aShowEmptyChapters, aUseReportItemColumn, aUseInvolvedColumn, aUseStatusColumn));
-
-            if (aUseMessageProgress)
+            try
             {
-                MessageProgress.Hide();
+                //Run async Task
+                CreateAgendaOpenItemListfromReportItems_AsyncReturnvalue = await Task.Run(() => CreateAgendaOpenItemListfromReportItems(aEnvironment, aReportItems, aChapters, aSetting, aUseMessageProgress, aUseChapterColumn, aShowEmptyChapters, aUseReportItemColumn, aUseInvolvedColumn, aUseStatusColumn));
+            }
+            catch (Exception e)
+            {
+                aEnvironment.Log(ErrorLogLevel.Error, nameof(PrintingStaticMethods) + ".CreateAgendaOpenItemListfromReportItems_Async()", "Error while building RTF-Table async.", e);
+            }
+            finally
+            {
+                if (aUseMessageProgress)
+                {
+                    MessageProgress.Hide();
+                }
             }
         }
 
@@ -125,7 +134,7 @@ namespace Gartetix.GartetixX.Printing
 
                                             lCellXPos = 4500;
                                             lSb.Append("\\cellx" + lCellXPos + "\\clbrdrt\\clbrdrl\\clbrdrb\\clbrdrr");
-                                            lSb.Append("\\intbl\\b\\fs26 " + lReportItem.Chapter.ChapterCompleteWOBrackets + "\\b0 ");
+                                            lSb.Append("\\intbl\\b\\fs26 " + lReportItem.Chapter?.ChapterCompleteWOBrackets + "\\b0 ");
                                             lSb.Append("\\intbl\\cell ");
 
                                             lCellXPos = 7500;
@@ -337,7 +346,7 @@ namespace Gartetix.GartetixX.Printing
                         return lSize;
 
                     case DevExpress.XtraReports.UI.ReportUnit.Pixels:
-                        return DevExpress.XtraPrinting.BrickGraphics.MeasureString(aText, CacheManager.CheckFontCache(aFont.Name, aFont.Size, aFont.Bold, aFont.Italic, aFont.Underline, false, 1), aMaxWidth/10, new StringFormat(), GraphicsUnit.Pixel);
+                        return DevExpress.XtraPrinting.BrickGraphics.MeasureString(aText, CacheManager.CheckFontCache(aFont.Name, aFont.Size, aFont.Bold, aFont.Italic, aFont.Underline, false, 1), aMaxWidth, new StringFormat(), GraphicsUnit.Pixel);
 
                 }
 
@@ -371,19 +380,19 @@ namespace Gartetix.GartetixX.Printing
             //check for more than two lines
             if (lSize.Height > 69) // Font Size 17 = two lines --> 1 Line = 34.55
             {
-                aBookmarkText = aBookmarkText.Substring(0, aBookmarkText.Length - 3);
+                aBookmarkText = aBookmarkText.Substring(0, Math.Max(0, aBookmarkText.Length - 3));
                 aBookmarkText += "...";
 
                 do
                 {
 
-                    aBookmarkText = aBookmarkText.Substring(0, aBookmarkText.Length - 4);
+                    aBookmarkText = aBookmarkText.Substring(0, Math.Max(0, aBookmarkText.Length - 4));
                     aBookmarkText += "...";
 
                     // calculate again
                     lSize = MeasureStringForPrint(aEnvironment, aBookmarkText, aFont, aReportUnit, aEstimatedSpace);
 
-                } while (lSize.Height > 69);
+                } while (lSize.Height > 69 && aBookmarkText.Length > 3);
             }
 
             return aBookmarkText;

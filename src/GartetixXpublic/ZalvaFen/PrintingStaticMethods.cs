@@ -117,7 +117,7 @@ namespace Gartetix.GartetixX.Printing
             }
             catch (Exception e)
             {
-                lStatus = Status_PrintEngine.UnsetHeaderAndFooterTemplateNumber;
+                lStatus = Status_PrintEngine.SomethingWrongWithCoreData;
                 aEnvironment.Log(ErrorLogLevel.Simple, "EngangeGartetixXPrintEngine", "Error while fetching Report/ReportCollection/ReportCollectionSetting.", e);
                 lReadyForPrint = false;
             }
@@ -135,14 +135,14 @@ namespace Gartetix.GartetixX.Printing
                                                                    out List<Chapter> lReportChapter,
                                                                    aDifferingCollection);
 
-                    if (aPrintType == PrintType.PrintReportPreview)
-                    {
-                        ReportItemList = ReportItemList.Take(5).ToList();
-                    }
-
                     if (aPrintingFilter != null)
                     {
                         ReportItemList = FilterReportItemForPrint(aPrintingFilter, ReportItemList, aContext);
+                    }
+
+                    if (aPrintType == PrintType.PrintReportPreview)
+                    {
+                        ReportItemList = ReportItemList.Take(5).ToList();
                     }
 
                     if (aUseProgress)
@@ -431,7 +431,7 @@ namespace Gartetix.GartetixX.Printing
 
                             if (lOriginReport.ReportCollection.DocumentTags != null && lOriginReport.ReportCollection.DocumentTags.Any())
                             {
-                                if (aPrintType == PrintType.PrintPdf || aPrintType == PrintType.PrintPdfAndRtf)
+                                if (lReadyForPrint && (aPrintType == PrintType.PrintPdf || aPrintType == PrintType.PrintPdfAndRtf))
                                 {
                                     string lFileName = Path.ChangeExtension(GetPathForPrint(aEnvironment, lOriginReport, lOriginReport.ReportCollection, lOriginReport.ReportCollection.Folder.Project, aSavePath, aFileName, PrintEntity.Document, PrintType.Pdf, false), null);
                                     if (lFileName.EndsWith(".pdf")) lFileName = lFileName.Replace(".pdf", "");
@@ -461,6 +461,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         aEnvironment.Log(ErrorLogLevel.Simple, "EngangeGartetixXPrintEngine", "Error while Preparing/Printing Report.", e);
                         lReadyForPrint = false;
+                        if (lStatus == Status_PrintEngine.None) lStatus = Status_PrintEngine.Print_Engine_Failed;
                     }
                 }
             }
