@@ -14,8 +14,8 @@ internal static partial class Program
         using (var lContext = OpenEntities())
         {
             var lDone = PrintingStaticMethods.SetReportItemIdsToBePrintedFromThisItem(_environment, lId, null, out var lStatus, lContext);
-            var lItem = lContext.ReportItems.First(s => s.ReportItemID == lId);
-            return ReportList(lDone, lStatus, lItem.ReportItemIdsToBePrintedFromThisItem.Select(s => s.ToString()));
+            var lItem = lContext.ReportItems.FirstOrDefault(s => s.ReportItemID == lId);
+            return ReportList(lDone, lStatus, (lItem?.ReportItemIdsToBePrintedFromThisItem ?? new List<int>()).Select(s => s.ToString()));
         }
     }
 
