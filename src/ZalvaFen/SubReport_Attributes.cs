@@ -185,7 +185,7 @@ namespace Gartetix.GartetixX.Printing
 								case AttributeDataType.Boolean:
 								{
 									bool lResult;
-									if (bool.TryParse(att.Value.ToString(), out lResult))
+									if (bool.TryParse(att.Value, out lResult))
 										_attributesTable.Rows[i].Cells[2].Text += (lResult ? ProLocalization.resMan.GetString("True", _setting.CultureInfoForPrinting) : ProLocalization.resMan.GetString("False", _setting.CultureInfoForPrinting)) + ", ";
 								}
 								break;
@@ -196,7 +196,7 @@ namespace Gartetix.GartetixX.Printing
 									{
 										_attributesTable.Rows[i].Cells[2].Multiline = true;
 									}
-									_attributesTable.Rows[i].Cells[2].Text += att.Value.ToString() + ", ";
+									_attributesTable.Rows[i].Cells[2].Text += att.Value + ", ";
 								}
 								break;
 
@@ -205,7 +205,7 @@ namespace Gartetix.GartetixX.Printing
 									DateTime lDate = new DateTime();
 									if (DateTime.TryParse(att.Value, out lDate))
 									{
-										_attributesTable.Rows[i].Cells[2].Text += lDate.ToShortDateString() + ", ";
+										_attributesTable.Rows[i].Cells[2].Text += lDate.ToString("d", _setting.CultureInfoForPrinting) + ", ";
 									}
 								}
 								break;
