@@ -240,7 +240,7 @@ namespace Gartetix.GartetixX.Printing
                                                                                                         xrSubReportImagesAfter.WidthF,
                                                                                                         false,
                                                                                                         leftPosition,
-                                                                                                        widthForContentsPlusImages <= 0 ? rightContent.WidthF : widthForContentsPlusImages,
+                                                                                                        widthForContentsPlusImages <= 0 ? xrSubReportImagesAfter.WidthF : widthForContentsPlusImages,
                                                                                                         null,
                                                                                                         _originReport,
                                                                                                         _prepareForProtocollView,
@@ -681,7 +681,7 @@ namespace Gartetix.GartetixX.Printing
                 bool ShowContent = false;
                 if(ReportItemType == XRReportReportItemType.SubReportHistoric)
                 {
-                    if (currentReportItem.HistoricItemsForReport.Any(s => s.BindingListReportItemImages.Any(ri => !ri.IsDeleted && !ri.ImagePositionIsHeaderOrBeforeText)))
+                    if (currentReportItem.HistoricItemsForReport != null && currentReportItem.HistoricItemsForReport.Any(s => s.BindingListReportItemImages.Any(ri => !ri.IsDeleted && !ri.ImagePositionIsHeaderOrBeforeText)))
                     {
                         ShowContent = true;
                     }
@@ -706,7 +706,7 @@ namespace Gartetix.GartetixX.Printing
                             break;
                         case PrintAttachmentRangeForPrint.PrintOnlyLastItemOfSection:
                             if(currentReportItem.ActualReportItemDocuments.Any(s => !s.IsDeleted) ||
-                                currentReportItem.HistoricItemsForReport.Any(s => !s.IsDeleted && s.ActualReportItemDocuments.Any()))
+                                (currentReportItem.HistoricItemsForReport != null && currentReportItem.HistoricItemsForReport.Any(s => !s.IsDeleted && s.ActualReportItemDocuments.Any())))
                             {
                                 ShowAttachments = true;
                             }
@@ -744,9 +744,9 @@ namespace Gartetix.GartetixX.Printing
 
                 if (xrSubReportInvolved != null ||
                         ((xrSubReportRtfFreeText != null || xrSubReportRtfComment != null) || ShowAttachments || ShowContent) &&
-                        leftLinePosition <= xrRichTextContent.BoundsF.Bottom)
+                        leftLinePosition <= xrRichTextContent?.BoundsF.Bottom)
                 {
-                    if (leftLinePosition <= 0)
+                    if (leftLinePosition <= 0 && xrSubReportInvolved != null)
                     {
                         leftLinePosition = xrSubReportInvolved.BoundsF.Bottom;
                     }
