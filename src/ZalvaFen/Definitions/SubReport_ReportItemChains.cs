@@ -101,7 +101,7 @@ namespace Gartetix.GartetixX.Printing
             {
                 if (_reportItemDataSource != null)
                 {
-                    if (_reportItemDataSource.Any(s => !s.IsDeleted))
+                    if (_reportItemDataSource.Any())
                     {
                         if (_setting.ItemSortingForReport == ItemSortingForReport.ReportItemValue)
                         {
@@ -316,7 +316,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         if (!_setting.PrintOnlyItemShort)
                         {
-                            var lcurrentTemplateInvolved = Template.TemplateInvolved.FirstOrDefault(s => s.Type == XRReportReportItemType.FormerVersionContent);
+                            var lcurrentTemplateInvolved = Template.TemplateInvolved.FirstOrDefault(s => s.Type == XRReportReportItemType.CurrentContent);
 
                             var lcurrentSubReport = new SubReport_ReportItem(_environment, _docServer, Template.TemplateReportItem.FirstOrDefault(s => s.Type == XRReportReportItemType.CurrentContent),
                                                                     lcurrentTemplateInvolved, _originReport, XRReportReportItemType.CurrentContent, _useProgress, _printType,
@@ -464,7 +464,7 @@ namespace Gartetix.GartetixX.Printing
                         {
                             foreach (var lReportItem in _reportItemDataSource.Where(s => s.ChildReportItems.Any(c => !c.IsDeleted)))
                             {
-                                lReportItemStatusSet.UnionWith(lReportItem.ChildReportItems.Select(s => s.ItemStatus).DistinctBy(s => s.ItemStatusID));
+                                lReportItemStatusSet.UnionWith(lReportItem.ChildReportItems.Where(s => s.ItemStatusID != null).Select(s => s.ItemStatus).DistinctBy(s => s.ItemStatusID));
                             }
                         }
 
@@ -477,15 +477,15 @@ namespace Gartetix.GartetixX.Printing
                             Font lFont = new Font(lStatus.FontName, lStatus.FontSize);
                             if (lStatus.FontBold)
                             {
-                                lFont = new Font(lFont, lFont.Style ^ FontStyle.Bold);
+                                using (Font lPreviousFont = lFont) lFont = new Font(lPreviousFont, lPreviousFont.Style ^ FontStyle.Bold);
                             }
                             if (lStatus.FontItalic)
                             {
-                                lFont = new Font(lFont, lFont.Style ^ FontStyle.Italic);
+                                using (Font lPreviousFont = lFont) lFont = new Font(lPreviousFont, lPreviousFont.Style ^ FontStyle.Italic);
                             }
                             if (lStatus.FontUnderline)
                             {
-                                lFont = new Font(lFont, lFont.Style ^ FontStyle.Underline);
+                                using (Font lPreviousFont = lFont) lFont = new Font(lPreviousFont, lPreviousFont.Style ^ FontStyle.Underline);
                             }
 
                             lxrControlStyle.Font = lFont;
