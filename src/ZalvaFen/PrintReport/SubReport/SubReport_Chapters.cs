@@ -249,7 +249,7 @@ namespace Gartetix.GartetixX.Printing
                             lItem.SortingNumber = item.SortingNumber;
 
                             //#6951: Wenn eine Feste Einstellung auf ItemStatus gemacht wird soll nix an "Historische Infomation" geliefert werden sondern für beide Spalten das gleiche gedruckt werden! (Der Punkt soll auch weg in diesem falle da;
-                            if (_setting.PrintItemStatusPermanentInfoAsOneTimeInfo && lItem.ItemStatus != null && lItem.ItemStatus.StatusType == ReportItemStatusType.StatusPermanent &&
+                            if (_setting != null && _setting.PrintItemStatusPermanentInfoAsOneTimeInfo && lItem.ItemStatus != null && lItem.ItemStatus.StatusType == ReportItemStatusType.StatusPermanent &&
                                 lItem.StatusText == EnumHelper.GetDescription(ReportItemStatusType.StatusPermanent, null))
                             {
                                 lItem.StatusText = EnumHelper.GetDescription(ReportItemStatusType.StatusOneTime, null);
@@ -406,7 +406,7 @@ namespace Gartetix.GartetixX.Printing
                     }
                 }
 
-                if (_chapterDataSource != null && _setting.StartNewPageForEachChapter && _pageBreak != null && !Detail.Controls.Contains(_pageBreak))
+                if (_chapterDataSource != null && _setting != null && _setting.StartNewPageForEachChapter && _pageBreak != null && !Detail.Controls.Contains(_pageBreak))
                 {
                     if (_setting != null && _setting.DoNotPrintChapterTitle)
                     {
@@ -711,7 +711,7 @@ namespace Gartetix.GartetixX.Printing
                             HashSet<int> lChainIds = null;
                             if (lChapter.ChapterID == 0)//#9805 4.2.2.14: Root items should always be showed under DefaultChapter (Everything OutSide a Chapter)
                             {
-                                if (_setting.ItemSortingForReport == ItemSortingForReport.All || _setting.ItemSortingForReport == ItemSortingForReport.OnlyNotOpenItems)
+                                if (_setting == null || _setting.ItemSortingForReport == ItemSortingForReport.All || _setting.ItemSortingForReport == ItemSortingForReport.OnlyNotOpenItems)
                                 {
                                     lChainIds = new HashSet<int>(_reportItemsToBePrintedDataSource.Where(s => !s._IsSubReportItem && s.ChapterID == null && !s.IsRoot).Select(s => s.RootID.Value));
                                 }
@@ -958,13 +958,13 @@ namespace Gartetix.GartetixX.Printing
                         }
 
 
-                        if (_setting.StartNewPageForEachChapter && this.Detail.Controls.Contains(_pageBreak) && GetNextRow() != GetCurrentRow())
+                        if (_setting != null && _setting.StartNewPageForEachChapter && this.Detail.Controls.Contains(_pageBreak) && GetNextRow() != GetCurrentRow())
                         {
                             Boolean lPagebreakVisible = false;
 
                             Chapter lChapterNextSubReportRow = GetNextRow() as Chapter;
                             //If NextChapter is subchapter stay on same page
-                            lPagebreakVisible = !(lChapterNextSubReportRow.IsSubChapter);
+                            lPagebreakVisible = lChapterNextSubReportRow != null && !(lChapterNextSubReportRow.IsSubChapter);
                             if (_setting != null && _setting.DoNotPrintChapterTitle)
                             {
                                 _pageBreak.LocationF = new PointF(0, 0);
@@ -975,7 +975,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                             _pageBreak.Visible = lPagebreakVisible;
                         }
-                        else if (_setting.StartNewPageForEachChapter && this.Detail.Controls.Contains(_pageBreak))
+                        else if (_setting != null && _setting.StartNewPageForEachChapter && this.Detail.Controls.Contains(_pageBreak))
                         {
                             _pageBreak.Visible = false;
                         }
