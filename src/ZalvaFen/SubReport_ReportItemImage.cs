@@ -224,7 +224,7 @@ namespace Gartetix.GartetixX.Printing
                                 {
                                     #region add labeltext
 
-                                    switch (_setting.PrintReportItemImageCodes)
+                                    switch (_setting?.PrintReportItemImageCodes)
                                     {
                                         case PrintReportItemImageCodes.Index__Image__Name:
                                             labelText = string.Format("{0} {1}: {2}", ProLocalization.resMan.GetString("Image", _setting.CultureInfoForPrinting), imageCounter, reportItemImage.ImageNameCustomized);
@@ -266,12 +266,12 @@ namespace Gartetix.GartetixX.Printing
                                                 localItemProperty_Version_Height = xrLocalImage_Left_and_Right_Picture.HeightF + localItemProperty_Version_Height + xrLocalImage_Left_and_Right_Text.HeightF;
                                             }
                                             xrLocalImage_Left_and_Right_Picture.Name = _printBeforeText ? "xrPictureBox_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrPictureBox_ReportItemImageAfter" + "#" + localLine.ToString("D3");
-                                            xrLocalImage_Left_and_Right_Text.Font = _style.Font;
+                                            xrLocalImage_Left_and_Right_Text.Font = _style?.Font;
                                             xrLocalImage_Left_and_Right_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Left_and_Right_Text.BottomF;
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_Picture);
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_Text);
-                                            if (xrLocalImage_Left_and_Right_Picture != null && _setting.PrintToCForReportItemImages)
+                                            if (xrLocalImage_Left_and_Right_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
                                                 Font bFont = CacheManager.CheckFontCache("Calibri", 10, false, false, false, false);
@@ -309,7 +309,7 @@ namespace Gartetix.GartetixX.Printing
                                                 imageHeightL = imageHeightL * factor;
                                             }
                                             XRPictureBox xrLocalImage_Left_and_Right_and_Middle_Picture =
-                                                XRControlsGenerator.CreateXRPicture(reportItemImage.UsedImage, imageWidthL, imageHeightL, xCurrentRight, 0, ImageSizeMode.Squeeze, true, true);
+                                                XRControlsGenerator.CreateXRPicture(reportItemImage.UsedImage, imageWidthL, imageHeightL, _reportPageContentWidth, 0, ImageSizeMode.Squeeze, true, true);
 
                                             xrLocalImage_Left_and_Right_and_Middle_Picture.LocationF = new PointF(0, localItemProperty_Version_Height);
                                             XRLabel xrLocalImage_Left_and_Right_and_Middle_Text = XRControlsGenerator.CreateXRLabel(labelText, DevExpress.XtraPrinting.TextAlignment.MiddleCenter,
@@ -319,12 +319,12 @@ namespace Gartetix.GartetixX.Printing
                                                 localItemProperty_Version_Height = xrLocalImage_Left_and_Right_and_Middle_Picture.HeightF + localItemProperty_Version_Height + xrLocalImage_Left_and_Right_and_Middle_Text.HeightF;
                                             }
                                             xrLocalImage_Left_and_Right_and_Middle_Picture.Name = _printBeforeText ? "xrPictureBox_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrPictureBox_ReportItemImageAfter" + "#" + localLine.ToString("D3");
-                                            xrLocalImage_Left_and_Right_and_Middle_Text.Font = _style.Font;
+                                            xrLocalImage_Left_and_Right_and_Middle_Text.Font = _style?.Font;
                                             xrLocalImage_Left_and_Right_and_Middle_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Left_and_Right_and_Middle_Text.BottomF;
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Picture);
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Text);
-                                            if (xrLocalImage_Left_and_Right_and_Middle_Picture != null && _setting.PrintToCForReportItemImages)
+                                            if (xrLocalImage_Left_and_Right_and_Middle_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
                                                 Font bFont = CacheManager.CheckFontCache("Calibri", 10, false, false, false, false);
@@ -369,12 +369,12 @@ namespace Gartetix.GartetixX.Printing
                                                 localItemProperty_Version_Height = xrLocalImage_Full_Picture.HeightF + localItemProperty_Version_Height + xrLocalImage_Full_Text.HeightF;
                                             }
                                             xrLocalImage_Full_Picture.Name = _printBeforeText ? "xrPictureBox_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrPictureBox_ReportItemImageAfter" + "#" + localLine.ToString("D3");
-                                            xrLocalImage_Full_Text.Font = _style.Font;
+                                            xrLocalImage_Full_Text.Font = _style?.Font;
                                             xrLocalImage_Full_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Full_Text.BottomF;
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Full_Picture);
                                             ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Full_Text);
-                                            if (xrLocalImage_Full_Picture != null && _setting.PrintToCForReportItemImages)
+                                            if (xrLocalImage_Full_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
                                                 Font bFont = CacheManager.CheckFontCache("Calibri", 10, false, false, false, false);
@@ -419,7 +419,7 @@ namespace Gartetix.GartetixX.Printing
                                 {
                                     #region add labeltext
 
-                                    switch (_setting.PrintReportItemImageCodes)
+                                    switch (_setting?.PrintReportItemImageCodes)
                                     {
                                         case PrintReportItemImageCodes.Index__Image__Name:
                                             labelText = string.Format("{0} {1}: {2}", ProLocalization.resMan.GetString("Image", _setting.CultureInfoForPrinting), imageCounter, sorted_images[x].ImageNameCustomized);
@@ -522,13 +522,13 @@ namespace Gartetix.GartetixX.Printing
 
                                     positionSwitch.X += xCurrentRight;
 
-                                    if (heightAdditionalSwitch < xrPictureBox.HeightF + localItemProperty_Version_Height + xr_picture_label.HeightF)
+                                    if (heightAdditionalSwitch < xrPictureBox.HeightF + xr_picture_label.HeightF)
                                     {
-                                        heightAdditionalSwitch = xrPictureBox.HeightF + localItemProperty_Version_Height + xr_picture_label.HeightF;
+                                        heightAdditionalSwitch = xrPictureBox.HeightF + xr_picture_label.HeightF;
                                     }
 
                                     xrPictureBox.Name = _printBeforeText ? "xrPictureBox_ReportItemImageBefore" + "#" + counter.ToString("D3") : "xrPictureBox_ReportItemImageAfter" + "#" + counter.ToString("D3");
-                                    xr_picture_label.Font = _style.Font;
+                                    xr_picture_label.Font = _style?.Font;
                                     xr_picture_label.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + counter.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + counter.ToString("D3");
 
                                     if (x % _imagesPerRow == 0)
@@ -568,7 +568,7 @@ namespace Gartetix.GartetixX.Printing
                                     counter++;
 
 
-                                    if (xrPictureBox != null && _setting.PrintToCForReportItemImages)
+                                    if (xrPictureBox != null && _setting != null && _setting.PrintToCForReportItemImages)
                                     {
                                         xrPictureBox.Bookmark = "[$]" + labelText;
 
