@@ -458,13 +458,13 @@ namespace Gartetix.GartetixX.Printing
                 {
                     if (_reportItemDataSource != null)
                     {
-                        HashSet<ReportItemStatus> lReportItemStatusSet = new HashSet<ReportItemStatus>((_reportItemDataSource.Where(s => s.ItemStatusID != null).Select(s => s.ItemStatus)).DistinctBy(s => s.ItemStatusID));
+                        HashSet<ReportItemStatus> lReportItemStatusSet = new HashSet<ReportItemStatus>((_reportItemDataSource.Where(s => s.ItemStatus != null).Select(s => s.ItemStatus)).DistinctBy(s => s.ItemStatusID));
 
                         if (_reportItemDataSource.Any(s => s.ChildReportItems.Any(c => !c.IsDeleted)))
                         {
                             foreach (var lReportItem in _reportItemDataSource.Where(s => s.ChildReportItems.Any(c => !c.IsDeleted)))
                             {
-                                lReportItemStatusSet.UnionWith(lReportItem.ChildReportItems.Where(s => s.ItemStatusID != null).Select(s => s.ItemStatus).DistinctBy(s => s.ItemStatusID));
+                                lReportItemStatusSet.UnionWith(lReportItem.ChildReportItems.Where(s => s.ItemStatus != null).Select(s => s.ItemStatus).DistinctBy(s => s.ItemStatusID));
                             }
                         }
 
