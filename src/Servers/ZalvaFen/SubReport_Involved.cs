@@ -151,7 +151,7 @@ namespace Gartetix.GartetixX.Printing
               if (_printType != PrintType.Domino && _printType != PrintType.CSV && _printType != PrintType.Excel)
               {
                 lXrLabelAttrShort.WidthF = _contentWidth - lXrPictureBoxWidth;
-                lXrLabelAttrShort.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel.LocationF.Y);
+                lXrLabelAttrShort.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel?.LocationF.Y ?? lXrLabelAttrShort.LocationF.Y);
               }
 
               lXrLabelAttrShort.TextAlignment = TextAlignment.TopLeft;
@@ -166,7 +166,7 @@ namespace Gartetix.GartetixX.Printing
               if (_printType != PrintType.Domino && _printType != PrintType.CSV && _printType != PrintType.Excel)
               {
                 lXrLabelAttrLong.WidthF = _contentWidth - lXrPictureBoxWidth;
-                lXrLabelAttrLong.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel.LocationF.Y);
+                lXrLabelAttrLong.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel?.LocationF.Y ?? lXrLabelAttrLong.LocationF.Y);
               }
               
               lXrLabelAttrLong.TextAlignment = TextAlignment.TopLeft;
@@ -181,7 +181,7 @@ namespace Gartetix.GartetixX.Printing
               if (_printType != PrintType.Domino)
               {
                 lXrPanelDates.WidthF = _contentWidth - lXrPictureBoxWidth;
-                lXrPanelDates.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel.LocationF.Y);
+                lXrPanelDates.LocationF = new PointF(lXrPictureBoxWidth, lXrLabel?.LocationF.Y ?? lXrPanelDates.LocationF.Y);
               }
 
               lXrPanelDates.BackColor     = Color.Transparent;
@@ -376,7 +376,7 @@ namespace Gartetix.GartetixX.Printing
           }
         }
 
-        this.Detail.BackColor = Color.Red;
+        this.Detail.BackColor = Color.Transparent;
       }
       catch (Exception)
       {
@@ -438,11 +438,11 @@ namespace Gartetix.GartetixX.Printing
 
     private void lXrInvolvedIsResponsiblePictureBox_BeforePrint(object sender, CancelEventArgs e)
     {
-      if (_setting.HighlightNewInvolved && this.MasterReport != null && sender.GetType() == typeof(XRControl))
+      if (_setting.HighlightNewInvolved && this.MasterReport != null && sender is XRControl)
       {
         XRControl lXrControl = sender as XRControl;
 
-        if (!((SubReport_ReportItem)this.MasterReport.MasterReport).SetCompletedOrHistoricFormatForSubReports(lXrControl))
+        if (!((SubReport_ReportItem)this.MasterReport).SetCompletedOrHistoricFormatForSubReports(lXrControl))
         {
           var lInvolved = this.GetCurrentRow() as InvolvedEntity;
 
@@ -499,7 +499,7 @@ namespace Gartetix.GartetixX.Printing
       {
         XRControl lXrControl = sender as XRControl;
 
-        if (!((SubReport_ReportItem)this.MasterReport.MasterReport).SetCompletedOrHistoricFormatForSubReports(lXrControl) || _setting.ApplyNewStyleToCompleted)
+        if (!((SubReport_ReportItem)this.MasterReport).SetCompletedOrHistoricFormatForSubReports(lXrControl) || _setting.ApplyNewStyleToCompleted)
         {
           var lInvolved = this.GetCurrentRow() as InvolvedEntity;
 
@@ -629,7 +629,7 @@ namespace Gartetix.GartetixX.Printing
             {
               lStartXy = SetStyleAndTextForDateLabel(lXrLabel_DueDate, lStartXy, lInvolved, InvolvedDateType.IDT_DueDate, lMasterReport_ReportItem);
             }
-            else
+            else if (lXrLabel_DueDate != null)
             {
               lXrLabel_DueDate.Visible = false;
             }
@@ -638,7 +638,7 @@ namespace Gartetix.GartetixX.Printing
             {
               lStartXy = SetStyleAndTextForDateLabel(lXrLabel_BeforeDue, lStartXy, lInvolved, InvolvedDateType.IDT_StartDateIsToBe, lMasterReport_ReportItem);
             }
-            else
+            else if (lXrLabel_BeforeDue != null)
             {
               lXrLabel_BeforeDue.Visible = false;
             }
@@ -647,7 +647,7 @@ namespace Gartetix.GartetixX.Printing
             {
               lStartXy = SetStyleAndTextForDateLabel(lXrLabel_Start, lStartXy, lInvolved, InvolvedDateType.IDT_StartDateActual, lMasterReport_ReportItem);
             }
-            else
+            else if (lXrLabel_Start != null)
             {
               lXrLabel_Start.Visible = false;
             }
@@ -656,7 +656,7 @@ namespace Gartetix.GartetixX.Printing
             {
               lStartXy = SetStyleAndTextForDateLabel(lXrLabel_End, lStartXy, lInvolved, InvolvedDateType.IDT_DueDateActual, lMasterReport_ReportItem);
             }
-            else
+            else if (lXrLabel_End != null)
             {
               lXrLabel_End.Visible = false;
             }
@@ -805,6 +805,7 @@ namespace Gartetix.GartetixX.Printing
 
             if (!lSetCompletedOrHistoricFormatForSubReportsResult && _setting.HighlightNewInvolved && _originReport.ReportID == aInvolved.ReportID && aMasterReport_ReportItem.ReportItemType != XRReportReportItemType.xrReportItemType_History)
             {
+              aDateLabel.Styles.Style = new XRControlStyle { Font = _xrControlStyle_PostAppointment.Font, ForeColor = _xrControlStyle_PostAppointment.ForeColor, BackColor = _xrControlStyle_PostAppointment.BackColor };
               if (_setting.Font_NewItemContent_ReportItemFontUsage != ReportItemFontUsage.ritfNone)
               {
                 switch (_setting.Font_NewItemContent_ReportItemFontUsage)
