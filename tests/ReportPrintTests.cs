@@ -4,6 +4,7 @@ using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Message;
 
 using System.IO.Compression;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
 
@@ -159,6 +160,42 @@ public class ReportPrintTests
         Assert.DoesNotContain("Attachment to item", TestFiles.GetPdfText(lPdf, lPages - aExpectedStamps.Length));
     }
 
+    [Theory]
+    // a sub-item without a status
+    [InlineData("UPDATE ReportItems SET ItemStatusID = NULL WHERE ReportItemID = 6", "Permit application submitted to the city.")]
+    // a yes/no attribute without a value
+    [InlineData("INSERT INTO Attributes (AttributeID, AttributeShort, AttributeLong, PrintedName, AttributeDataType, PrintAttributeShort, PrintAttributeLong, PrintOptionShort, PrintOptionLong) VALUES (9, 'OK', 'Approved', 'Approved', 5, 0, 1, 0, 0);" +
+        "INSERT INTO ReportItemAttributeValues (ReportItemAttributeValueID, ReportItemID, AttributeID, AttributeOptionID, Value, IsDeleted) VALUES (9, 4, 9, NULL, NULL, 0)", "Approved")]
+    // item templates without the content, and without the images before it or the involved people
+    [InlineData("UPDATE TemplateReportItems SET TemplateXML = replace(replace(TemplateXML, '\"xrRichTextReportItem_Content\"', '\"xrRichText\"'), '\"xrSubreport_ReportItemImagesBefore\"', '\"xrSubreport\"')", "Image 1: Schedule chart")]
+    [InlineData("UPDATE TemplateReportItems SET TemplateXML = replace(replace(TemplateXML, '\"xrRichTextReportItem_Content\"', '\"xrRichText\"'), '\"xrSubreport_Involved\"', '\"xrSubreport\"')", "Schedule updated: start of works on 2 April.")]
+    // an item template without the version label, whose style the image captions take
+    [InlineData("UPDATE TemplateReportItems SET TemplateXML = replace(TemplateXML, '\"xrLabelReportItem_LabelVersion\"', '\"xrLabel\"')", "Image 1: Schedule chart")]
+    // the current content prints with the involved template of the current content
+    [InlineData("UPDATE TemplateInvolved SET TemplateXML = replace(TemplateXML, '</DetailBand>', '<XRLabel Name=\"xrLabelMark\" Text=\"Current layout\" SizeF=\"560,40\" /></DetailBand>') WHERE Type = 0", "Current layout")]
+    // an involved template with an attribute label, new involved people highlighted
+    [InlineData("UPDATE TemplateInvolved SET TemplateXML = replace(TemplateXML, '<XRPanel', '<XRLabel Name=\"xrLabelInvolved_AttributeShort\" Text=\"Attr\" SizeF=\"560,40\" /><XRPanel')", "Mr Peter Novak")]
+    public void PrintPdf_OfOtherItemRowsAndTemplates_PrintsTheItems(string aChange, string aExpectedText)
+    {
+        _database.Execute(aChange);
+
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, _folder, "Minutes"));
+        Assert.Contains(aExpectedText, TestFiles.GetPdfText(Path.Combine(_folder, "Minutes.pdf")));
+    }
+
+    [Fact]
+    public void PrintPdf_APostAppointmentAfterANewOne_KeepsTheRescheduleColour()
+    {
+        // both involved people of item 4 are post-appointments; Peter Novak is new in report 002, Anna Berger comes from report 001
+        _database.Execute("UPDATE InvolvedEntities SET IsPostAppointment = 1 WHERE InvolvedEntityID IN (4, 5); UPDATE InvolvedEntities SET ReportID = 1 WHERE InvolvedEntityID = 5");
+
+        Assert.Equal(Status_PrintEngine.None, Print(PrintType.PrintPdf, _folder, "Minutes"));
+        string lXml = TestFiles.GetPdfXml(Path.Combine(_folder, "Minutes.pdf"));
+        Assert.Equal("#0000ff", TextColour(lXml, "(p.a.) 04/02/2024"));
+        // the settings' reschedule colour 139,0,0 (as the PDF rounds it)
+        Assert.Equal("#8a0000", TextColour(lXml, "(p.a.) 03/28/2024"));
+    }
+
     [Fact]
     public void PrintPdf_WithoutSavePathAndName_WritesToTheCollectionPathAndOverwritesTheEarlierPrint()
     {
@@ -231,6 +268,12 @@ public class ReportPrintTests
     {
         ZipFile.ExtractToDirectory(aPath, aPath + "_");
         return string.Join(" ", XDocument.Load(Path.Combine(aPath + "_", "xl", "worksheets", "sheet1.xml")).Descendants().Where(s => !s.HasElements).Select(s => s.Value));
+    }
+
+    private static string TextColour(string aPdfXml, string aText)
+    {
+        string lFont = Regex.Match(aPdfXml, "font=\"(\\d+)\">(<b>)?" + Regex.Escape(aText) + "<").Groups[1].Value;
+        return Regex.Match(aPdfXml, "<fontspec id=\"" + lFont + "\"[^>]* color=\"([^\"]+)\"").Groups[1].Value;
     }
 
     private static void AssertInOrder(string aText, params string[] aParts)

@@ -60,6 +60,18 @@ public class ReportingTests
         Assert.DoesNotContain("Safety helmets", lText);
     }
 
+    [Fact]
+    public void ForReporting_ADeletedItemAloneInItsChapter_IsLeftOut()
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportItems SET IsDeleted = 1 WHERE ReportItemID = 5");
+
+        Assert.Equal(Status_PrintEngine.OK, Print(lDatabase, new List<int> { 4, 5 }, new List<int>(), PrintType.PDF, false, out var lText));
+
+        Assert.Contains("Construction schedule", lText);
+        Assert.DoesNotContain("Facade materials", lText);
+    }
+
     [Theory]
     [InlineData("UPDATE ReportCollectionSettings SET TemplateReportCoreDataID = NULL", Status_PrintEngine.Template_Core_Not_Assigned)]
     [InlineData("UPDATE ReportCollectionSettings SET TemplateChapterID = 99", Status_PrintEngine.Task_Template_Chapter_not_Found)]

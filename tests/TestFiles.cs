@@ -48,6 +48,12 @@ internal static class TestFiles
         return Run("pdftotext", (aPage > 0 ? $"-f {aPage} -l {aPage} " : string.Empty) + $"\"{aPath}\" -");
     }
 
+    public static string GetPdfXml(string aPath)
+    {
+        // the texts with their positions and fonts (font colours included)
+        return Run("pdftohtml", $"-xml -i -stdout \"{aPath}\"");
+    }
+
     public static string GetPdfInfo(string aPath)
     {
         return Run("pdfinfo", $"\"{aPath}\"");
