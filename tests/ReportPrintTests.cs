@@ -119,6 +119,20 @@ public class ReportPrintTests
         }
     }
 
+    [Fact]
+    public void PrintReportPreview_DisposesTheFormerPreviewWithTheReportsItCreated()
+    {
+        Print(PrintType.PrintReportPreview, _folder);
+        var lSources = PrintingStaticMethods.ReportForPreview.Bands[BandKind.Detail].Controls.OfType<XRSubreport>().Select(s => s.ReportSource).ToList();
+        var lDisposed = new List<object>();
+        lSources.ForEach(s => s.Disposed += (o, e) => lDisposed.Add(o));
+
+        Print(PrintType.PrintReportPreview, _folder);
+
+        Assert.NotEmpty(lSources);
+        Assert.All(lSources, s => Assert.Contains(s, lDisposed));
+    }
+
     [Theory]
     [InlineData("ReportCollectionSettings SET TemplateReportCoreDataID = NULL", Status_PrintEngine.TemplateReportCoreDataIDIsNull)]
     [InlineData("ReportCollectionSettings SET TemplateReportCoreDataID = 99", Status_PrintEngine.EmptyTemplateReportCoreData)]

@@ -349,6 +349,10 @@ namespace Gartetix.GartetixX.Printing
                 {
                     this._headerFooterTemplate.Fields.Dispose();
                 }
+            }
+
+            if (disposing)
+            {
                 if (this.BookmarkControl != null)
                 {
                     this.BookmarkControl.Dispose();
