@@ -83,6 +83,24 @@ public class AddressesTests
     }
 
     [Fact]
+    public void AddressList_PrintsTheDefaultPhoneBesideAFaxEntryWithoutNumber()
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE CompanyTelephones SET Number = CASE CompanyTelephoneID WHEN 50 THEN '+49 40 7770100' ELSE NULL END WHERE CompanyID = 50");
+        var lPdf = Path.Combine(lDatabase.Folder, "Addresses.pdf");
+
+        var lExported = MainWindow.Run(() =>
+        {
+            SaveFileDialogUser.Answer(lPdf);
+            var lAddresses = new XtraReportExportPdf(false, null, null, string.Empty);
+            return lAddresses.CreateReportSuccessful && lAddresses.ExportReport(lAddresses);
+        });
+
+        Assert.True(lExported);
+        AssertInOrder(Layout(lPdf), "HANS", "+49 40 7770100", "Hansen Building Services", "Alex Brandt");
+    }
+
+    [Fact]
     public void ProjectAddressList_ExportsTheProjectsCompaniesAndPeopleWithTheirProjectFunctionsHeaderAndFooter()
     {
         var lDatabase = new TestDatabase();

@@ -195,7 +195,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                             if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones != null)
                             {
-                                if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Any(s => s.IsDefault && s.Number == null))
+                                if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Any(s => s.Number == null))
                                 {
                                     foreach (var CompanyTelephone in lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Where(s => s.Number == null))
                                     {
@@ -225,7 +225,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                             if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones != null)
                             {
-                                if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Any(s => s.IsDefault && s.Number == null))
+                                if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Any(s => s.Number == null))
                                 {
                                     foreach (var EmployeeTel in lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Where(s => s.Number == null))
                                     {

@@ -309,7 +309,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                             }
                             if (add.CompanyTelephones != null)
                             {
-                                if (add.CompanyTelephones.Any(s => (s.IsDefault && s.Number == null)))
+                                if (add.CompanyTelephones.Any(s => (s.Number == null)))
                                 {
                                     foreach (var det in add.CompanyTelephones.Where(s => (s.Number == null)))
                                     {
@@ -332,7 +332,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                             }
                             if (emp.EmployeeTelephones != null)
                             {
-                                if (emp.EmployeeTelephones.Any(s => (s.IsDefault && s.Number == null)))
+                                if (emp.EmployeeTelephones.Any(s => (s.Number == null)))
                                 {
                                     foreach (var det in emp.EmployeeTelephones.Where(s => (s.Number == null)))
                                     {
