@@ -101,6 +101,31 @@ public class AddressesTests
     }
 
     [Fact]
+    public void ProjectAddressList_WhenLoadingFails_ExportsNothing()
+    {
+        var lDatabase = new TestDatabase();
+        var lPdf = Path.Combine(lDatabase.Folder, "Project.pdf");
+        Project lProject;
+        ReportCollectionSetting lSetting;
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            lProject = lContext.Projects.First(s => s.ProjectID == 1);
+            lSetting = lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1);
+        }
+        // the database fails while the list loads in the background
+        lDatabase.Execute("DROP TABLE Departments");
+
+        var lSuccessful = MainWindow.Run(() =>
+        {
+            SaveFileDialogUser.Answer(lPdf);
+            return new XtraReportExportPdfProject(new CurrentUserEnvironment(), new LicenceCoreData(), false, new List<int> { 50 }, new List<int> { 50 }, string.Empty, lProject, lSetting).CreateReportSuccessful;
+        });
+
+        Assert.False(lSuccessful);
+        Assert.False(File.Exists(lPdf));
+    }
+
+    [Fact]
     public void ProjectAddressList_ExportsTheProjectsCompaniesAndPeopleWithTheirProjectFunctionsHeaderAndFooter()
     {
         var lDatabase = new TestDatabase();

@@ -138,6 +138,7 @@ namespace Gartetix.GartetixX.Printing
             TaskScheduler uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
             bool userAbort = false;
+            bool lLoadingFailed = false;
             Task.Factory.StartNew(() =>
             {
                 try
@@ -251,6 +252,7 @@ namespace Gartetix.GartetixX.Printing
                 catch (Exception ex)
                 {
                     ErrorLogger.StaticLogger.Log(ErrorLogLevel.Exception, ErrorLogLevel.Exception, this, ex);
+                    lLoadingFailed = true;
                 }
             }).ContinueWith(prevTask =>
             {
@@ -268,7 +270,7 @@ namespace Gartetix.GartetixX.Printing
             }
             else
             {
-                LoadingEntitiesFinished = true;
+                LoadingEntitiesFinished = !lLoadingFailed;
             }
         }
 

@@ -118,6 +118,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
         {
             TaskScheduler lUiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
             var _userAbort = false;
+            var lLoadingFailed = false;
             Task.Factory.StartNew(() =>
             {
                 try
@@ -355,6 +356,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                 catch (Exception ex)
                 {
                     _environment.Log(ErrorLogLevel.Exception, ErrorLogLevel.Exception, this, ex);
+                    lLoadingFailed = true;
                 }
             }).ContinueWith((prevTask) =>
             {
@@ -370,7 +372,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                 MessageDialog.Show(ProLocalization.resMan.GetString("NotificExportCanceled"), ProLocalization.resMan.GetString("NotificPdfExport"));
                 return;
             }
-            LoadingEntitiesFinished = true;
+            LoadingEntitiesFinished = !lLoadingFailed;
         }
 
         private void CreateDatasetProject(bool userAbort)
