@@ -73,7 +73,43 @@ public class ReportingTests
         Assert.Null(lText);
     }
 
-    private static Status_PrintEngine Print(TestDatabase aDatabase, List<int> aItemIds, List<int> aTaskIds, PrintType aPrintType, bool aLoadAllItemsHistory, out string aText)
+    [Fact]
+    public void ForReporting_DifferingTemplatesWithoutItemChainTemplate_PrintTheTasks()
+    {
+        var lDatabase = new TestDatabase();
+        List<TemplateXBase> lTemplates;
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lSetting = lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1);
+            lTemplates = new List<TemplateXBase> { lSetting.TemplateReportCoreData, lSetting.TemplateParticipants, lSetting.TemplateChapter };
+        }
+
+        Assert.Equal(Status_PrintEngine.OK, Print(lDatabase, new List<int> { 4 }, new List<int> { 1 }, PrintType.PDF, false, out var lText, lTemplates));
+        Assert.Contains("Order the site fence", lText);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void PrepareReport_WithoutTheItemOrTheTaskList_PreparesTheOther(bool aWithoutItems)
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lCollection = lContext.ReportCollections.First(s => s.ReportCollectionID == 1);
+            var lSetting = lCollection.ReportCollectionSetting;
+            var lReport = new ReportingComplete(new CurrentUserEnvironment(), new LicenceCoreData(),
+                new List<TemplateXBase> { lSetting.TemplateReportCoreData, lSetting.TemplateParticipants, lSetting.TemplateChapter, lSetting.TemplateReportItemChains },
+                aWithoutItems ? null : lContext.ReportItems.Where(s => s.ReportItemID == 4).ToList(), aWithoutItems ? lContext.TaskItems.Where(s => s.TaskItemID == 1).ToList() : null,
+                lCollection, null, new[] { "Filter one" }, false, PrintType.PDF);
+
+            Assert.True(lReport.PrepareReport(lContext, out _));
+            var lPdf = Path.Combine(TestFiles.CreateTempFolder(), "Reporting.pdf");
+            lReport.ExportToPdf(lPdf, lReport.ExportOptions.Pdf);
+            Assert.Contains(aWithoutItems ? "Order the site fence" : "Schedule updated: start of works on 2 April.", TestFiles.GetPdfText(lPdf));
+        }
+    }
+
+    private static Status_PrintEngine Print(TestDatabase aDatabase, List<int> aItemIds, List<int> aTaskIds, PrintType aPrintType, bool aLoadAllItemsHistory, out string aText, List<TemplateXBase> aDifferingTemplates = null)
     {
         var lFolder = TestFiles.CreateTempFolder();
         using (var lMainForm = new Form())
@@ -83,7 +119,7 @@ public class ReportingTests
             lMainForm.Show();
             var lCollection = lContext.ReportCollections.First(s => s.ReportCollectionID == 1);
             var lStatus = PrintingStaticMethods.EngangeGartetixXPrintEngine_ForReporting(new CurrentUserEnvironment(), new LicenceCoreData(), aItemIds, aTaskIds, lCollection, null,
-                new[] { "Filter one", "Filter two" }, aPrintType, lFolder, "Reporting", lContext, false, aLoadAllItemsHistory, false);
+                new[] { "Filter one", "Filter two" }, aPrintType, lFolder, "Reporting", lContext, false, aLoadAllItemsHistory, false, aDifferingTemplates: aDifferingTemplates);
             var lFile = Directory.GetFiles(lFolder).SingleOrDefault();
             aText = lFile == null ? null
                 : lFile.EndsWith(".pdf") ? TestFiles.GetPdfText(lFile)

@@ -61,8 +61,8 @@ namespace Gartetix.GartetixX.Printing {
 			Collection = aCollectionForPrint;
 			Setting = Collection.ReportCollectionSetting;
 			Project = aProject;
-			ReportItemDataSource = aReportItemDataSource;
-			TaskItemDataSource = aTaskItemDataSource;
+			ReportItemDataSource = aReportItemDataSource ?? new List<ReportItem>();
+			TaskItemDataSource = aTaskItemDataSource ?? new List<TaskItem>();
 			_templates = aTemplates;
 			_listOfFilterStrings = aListOfFilterStrings;
 			_useProgress = aUseProgress;
@@ -516,7 +516,7 @@ namespace Gartetix.GartetixX.Printing {
 				foreach(ReportCollection pReportCollection in pReportCollections.Where(s => pProject.Folders.Select(f => f.FolderID).Contains(s.FolderID)).OrderBy(s => s.Folder.FolderShort).ThenBy(s => s.SortingNumber)) {
 					//Creates a Print for every ReportCollection and Project
 					var pSubReportControl = new XRSubreport();
-					if (_templates.Any(s => s.GetType() == typeof(TemplateChapter))) {
+					if (_templates.Any(s => s.GetType() == typeof(TemplateChapter)) && _templates.Any(s => s.GetType() == typeof(TemplateReportItemChain))) {
 						var pReportCollectionHighestReportCode = ReportItemDataSource.Where(s => s.Report.ReportCollectionID == pReportCollection.ReportCollectionID).ToList();
 						var pHighestReportCode = pReportCollectionHighestReportCode.Max(s => s.Report.ReportCode);
 						var pReportIsATemplate = pReportCollectionHighestReportCode.FirstOrDefault(s => s.Report.ReportCode == pHighestReportCode).Report;
