@@ -642,8 +642,8 @@ namespace Gartetix.GartetixX.Printing {
 
 		#region Dispose
 		protected override void Dispose(Boolean disposing) {
-			if (disposing && (components != null)) {
-				components.Dispose();
+			if (disposing) {
+				components?.Dispose();
 				if (_docServer != null) {
 					_docServer.Dispose();
 				}
