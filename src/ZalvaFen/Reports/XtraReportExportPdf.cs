@@ -138,6 +138,7 @@ namespace Gartetix.GartetixX.Printing
             TaskScheduler uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
 
             bool userAbort = false;
+            bool lLoadingFailed = false;
             Task.Factory.StartNew(() =>
             {
                 try
@@ -195,7 +196,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                             if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones != null)
                             {
-                                if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Any(s => s.IsDefault && s.Number == null))
+                                if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Any(s => s.Number == null))
                                 {
                                     foreach (var CompanyTelephone in lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Where(s => s.Number == null))
                                     {
@@ -225,7 +226,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                             if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones != null)
                             {
-                                if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Any(s => s.IsDefault && s.Number == null))
+                                if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Any(s => s.Number == null))
                                 {
                                     foreach (var EmployeeTel in lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Where(s => s.Number == null))
                                     {
@@ -251,6 +252,7 @@ namespace Gartetix.GartetixX.Printing
                 catch (Exception ex)
                 {
                     ErrorLogger.StaticLogger.Log(ErrorLogLevel.Exception, ErrorLogLevel.Exception, this, ex);
+                    lLoadingFailed = true;
                 }
             }).ContinueWith(prevTask =>
             {
@@ -268,7 +270,7 @@ namespace Gartetix.GartetixX.Printing
             }
             else
             {
-                LoadingEntitiesFinished = true;
+                LoadingEntitiesFinished = !lLoadingFailed;
             }
         }
 
