@@ -50,6 +50,20 @@ public class AgendaTests
         Assert.DoesNotContain("Invitation to site meeting 2", lText);
     }
 
+    [Theory]
+    [InlineData("UPDATE Reports SET FollowUpMeetingReportCode = NULL WHERE ReportID = 3", "attendance at meeting 002 by")]
+    [InlineData("DELETE FROM Reports WHERE ReportID = 3", "attendance at meeting by")]
+    public void EngageGartetixXPrintEngine_Agenda_BeforeTheReport_NumbersTheMeetingAfterTheCollectionsLastReport(string aSql, string aExpected)
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE TextBlockTemplates SET ContentRTF = replace(ContentRTF, 'attendance', 'attendance at meeting <<ReportCode>>') WHERE TextBlockTemplateID = 3; " + aSql);
+        var lFolder = TestFiles.CreateTempFolder();
+
+        Assert.Equal(Status_PrintEngine.OK, PrintAgenda(lDatabase, 2, PrintType.Pdf, lFolder));
+
+        Assert.Contains(aExpected, Regex.Replace(TestFiles.GetPdfText(Path.Combine(lFolder, "Agenda.pdf")), @"\s+", " "));
+    }
+
     [Fact]
     public void EngageGartetixXPrintEngine_Agenda_PicksAFreeNameInTheCollectionPathAndReportsFailures()
     {

@@ -125,7 +125,7 @@ namespace Gartetix.GartetixX.Printing
                 if (string.IsNullOrWhiteSpace(fPredecessor.FollowUpMeetingReportCode))
                 {
                   Int32 fReportNumber = 1;
-                  if (Int32.TryParse(fPredecessor.FollowUpMeetingReportCode, out fReportNumber))
+                  if (Int32.TryParse(fPredecessor.ReportCode, out fReportNumber))
                   {
                     fReportNumber++;
                   }
@@ -145,13 +145,13 @@ namespace Gartetix.GartetixX.Printing
 
               fReport.ReportCode = fReportCode;
 
-              fReport.ReportCreationDate = fPredecessor.FollowUpMeetingDate;
-              fReport.MeetingDate = fPredecessor.FollowUpMeetingDate;
-              fReport.ReportSubject = fPredecessor.FollowUpMeetingReportSubject;
-              fReport.Company = fPredecessor.FollowUpMeetingCompany;
-              fReport.MeetingDateTimeFrom = fPredecessor.FollowUpMeetingDateHourFrom;
-              fReport.MeetingDateTimeTill = fPredecessor.FollowUpMeetingDateHourTill;
-              fReport.MeetingPlace = fPredecessor.FollowUpMeetingMeetingPlace;
+              fReport.ReportCreationDate = fPredecessor?.FollowUpMeetingDate;
+              fReport.MeetingDate = fPredecessor?.FollowUpMeetingDate;
+              fReport.ReportSubject = fPredecessor?.FollowUpMeetingReportSubject;
+              fReport.Company = fPredecessor?.FollowUpMeetingCompany;
+              fReport.MeetingDateTimeFrom = fPredecessor?.FollowUpMeetingDateHourFrom;
+              fReport.MeetingDateTimeTill = fPredecessor?.FollowUpMeetingDateHourTill;
+              fReport.MeetingPlace = fPredecessor?.FollowUpMeetingMeetingPlace;
 
               macroList = fReport.CreateDocumentNumberMacroList(_agenda.ReportCollection.Folder.Project, (_agenda.Report != null) ? _agenda.Report.Predecessor : fPredecessor, _agenda.ReportCollection, _setting.CultureInfoForPrinting, _agenda);
             }
