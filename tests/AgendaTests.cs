@@ -65,6 +65,25 @@ public class AgendaTests
     }
 
     [Fact]
+    public void SubReport_AgendaProjectData_WithoutASetting_PrintsTheInvitedUnderTheColumnHeads()
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lPart = new SubReport_AgendaProjectData(lContext.Agendas.First(s => s.AgendaID == 2).AgendaProjectDatas, null, false, true, 1760, 254);
+
+            Assert.True(lPart.PrepareSubReport(lContext, out _));
+
+            var lPath = Path.Combine(TestFiles.CreateTempFolder(), "invited.pdf");
+            lPart.ExportToPdf(lPath, PrintingStaticMethods.DefaultPdfExportOptions);
+            var lText = TestFiles.GetPdfText(lPath);
+            foreach (var lExpected in new[] { "Short name", "Invited from", "PN", "Site manager", "BARC" })
+            {
+                Assert.Contains(lExpected, lText);
+            }
+        }
+    }
+
+    [Fact]
     public void EngageGartetixXPrintEngine_Agenda_PicksAFreeNameInTheCollectionPathAndReportsFailures()
     {
         var lDatabase = new TestDatabase();

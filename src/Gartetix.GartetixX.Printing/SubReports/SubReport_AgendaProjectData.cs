@@ -162,7 +162,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         // Erzeuge Header-Label...
                         XRControl ctlHeaderLabel = XRControlsGenerator.CreateXRLabel(
-                            text: ProLocalization.resMan.GetString("AgendaPrintLabel_" + ColumnKey, _setting.CultureInfoForPrinting),
+                            text: ProLocalization.resMan.GetString("AgendaPrintLabel_" + ColumnKey, _setting?.CultureInfoForPrinting),
                             alignment: TextAlignment.MiddleLeft,
                             locationfX: AgendaPositionX,
                             locationfY: this.xrLineHeaderTop.BottomF,
