@@ -128,6 +128,32 @@ public class ReportPartsTests
     }
 
     [Theory]
+    [InlineData("<DetailReportBand Name=\"DetailReportHeaderFooter\" Level=\"0\" />")]
+    [InlineData("<PageFooterBand Name=\"PageFooter\" HeightF=\"60\">")]
+    public void PrepareHeaderAndFooter_WithATemplateWithoutTheBand_TakeTheirOwnBandsOfTheTemplate(string aBandStart)
+    {
+        var lDatabase = new TestDatabase();
+        // the band (up to its end) is cut out of the header/footer template
+        var lBandEnd = aBandStart.EndsWith("/>") ? aBandStart : "</PageFooterBand>";
+        lDatabase.Execute($"UPDATE TemplateHeaderFooter SET TemplateXML = substr(TemplateXML, 1, instr(TemplateXML, '{aBandStart}') - 1) || substr(TemplateXML, instr(TemplateXML, '{lBandEnd}') + {lBandEnd.Length})");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lSetting = lReport.ReportCollection.ReportCollectionSetting;
+            var lProject = lReport.ReportCollection.Folder.Project;
+            Assert.DoesNotContain(aBandStart, lSetting.TemplateHeaderFooter.TemplateXML);
+
+            Assert.True(XControllerXtraReportLoad.PrepareHeaderXtraReport(_environment, _licence, lContext, false, lReport, lReport.ReportCollection, lSetting, lProject, out var lHeader, out _, true));
+            Assert.True(XControllerXtraReportLoad.PrepareFooterXtraReports(_environment, _licence, lContext, lReport, lSetting, lProject, null, false, out var lFooter, out _));
+
+            var lHeaderText = Text(Export(lHeader, "header"));
+            Assert.Contains("RIV Office building Riverside", lHeaderText);
+            Assert.DoesNotContain("Licence", lHeaderText);
+            AssertContainsAll(Text(Export(lFooter.Single(), "footer")), "GARTETIX X Licence: Unlicensed copy", "2024-017-002");
+        }
+    }
+
+    [Theory]
     [InlineData(true, "Page: 3 / 7")]
     [InlineData(false, "Page: 1 / 1")]
     public void PrepareFooterXtraReports_InProtocolViewMode_PrintsTheGivenPageNumbers(bool aProtocolView, string aPageText)

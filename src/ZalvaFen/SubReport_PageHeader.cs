@@ -118,7 +118,8 @@ namespace Gartetix.GartetixX.Printing
                 //
                 //Hide the page footer of the template
                 //
-                Bands[BandKind.PageFooter].Visible = false;
+                if( Bands[BandKind.PageFooter] != null )
+                    Bands[BandKind.PageFooter].Visible = false;
 
                 this.Detail.HeightF = 0;
 
@@ -132,7 +133,7 @@ namespace Gartetix.GartetixX.Printing
                     this.Bands.Remove(this.Bands[BandKind.TopMargin]);
                 if( this.Bands[BandKind.BottomMargin] != null )
                     this.Bands.Remove(this.Bands[BandKind.BottomMargin]);
-                if( this.Bands[(BandKind.DetailReport)] != null )
+                if( this.Bands[(BandKind.ReportHeader)] != null )
                     this.Bands.Remove(this.Bands[(BandKind.ReportHeader)]);
                 if( Bands[BandKind.PageFooter] != null )
                     this.Bands.Remove(this.Bands[(BandKind.PageFooter)]);

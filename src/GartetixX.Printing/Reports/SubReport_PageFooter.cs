@@ -103,7 +103,10 @@ namespace Gartetix.GartetixX.Printing
                 }
 
                 //Hide Band
-                Bands[BandKind.PageFooter].Visible = false;
+                if (Bands[BandKind.PageFooter] != null)
+                {
+                    Bands[BandKind.PageFooter].Visible = false;
+                }
 
                 //Additional Hide Details in Detail-Band
                 Detail.HeightF = 0;
