@@ -128,6 +128,42 @@ public class ReportPartsTests
     }
 
     [Theory]
+    [InlineData("core", "Client: City Estates Ltd")]
+    [InlineData("textblocks", "Meeting 002 of project Office building Riverside")]
+    [InlineData("header", "Riverside planning meetings")]
+    public void Parts_WithoutTheOptionalSetting_PrintTheReportsData(string aPart, string aExpected)
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lCollection = lReport.ReportCollection;
+            XtraReport lPart;
+            bool lPrepared;
+            switch (aPart)
+            {
+                case "core":
+                    var lCore = new SubReport_ReportCoreData(_environment, lCollection.ReportCollectionSetting.TemplateReportCoreData, lReport, PrintType.Print);
+                    lPrepared = lCore.PrepareSubReport(lContext, out _);
+                    lPart = lCore;
+                    break;
+                case "textblocks":
+                    var lTextBlocks = new SubReport_TextblockArea(_environment, lReport, TextblockPosition.AtBeginning, false);
+                    lPrepared = lTextBlocks.PrepareSubReport(lContext, out _);
+                    lPart = lTextBlocks;
+                    break;
+                default:
+                    var lHeader = new SubReport_PageHeader(_environment, _licence, null, 1760, 254, lReport, lCollection, lCollection.Folder.Project, false);
+                    lPrepared = lHeader.PrepareSubReport(lContext, out _);
+                    lPart = lHeader;
+                    break;
+            }
+
+            Assert.True(lPrepared);
+            Assert.Contains(aExpected, Text(Export(lPart, aPart)));
+        }
+    }
+
+    [Theory]
     [InlineData("<DetailReportBand Name=\"DetailReportHeaderFooter\" Level=\"0\" />")]
     [InlineData("<PageFooterBand Name=\"PageFooter\" HeightF=\"60\">")]
     public void PrepareHeaderAndFooter_WithATemplateWithoutTheBand_TakeTheirOwnBandsOfTheTemplate(string aBandStart)

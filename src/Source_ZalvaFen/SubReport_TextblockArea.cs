@@ -131,7 +131,7 @@ namespace Gartetix.GartetixX.Printing
                 // Bei Bedarf den Textblock am Anfang ergaenzen, der für den Versand gefilterten Empfänger ausweist
                 if (_position == TextblockPosition.AtBeginning)
                 {
-                    if (_setting.AddFilteredByUserAutomaticTextblock)
+                    if (_setting != null && _setting.AddFilteredByUserAutomaticTextblock)
                     {
                         var lFont = CacheManager.CheckFontCache(String.IsNullOrWhiteSpace(_setting.Font_ParticipantMailing_FontName) ? "Arial" : _setting.Font_ParticipantMailing_FontName, _setting.Font_ParticipantMailing_Size == 0f ? 10f : _setting.Font_ParticipantMailing_Size, true, false, false, false, 1);
 
@@ -377,7 +377,7 @@ namespace Gartetix.GartetixX.Printing
                         lAgenda = lMacroList.Item4;
                     }
 
-                    lDocumentNumbersAndText = _originReport.CreateDocumentNumberMacroList(lProject, lPredecessor, lOwner, _setting.CultureInfoForPrinting, lAgenda);
+                    lDocumentNumbersAndText = _originReport.CreateDocumentNumberMacroList(lProject, lPredecessor, lOwner, _setting?.CultureInfoForPrinting, lAgenda);
 
                     foreach (var lReportTextBlock in _reportTextBlocks)
                     {

@@ -177,7 +177,7 @@ namespace Gartetix.GartetixX.Printing
                 if( _projectId == 0 && _reportCollection != null)
                     _projectId = aContext.Folders.FirstOrDefault(s => s.FolderID == aContext.ReportCollections.FirstOrDefault(r => r.ReportCollectionID == _reportCollection.ReportCollectionID).FolderID).ProjectID;
 
-                if( _setting.PageNumberPosition != PageCounterPositionForReport.NoPageCounter )
+                if( _setting?.PageNumberPosition != PageCounterPositionForReport.NoPageCounter )
                 {
                     if( PageHeader.Controls.Contains(xrPanelHeaderTop) )
                     {
@@ -271,12 +271,12 @@ namespace Gartetix.GartetixX.Printing
                 Project _project = aContext.Projects.Include(s => s.Client).Include(s => s.ProjectAuthor).FirstOrDefault(p => p.ProjectID == this._projectId);
 
                 #region Init Fonts
-                var font = string.IsNullOrWhiteSpace(_setting.Font_Cover_FontName) ? "Arial" : _setting.Font_Cover_FontName;
+                var font = string.IsNullOrWhiteSpace(_setting?.Font_Cover_FontName) ? "Arial" : _setting.Font_Cover_FontName;
                 var fontBold = CacheManager.CheckFontCache(font, 10, true, false, false, false);
                 var font2 = CacheManager.CheckFontCache(font, 8, false, false, false, false);
                 var fontPageInfo = CacheManager.CheckFontCache(font, 6, false, false, false, false);
                 xrPageInfoHeader.Font = fontPageInfo;
-                xrPageInfoHeader.TextFormatString = string.Format("{0}: {{0}} / {{1}}", ProLocalization.resMan.GetString("Page", _setting.CultureInfoForPrinting));
+                xrPageInfoHeader.TextFormatString = string.Format("{0}: {{0}} / {{1}}", ProLocalization.resMan.GetString("Page", _setting?.CultureInfoForPrinting));
                 xrTableCell_Left1.Font = xrTableCell_Right1.Font = fontBold;
                 xrTableCell_Left2.Font = xrTableCell_Right2.Font = font2;
 
@@ -285,7 +285,7 @@ namespace Gartetix.GartetixX.Printing
                 else
                     xrTableCell_Left1.Text = String.Empty;
 
-                xrTableCell_Right1.Text = _currentReport != null ? string.Format("{0} {1}", ProLocalization.resMan.GetString("Number_Colon", _setting.CultureInfoForPrinting), _currentReport.ReportCode) : string.Empty;
+                xrTableCell_Right1.Text = _currentReport != null ? string.Format("{0} {1}", ProLocalization.resMan.GetString("Number_Colon", _setting?.CultureInfoForPrinting), _currentReport.ReportCode) : string.Empty;
 
                 if( _currentReport != null && _currentReport.MeetingDate != null)
                 {
@@ -301,12 +301,12 @@ namespace Gartetix.GartetixX.Printing
                             meetingDate += _currentReport.MeetingDate.Value.ToShortDateString();
                         }
 
-                        xrTableCell_Right1.Text += string.Format(" {0} {1}", ProLocalization.resMan.GetString("On", _setting.CultureInfoForPrinting), meetingDate);
+                        xrTableCell_Right1.Text += string.Format(" {0} {1}", ProLocalization.resMan.GetString("On", _setting?.CultureInfoForPrinting), meetingDate);
                     }
                 }
 
-                xrTableCell_Left2.Text = string.Format("{0}: {1}", ProLocalization.resMan.GetString("Project", _setting.CultureInfoForPrinting), _project.ProjectLong);
-                xrTableCell_Right2.Text = string.Format("{0}-{1} {2}", ProLocalization.resMan.GetString("Project", _setting.CultureInfoForPrinting), ProLocalization.resMan.GetString("Number_Colon", _setting.CultureInfoForPrinting), _project.ProjectShort);
+                xrTableCell_Left2.Text = string.Format("{0}: {1}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), _project.ProjectLong);
+                xrTableCell_Right2.Text = string.Format("{0}-{1} {2}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), ProLocalization.resMan.GetString("Number_Colon", _setting?.CultureInfoForPrinting), _project.ProjectShort);
 
                 xrTableHeaderContent.Padding = PaddingInfo.Empty;
                 xrTableHeaderContent.AdjustSize();
@@ -401,13 +401,13 @@ namespace Gartetix.GartetixX.Printing
                     {
                         if( _prepareForProtocollView && _protocollViewCurrentPage != null && _protocollViewMaxPage != null )
                         {
-                            (xrPageInfo as XRPageInfo).TextFormatString = ProLocalization.resMan.GetString("Page", _setting.CultureInfoForPrinting) + ": " + _protocollViewCurrentPage + " / " + _protocollViewMaxPage;
+                            (xrPageInfo as XRPageInfo).TextFormatString = ProLocalization.resMan.GetString("Page", _setting?.CultureInfoForPrinting) + ": " + _protocollViewCurrentPage + " / " + _protocollViewMaxPage;
                         }
                         else
                         {
                             (xrPageInfo as XRPageInfo).TextFormatString = string.Format("{0}: {{0}} / {{1}}", ProLocalization.resMan.GetString("Page",
 
-_setting.CultureInfoForPrinting));
+_setting?.CultureInfoForPrinting));
                         }
                     }
                 }
@@ -451,7 +451,7 @@ _setting.CultureInfoForPrinting));
 
                     if( !PageHeader.Controls.Contains(xrPanelHeaderTop) )
                     {
-                        if( _setting.PageNumberPosition == PageCounterPositionForReport.NoPageCounter )
+                        if( _setting?.PageNumberPosition == PageCounterPositionForReport.NoPageCounter )
                         {
                             PageHeader.Controls.Add(xrPanelHeaderTop);
                         }
@@ -490,7 +490,7 @@ _setting.CultureInfoForPrinting));
                     }
                 }
 
-                if( !_setting.PrintHeaderRepeatedlyOnEachSide && _iterationsForHeaderContent > _doNotPrintHeaderUntilPage && _subReportHeaderImage != null && PageHeader.Controls.Contains(_subReportHeaderImage) )
+                if( _setting?.PrintHeaderRepeatedlyOnEachSide != true && _iterationsForHeaderContent > _doNotPrintHeaderUntilPage && _subReportHeaderImage != null && PageHeader.Controls.Contains(_subReportHeaderImage) )
                 {
                     xrPanelHeaderBottom.HeightF = 0;
                     Single allHeights = 0;
@@ -555,7 +555,7 @@ _setting.CultureInfoForPrinting));
                     _headerImage.ResetIterations();
                 }
 
-                if( PageHeader.Controls.Contains(xrPanelHeaderTop) && _setting.PageNumberPosition == PageCounterPositionForReport.NoPageCounter )
+                if( PageHeader.Controls.Contains(xrPanelHeaderTop) && _setting?.PageNumberPosition == PageCounterPositionForReport.NoPageCounter )
                 {
                     PageHeader.Controls.Remove(xrPanelHeaderTop);
                 }

@@ -94,7 +94,7 @@ namespace Gartetix.GartetixX.Printing
 
             _dependencies = new HashSet<TemplateControlDependency>(_template.TemplateControlDependencies);
 
-            string lReportCoreDataFont = string.IsNullOrWhiteSpace(_setting.Font_Cover_FontName) ? "Arial" : _setting.Font_Cover_FontName;
+            string lReportCoreDataFont = string.IsNullOrWhiteSpace(_setting?.Font_Cover_FontName) ? "Arial" : _setting.Font_Cover_FontName;
 
             //set config to controls
             foreach (XRLabel lControl in Bands[BandKind.Detail].Controls)
@@ -118,12 +118,12 @@ namespace Gartetix.GartetixX.Printing
                 switch (lControl.Text)
                 {
                     case "10101040000":
-                        if (_setting.PrintProjectShortOnCover) lControl.Text = _originReport?.ReportCollection?.Folder?.Project?.ProjectLong;
+                        if (_setting?.PrintProjectShortOnCover == true) lControl.Text = _originReport?.ReportCollection?.Folder?.Project?.ProjectLong;
                         else lControl.Visible = false;
                         break;
 
                     case "10101060000":
-                        if (_setting.PrintProjectDescriptionOnCover) lControl.Text = _originReport?.ReportCollection?.Folder?.Project?.ProjectDescription;
+                        if (_setting?.PrintProjectDescriptionOnCover == true) lControl.Text = _originReport?.ReportCollection?.Folder?.Project?.ProjectDescription;
                         else lControl.Visible = false;
                         break;
 

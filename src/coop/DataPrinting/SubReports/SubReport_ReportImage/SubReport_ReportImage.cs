@@ -131,7 +131,7 @@ namespace Gartetix.GartetixX.Printing {
 					}
 				}
 
-				if (_imagePosition == HeaderOrFooter.Header && _setting.PrintAuthorAddressOnCover || _imagePosition == HeaderOrFooter.Footer && _setting.PrintCompanyNameOnEachPage) {
+				if (_imagePosition == HeaderOrFooter.Header && _setting?.PrintAuthorAddressOnCover == true || _imagePosition == HeaderOrFooter.Footer && _setting?.PrintCompanyNameOnEachPage == true) {
 					int? lProjectAuthorId = aContext.Projects.FirstOrDefault(s => s.ProjectID == _projectId).ProjectAuthorID;
 					if (lProjectAuthorId != null) {
 						_authorAddress = new string[4];
