@@ -190,6 +190,21 @@ public class ReportPartsTests
     }
 
     [Theory]
+    [InlineData(TextblockPosition.AtTheEnd, false)]
+    [InlineData(TextblockPosition.BeforeItems, true)]
+    public void PrepareTextblockAreaXtraReport_MarksAnAreaWithoutTextBlocksEmpty(TextblockPosition aPosition, bool aEmpty)
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+
+            Assert.True(XControllerXtraReportLoad.PrepareTextblockAreaXtraReport(_environment, lContext, lReport, aPosition, lReport.ReportCollection.ReportCollectionSetting, false, out var lPart, out _));
+
+            Assert.Equal(aEmpty, ((SubReport_TextblockArea)lPart).SubReportIsEmpty);
+        }
+    }
+
+    [Theory]
     [InlineData(true, "Page: 3 / 7")]
     [InlineData(false, "Page: 1 / 1")]
     public void PrepareFooterXtraReports_InProtocolViewMode_PrintsTheGivenPageNumbers(bool aProtocolView, string aPageText)

@@ -120,7 +120,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                     _reportTextBlocks = new List<Data.ReportTextBlock>();
                 }
-                else
+                else if (_reportTextBlocks.Any())
                 {
                     lReportTextBlockCollectionChanged = true;
                 }
