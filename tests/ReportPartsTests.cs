@@ -205,6 +205,39 @@ public class ReportPartsTests
     }
 
     [Theory]
+    [InlineData("image", 0, 5, 50)]
+    [InlineData("agenda", 0, 5, 50)]
+    [InlineData("agenda", 1, 0, 680)]
+    public void HeaderImages_StandWhereTheirAlignmentAndPaddingInMillimetresPutThem(string aPart, int aAlignment, int aPaddingLeftInMM, float aExpectedX)
+    {
+        var lDatabase = new TestDatabase();
+        // the collection's header image is 40 mm wide
+        lDatabase.Execute($"UPDATE ReportCollectionHeaderFooterImages SET HorizontalAlignment = {aAlignment}, ImagePaddingLeftPrintInMM = {aPaddingLeftInMM} WHERE ReportCollectionHeaderFooterImageID = 1");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lCollection = lReport.ReportCollection;
+            XtraReport lPart;
+            if (aPart == "image")
+            {
+                var lImage = new SubReport_ReportImage(_environment, 1760, 254, lCollection.ReportCollectionID, lCollection.Folder.ProjectID, HeaderOrFooter.Header, lCollection.ReportCollectionSetting);
+                Assert.True(lImage.PrepareSubReport(lContext, out _));
+                lPart = lImage;
+            }
+            else
+            {
+                var lHeader = new SubReport_PreviewAgendaHeader(_environment, 1760, 254, lCollection, "Invitation", "18/03/2024", "09:00", "11:00");
+                Assert.True(lHeader.PreparePreview(lContext, out _));
+                lPart = lHeader;
+            }
+
+            Assert.Equal(1, CountImages(Export(lPart, aPart)));
+
+            Assert.Equal(aExpectedX, lPart.Bands[BandKind.Detail].Controls.OfType<XRPictureBox>().Single().LocationF.X, 1);
+        }
+    }
+
+    [Theory]
     [InlineData(true, "Page: 3 / 7")]
     [InlineData(false, "Page: 1 / 1")]
     public void PrepareFooterXtraReports_InProtocolViewMode_PrintsTheGivenPageNumbers(bool aProtocolView, string aPageText)

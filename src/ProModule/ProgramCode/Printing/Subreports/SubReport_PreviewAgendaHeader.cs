@@ -147,11 +147,11 @@ namespace Gartetix.GartetixX.Printing {
                 switch (_image.HorizontalAlignment)
                 {
                     case Alignment.Left:
-                        imgPoint = new PointF(_image.ImagePaddingLeftPrintInMM, 0);
+                        imgPoint = new PointF(_image.ImagePaddingLeftPrintInMM * 10, 0);
                         break;
                     case Alignment.Center:
                         imgPoint = new PointF(
-                            Convert.ToSingle(_reportPageContentWidth / 2d - ((_image.ImageWidthPrintInMM / 10d) / 2d)),
+                            Convert.ToSingle(_reportPageContentWidth / 2d - ((_image.ImageWidthPrintInMM * 10d) / 2d)),
                             0);
                         break;
                     case Alignment.Right:
