@@ -1,3 +1,4 @@
+using DevExpress.XtraReports.UI;
 using DevExpress.XtraRichEdit;
 
 using Gartetix.GartetixX.Data;
@@ -71,6 +72,34 @@ public class ReportingTests
 
         Assert.Equal(aExpected, Print(lDatabase, new List<int> { 4 }, new List<int> { 1 }, PrintType.PDF, false, out var lText));
         Assert.Null(lText);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ReportingHeader_WithoutACreatorName_PrintsTheHeaderWithoutTheCreatedByCells(bool aWithSetting)
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportCollectionSettings SET CreatorName = NULL");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lCollection = lContext.ReportCollections.First(s => s.ReportCollectionID == 1);
+            var lHeader = new SubReport_ReportingHeader(new[] { "Filter one" }, 1760, 254, lCollection.Folder.Project, aWithSetting ? lCollection.ReportCollectionSetting : null);
+
+            Assert.True(lHeader.PrepareSubReport(lContext, out _));
+
+            var lText = Export(lHeader);
+            Assert.Contains("Office building Riverside", lText);
+            Assert.Contains("Filter one", lText);
+            Assert.DoesNotContain("CreatedBy", lText);
+        }
+    }
+
+    private static string Export(XtraReport aReport)
+    {
+        var lPath = Path.Combine(TestFiles.CreateTempFolder(), "part.pdf");
+        aReport.ExportToPdf(lPath, PrintingStaticMethods.DefaultPdfExportOptions);
+        return TestFiles.GetPdfText(lPath);
     }
 
     private static Status_PrintEngine Print(TestDatabase aDatabase, List<int> aItemIds, List<int> aTaskIds, PrintType aPrintType, bool aLoadAllItemsHistory, out string aText)

@@ -66,10 +66,14 @@ namespace Gartetix.GartetixX.Printing
                 ProjectShortLabel.Text                  = ProLocalization.resMan.GetString("ProjectNumberShort") + ":";
                 ProjectShortValue.Text                  = _project.ProjectShort;
 
-                if (!string.IsNullOrWhiteSpace(_setting.CreatorName))
+                if (!string.IsNullOrWhiteSpace(_setting?.CreatorName))
                 {
                     CreatedByLabel.Text                  = ProLocalization.resMan.GetString("CreatedBy") + ":";
                     CreatedByValue.Text                  = _setting.CreatorName;
+                }
+                else
+                {
+                    CreatedByLabel.Text                  = CreatedByValue.Text = string.Empty;
                 }
 
                 if (_filterText.Any())
@@ -92,7 +96,7 @@ namespace Gartetix.GartetixX.Printing
                 xrTableHeaderContent.WidthF             = _reportPageContentWidth;
 
                 // If "Start items on cover" has been picked, remove any pageBreaks from the cover-page.
-                if (_setting.Reporting_StartItemsOnCover == true)
+                if (_setting?.Reporting_StartItemsOnCover == true)
                 {
                     xrPageBreakReporting.Visible = false;
                 }
