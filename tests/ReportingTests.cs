@@ -95,6 +95,32 @@ public class ReportingTests
         }
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TaskImages_StandCentredInTheirColumns(bool aWithSetting)
+    {
+        var lDatabase = new TestDatabase();
+        // 20, 100 (wider than its column of 88 mm) and 30 mm wide, two in a row
+        lDatabase.Execute("INSERT INTO TaskImages (TaskItemImageID, TaskItemID, BinaryImageID, Code, SortingNumber, ImageNameCustomized, ModifiedImageWidthInMM, ModifiedImageHeightInMM, IsDeleted) VALUES " +
+            "(40, 40, 1, 'P-1', 1, 'Ramp 1', 20, 10, 0), (41, 40, 2, 'P-2', 2, 'Ramp 2', 100, 30, 0), (42, 40, 3, 'P-3', 3, 'Ramp 3', 30, 10, 0)");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lImages = new SubReport_TaskImages(new CurrentUserEnvironment(), 1760, 0, aWithSetting ? lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1) : null);
+            Assert.True(lImages.PrepareSubReport(out _));
+            // the task item as the master report the images take their row from
+            var lDetail = new DetailBand();
+            lDetail.Controls.Add(new XRSubreport { ReportSource = lImages });
+            var lTaskItem = new XtraReport { DataSource = lContext.TaskItems.Where(s => s.TaskItemID == 40).ToList() };
+            lTaskItem.Bands.Add(lDetail);
+
+            Assert.Contains("P-3 Ramp 3", Export(lTaskItem));
+
+            var lPictures = lImages.FindControl("xrPanel_TaskItemImages", true).Controls.OfType<XRPictureBox>();
+            Assert.Equal(new[] { 340F, 880F, 290F }, lPictures.Select(s => s.LocationF.X));
+        }
+    }
+
     private static string Export(XtraReport aReport)
     {
         var lPath = Path.Combine(TestFiles.CreateTempFolder(), "part.pdf");

@@ -71,7 +71,8 @@ namespace Gartetix.GartetixX.Printing
         {
             aStatus = Status_PrintEngine.Ok;
 
-            _defaultFont = new Font(_setting.Font_TextAndHeader_FontName, _setting.Font_TextAndHeader_Size);
+            if (_setting != null)
+                _defaultFont = new Font(_setting.Font_TextAndHeader_FontName, _setting.Font_TextAndHeader_Size);
 
 
             if (aStatus != Status_PrintEngine.Ok) return false;
@@ -170,10 +171,10 @@ namespace Gartetix.GartetixX.Printing
                                         _imageWidthInPx, 0.0f, ImageSizeMode.Squeeze, true, true);
 
 
-                                    _position = new PointF(((_imageWidthInPx - _imagePictureBox.WidthF) / 2.0f) + _position.X, _position.Y);
+                                    PointF _imagePosition = new PointF(((_imageWidthInPx - _imagePictureBox.WidthF) / 2.0f) + _position.X, _position.Y);
 
                                     _imagePictureBox.ImageAlignment = ImageAlignment.MiddleCenter;
-                                    if (i % 2 == 0)
+                                    if (i % _imagesPerRow == 0)
                                     {
                                         _imagePictureBox.Padding = new PaddingInfo(0, 5, 0, 0);
                                         xrPictureboxCache1 = _imagePictureBox;
@@ -196,7 +197,7 @@ namespace Gartetix.GartetixX.Printing
                                         xrPictureboxCache1 = null;
                                     }
 
-                                    _imagePictureBox.LocationF = _position;
+                                    _imagePictureBox.LocationF = _imagePosition;
 
                                     XRLabel _imageDescriptionLabel = XRControlsGenerator.CreateXRLabel(_pictureLabelTxt, TextAlignment.MiddleCenter,
                                         _imagePictureBox.LocationF.X, _imagePictureBox.HeightF + _position.Y, _imagePictureBox.WidthF, new PaddingInfo(0, 0, 0, 0), 0.0f, "");
@@ -220,7 +221,7 @@ namespace Gartetix.GartetixX.Printing
                                     _imageDescriptionLabel.Name = "xrLabel_TaskItemImage#" + _imageNummer.ToString("D3");
 
 
-                                    if (i % 2 == 0)
+                                    if (i % _imagesPerRow == 0)
                                     {
                                         xrLabelPictureDescriptionCache1 = _imageDescriptionLabel;
                                     }
