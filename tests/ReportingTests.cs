@@ -121,6 +121,19 @@ public class ReportingTests
         }
     }
 
+    [Fact]
+    public void TaskProjectFolder_WithoutProjects_PreparesAlsoWithANewPageForEachChapter()
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportCollectionSettings SET StartNewPageForEachChapter = 1");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lFolder = new SubReport_TaskProjectFolder(new CurrentUserEnvironment(), null, 1760, new XRControlStyle(), lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1));
+
+            Assert.True(lFolder.PrepareSubReport(out _));
+        }
+    }
+
     private static string Export(XtraReport aReport)
     {
         var lPath = Path.Combine(TestFiles.CreateTempFolder(), "part.pdf");

@@ -118,7 +118,7 @@ namespace Gartetix.GartetixX.Printing
             //----
             if (_setting != null && _setting.StartNewPageForEachChapter && _pageBreak != null && !Detail.Controls.Contains(_pageBreak))
             {
-                if(_projectDataSource.Count() > 2)
+                if(_projectDataSource?.Count() > 2)
                 {
                     _pageBreak.Visible = false;
                 }
