@@ -178,7 +178,7 @@ namespace Gartetix.GartetixX.Printing
 
                     #region Fonts and Styles
 
-                    Font lDefaultFontFooter = new Font("Arial", 6, FontStyle.Bold, GraphicsUnit.Point);
+                    using Font lDefaultFontFooter = new Font("Arial", 6, FontStyle.Bold, GraphicsUnit.Point);
                     xrLabelProjectAuthor.Font = (DXFont)lDefaultFontFooter;
                     xrTableFooterCellLeft.Font = xrTableFooterCellMiddle.Font = xrTableFooterCellRight.Font = (DXFont)lDefaultFontFooter;
 

@@ -372,8 +372,8 @@ namespace Gartetix.GartetixX.Printing {
 			if (_disposed)
 				return;
 
-			if (disposing && (components != null)) {
-				components.Dispose();
+			if (disposing) {
+				components?.Dispose();
 
 				//Release references to objects for GC
 				if (_richEditDocumentServer != null) {

@@ -60,15 +60,15 @@ public class SubReport_TaskItem : XtraReport
         lXrFontComment = new Font(lXrFontTitle.FontFamily, _setting.Font_ShortAndCode_Size);
         if (_setting.Font_ShortAndCode_Bold)
         {
-            lXrFontComment = new Font(lXrFontComment, lXrFontComment.Style ^ FontStyle.Bold);
+            using (Font lReplacedFont = lXrFontComment) lXrFontComment = new Font(lReplacedFont, lReplacedFont.Style ^ FontStyle.Bold);
         }
         if (_setting.Font_ShortAndCode_Italic)
         {
-            lXrFontComment = new Font(lXrFontComment, lXrFontComment.Style ^ FontStyle.Italic);
+            using (Font lReplacedFont = lXrFontComment) lXrFontComment = new Font(lReplacedFont, lReplacedFont.Style ^ FontStyle.Italic);
         }
         if (_setting.Font_ShortAndCode_Underline)
         {
-            lXrFontComment = new Font(lXrFontComment, lXrFontComment.Style ^ FontStyle.Underline);
+            using (Font lReplacedFont = lXrFontComment) lXrFontComment = new Font(lReplacedFont, lReplacedFont.Style ^ FontStyle.Underline);
         }
 
         lXrLabel_TaskItemCode = this.Bands[BandKind.Detail].FindControl("xrLabel_TaskItemCode", true) as DevExpress.XtraReports.UI.XRLabel;
@@ -273,6 +273,7 @@ public class SubReport_TaskItem : XtraReport
                     PrintingStaticMethods.RichEditDocumentServerForItems, _setting);
 
                 i = 3;
+                _rtfModRetry = 0;
 
                 return PrintingStaticMethods.RichEditDocumentServerForItems.RtfText;
             }
