@@ -50,6 +50,39 @@ public class AgendaTests
         Assert.DoesNotContain("Invitation to site meeting 2", lText);
     }
 
+    [Theory]
+    [InlineData("UPDATE Reports SET FollowUpMeetingReportCode = NULL WHERE ReportID = 3", "attendance at meeting 002 by")]
+    [InlineData("DELETE FROM Reports WHERE ReportID = 3", "attendance at meeting by")]
+    public void EngageGartetixXPrintEngine_Agenda_BeforeTheReport_NumbersTheMeetingAfterTheCollectionsLastReport(string aSql, string aExpected)
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE TextBlockTemplates SET ContentRTF = replace(ContentRTF, 'attendance', 'attendance at meeting <<ReportCode>>') WHERE TextBlockTemplateID = 3; " + aSql);
+        var lFolder = TestFiles.CreateTempFolder();
+
+        Assert.Equal(Status_PrintEngine.OK, PrintAgenda(lDatabase, 2, PrintType.Pdf, lFolder));
+
+        Assert.Contains(aExpected, Regex.Replace(TestFiles.GetPdfText(Path.Combine(lFolder, "Agenda.pdf")), @"\s+", " "));
+    }
+
+    [Fact]
+    public void SubReport_AgendaProjectData_WithoutASetting_PrintsTheInvitedUnderTheColumnHeads()
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lPart = new SubReport_AgendaProjectData(lContext.Agendas.First(s => s.AgendaID == 2).AgendaProjectDatas, null, false, true, 1760, 254);
+
+            Assert.True(lPart.PrepareSubReport(lContext, out _));
+
+            var lPath = Path.Combine(TestFiles.CreateTempFolder(), "invited.pdf");
+            lPart.ExportToPdf(lPath, PrintingStaticMethods.DefaultPdfExportOptions);
+            var lText = TestFiles.GetPdfText(lPath);
+            foreach (var lExpected in new[] { "Short name", "Invited from", "PN", "Site manager", "BARC" })
+            {
+                Assert.Contains(lExpected, lText);
+            }
+        }
+    }
+
     [Fact]
     public void EngageGartetixXPrintEngine_Agenda_PicksAFreeNameInTheCollectionPathAndReportsFailures()
     {

@@ -128,6 +128,116 @@ public class ReportPartsTests
     }
 
     [Theory]
+    [InlineData("core", "Client: City Estates Ltd")]
+    [InlineData("textblocks", "Meeting 002 of project Office building Riverside")]
+    [InlineData("header", "Riverside planning meetings")]
+    public void Parts_WithoutTheOptionalSetting_PrintTheReportsData(string aPart, string aExpected)
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lCollection = lReport.ReportCollection;
+            XtraReport lPart;
+            bool lPrepared;
+            switch (aPart)
+            {
+                case "core":
+                    var lCore = new SubReport_ReportCoreData(_environment, lCollection.ReportCollectionSetting.TemplateReportCoreData, lReport, PrintType.Print);
+                    lPrepared = lCore.PrepareSubReport(lContext, out _);
+                    lPart = lCore;
+                    break;
+                case "textblocks":
+                    var lTextBlocks = new SubReport_TextblockArea(_environment, lReport, TextblockPosition.AtBeginning, false);
+                    lPrepared = lTextBlocks.PrepareSubReport(lContext, out _);
+                    lPart = lTextBlocks;
+                    break;
+                default:
+                    var lHeader = new SubReport_PageHeader(_environment, _licence, null, 1760, 254, lReport, lCollection, lCollection.Folder.Project, false);
+                    lPrepared = lHeader.PrepareSubReport(lContext, out _);
+                    lPart = lHeader;
+                    break;
+            }
+
+            Assert.True(lPrepared);
+            Assert.Contains(aExpected, Text(Export(lPart, aPart)));
+        }
+    }
+
+    [Theory]
+    [InlineData("<DetailReportBand Name=\"DetailReportHeaderFooter\" Level=\"0\" />")]
+    [InlineData("<PageFooterBand Name=\"PageFooter\" HeightF=\"60\">")]
+    public void PrepareHeaderAndFooter_WithATemplateWithoutTheBand_TakeTheirOwnBandsOfTheTemplate(string aBandStart)
+    {
+        var lDatabase = new TestDatabase();
+        // the band (up to its end) is cut out of the header/footer template
+        var lBandEnd = aBandStart.EndsWith("/>") ? aBandStart : "</PageFooterBand>";
+        lDatabase.Execute($"UPDATE TemplateHeaderFooter SET TemplateXML = substr(TemplateXML, 1, instr(TemplateXML, '{aBandStart}') - 1) || substr(TemplateXML, instr(TemplateXML, '{lBandEnd}') + {lBandEnd.Length})");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lSetting = lReport.ReportCollection.ReportCollectionSetting;
+            var lProject = lReport.ReportCollection.Folder.Project;
+            Assert.DoesNotContain(aBandStart, lSetting.TemplateHeaderFooter.TemplateXML);
+
+            Assert.True(XControllerXtraReportLoad.PrepareHeaderXtraReport(_environment, _licence, lContext, false, lReport, lReport.ReportCollection, lSetting, lProject, out var lHeader, out _, true));
+            Assert.True(XControllerXtraReportLoad.PrepareFooterXtraReports(_environment, _licence, lContext, lReport, lSetting, lProject, null, false, out var lFooter, out _));
+
+            var lHeaderText = Text(Export(lHeader, "header"));
+            Assert.Contains("RIV Office building Riverside", lHeaderText);
+            Assert.DoesNotContain("Licence", lHeaderText);
+            AssertContainsAll(Text(Export(lFooter.Single(), "footer")), "GARTETIX X Licence: Unlicensed copy", "2024-017-002");
+        }
+    }
+
+    [Theory]
+    [InlineData(TextblockPosition.AtTheEnd, false)]
+    [InlineData(TextblockPosition.BeforeItems, true)]
+    public void PrepareTextblockAreaXtraReport_MarksAnAreaWithoutTextBlocksEmpty(TextblockPosition aPosition, bool aEmpty)
+    {
+        using (var lContext = new TestDatabase().OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+
+            Assert.True(XControllerXtraReportLoad.PrepareTextblockAreaXtraReport(_environment, lContext, lReport, aPosition, lReport.ReportCollection.ReportCollectionSetting, false, out var lPart, out _));
+
+            Assert.Equal(aEmpty, ((SubReport_TextblockArea)lPart).SubReportIsEmpty);
+        }
+    }
+
+    [Theory]
+    [InlineData("image", 0, 5, 50)]
+    [InlineData("agenda", 0, 5, 50)]
+    [InlineData("agenda", 1, 0, 680)]
+    public void HeaderImages_StandWhereTheirAlignmentAndPaddingInMillimetresPutThem(string aPart, int aAlignment, int aPaddingLeftInMM, float aExpectedX)
+    {
+        var lDatabase = new TestDatabase();
+        // the collection's header image is 40 mm wide
+        lDatabase.Execute($"UPDATE ReportCollectionHeaderFooterImages SET HorizontalAlignment = {aAlignment}, ImagePaddingLeftPrintInMM = {aPaddingLeftInMM} WHERE ReportCollectionHeaderFooterImageID = 1");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lReport = lContext.Reports.First(s => s.ReportID == 2);
+            var lCollection = lReport.ReportCollection;
+            XtraReport lPart;
+            if (aPart == "image")
+            {
+                var lImage = new SubReport_ReportImage(_environment, 1760, 254, lCollection.ReportCollectionID, lCollection.Folder.ProjectID, HeaderOrFooter.Header, lCollection.ReportCollectionSetting);
+                Assert.True(lImage.PrepareSubReport(lContext, out _));
+                lPart = lImage;
+            }
+            else
+            {
+                var lHeader = new SubReport_PreviewAgendaHeader(_environment, 1760, 254, lCollection, "Invitation", "18/03/2024", "09:00", "11:00");
+                Assert.True(lHeader.PreparePreview(lContext, out _));
+                lPart = lHeader;
+            }
+
+            Assert.Equal(1, CountImages(Export(lPart, aPart)));
+
+            Assert.Equal(aExpectedX, lPart.Bands[BandKind.Detail].Controls.OfType<XRPictureBox>().Single().LocationF.X, 1);
+        }
+    }
+
+    [Theory]
     [InlineData(true, "Page: 3 / 7")]
     [InlineData(false, "Page: 1 / 1")]
     public void PrepareFooterXtraReports_InProtocolViewMode_PrintsTheGivenPageNumbers(bool aProtocolView, string aPageText)

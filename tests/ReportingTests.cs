@@ -1,3 +1,4 @@
+using DevExpress.XtraReports.UI;
 using DevExpress.XtraRichEdit;
 
 using Gartetix.GartetixX.Data;
@@ -103,6 +104,27 @@ public class ReportingTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
+    public void ReportingHeader_WithoutACreatorName_PrintsTheHeaderWithoutTheCreatedByCells(bool aWithSetting)
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportCollectionSettings SET CreatorName = NULL");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lCollection = lContext.ReportCollections.First(s => s.ReportCollectionID == 1);
+            var lHeader = new SubReport_ReportingHeader(new[] { "Filter one" }, 1760, 254, lCollection.Folder.Project, aWithSetting ? lCollection.ReportCollectionSetting : null);
+
+            Assert.True(lHeader.PrepareSubReport(lContext, out _));
+
+            var lText = Export(lHeader);
+            Assert.Contains("Office building Riverside", lText);
+            Assert.Contains("Filter one", lText);
+            Assert.DoesNotContain("CreatedBy", lText);
+        }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
     public void PrepareReport_WithoutTheItemOrTheTaskList_PreparesTheOther(bool aWithoutItems)
     {
         using (var lContext = new TestDatabase().OpenEntities())
@@ -119,6 +141,52 @@ public class ReportingTests
             lReport.ExportToPdf(lPdf, lReport.ExportOptions.Pdf);
             Assert.Contains(aWithoutItems ? "Order the site fence" : "Schedule updated: start of works on 2 April.", TestFiles.GetPdfText(lPdf));
         }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TaskImages_StandCentredInTheirColumns(bool aWithSetting)
+    {
+        var lDatabase = new TestDatabase();
+        // 20, 100 (wider than its column of 88 mm) and 30 mm wide, two in a row
+        lDatabase.Execute("INSERT INTO TaskImages (TaskItemImageID, TaskItemID, BinaryImageID, Code, SortingNumber, ImageNameCustomized, ModifiedImageWidthInMM, ModifiedImageHeightInMM, IsDeleted) VALUES " +
+            "(40, 40, 1, 'P-1', 1, 'Ramp 1', 20, 10, 0), (41, 40, 2, 'P-2', 2, 'Ramp 2', 100, 30, 0), (42, 40, 3, 'P-3', 3, 'Ramp 3', 30, 10, 0)");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lImages = new SubReport_TaskImages(new CurrentUserEnvironment(), 1760, 0, aWithSetting ? lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1) : null);
+            Assert.True(lImages.PrepareSubReport(out _));
+            // the task item as the master report the images take their row from
+            var lDetail = new DetailBand();
+            lDetail.Controls.Add(new XRSubreport { ReportSource = lImages });
+            var lTaskItem = new XtraReport { DataSource = lContext.TaskItems.Where(s => s.TaskItemID == 40).ToList() };
+            lTaskItem.Bands.Add(lDetail);
+
+            Assert.Contains("P-3 Ramp 3", Export(lTaskItem));
+
+            var lPictures = lImages.FindControl("xrPanel_TaskItemImages", true).Controls.OfType<XRPictureBox>();
+            Assert.Equal(new[] { 340F, 880F, 290F }, lPictures.Select(s => s.LocationF.X));
+        }
+    }
+
+    [Fact]
+    public void TaskProjectFolder_WithoutProjects_PreparesAlsoWithANewPageForEachChapter()
+    {
+        var lDatabase = new TestDatabase();
+        lDatabase.Execute("UPDATE ReportCollectionSettings SET StartNewPageForEachChapter = 1");
+        using (var lContext = lDatabase.OpenEntities())
+        {
+            var lFolder = new SubReport_TaskProjectFolder(new CurrentUserEnvironment(), null, 1760, new XRControlStyle(), lContext.ReportCollectionSettings.First(s => s.ReportCollectionSettingID == 1));
+
+            Assert.True(lFolder.PrepareSubReport(out _));
+        }
+    }
+
+    private static string Export(XtraReport aReport)
+    {
+        var lPath = Path.Combine(TestFiles.CreateTempFolder(), "part.pdf");
+        aReport.ExportToPdf(lPath, PrintingStaticMethods.DefaultPdfExportOptions);
+        return TestFiles.GetPdfText(lPath);
     }
 
     private static Status_PrintEngine Print(TestDatabase aDatabase, List<int> aItemIds, List<int> aTaskIds, PrintType aPrintType, bool aLoadAllItemsHistory, out string aText, List<TemplateXBase> aDifferingTemplates = null)

@@ -103,7 +103,10 @@ namespace Gartetix.GartetixX.Printing
                 }
 
                 //Hide Band
-                Bands[BandKind.PageFooter].Visible = false;
+                if (Bands[BandKind.PageFooter] != null)
+                {
+                    Bands[BandKind.PageFooter].Visible = false;
+                }
 
                 //Additional Hide Details in Detail-Band
                 Detail.HeightF = 0;
@@ -175,7 +178,7 @@ namespace Gartetix.GartetixX.Printing
 
                     #region Fonts and Styles
 
-                    Font lDefaultFontFooter = new Font("Arial", 6, FontStyle.Bold, GraphicsUnit.Point);
+                    using Font lDefaultFontFooter = new Font("Arial", 6, FontStyle.Bold, GraphicsUnit.Point);
                     xrLabelProjectAuthor.Font = (DXFont)lDefaultFontFooter;
                     xrTableFooterCellLeft.Font = xrTableFooterCellMiddle.Font = xrTableFooterCellRight.Font = (DXFont)lDefaultFontFooter;
 

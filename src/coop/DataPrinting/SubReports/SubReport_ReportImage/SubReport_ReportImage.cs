@@ -131,7 +131,7 @@ namespace Gartetix.GartetixX.Printing {
 					}
 				}
 
-				if (_imagePosition == HeaderOrFooter.Header && _setting.PrintAuthorAddressOnCover || _imagePosition == HeaderOrFooter.Footer && _setting.PrintCompanyNameOnEachPage) {
+				if (_imagePosition == HeaderOrFooter.Header && _setting?.PrintAuthorAddressOnCover == true || _imagePosition == HeaderOrFooter.Footer && _setting?.PrintCompanyNameOnEachPage == true) {
 					int? lProjectAuthorId = aContext.Projects.FirstOrDefault(s => s.ProjectID == _projectId).ProjectAuthorID;
 					if (lProjectAuthorId != null) {
 						_authorAddress = new string[4];
@@ -184,7 +184,7 @@ namespace Gartetix.GartetixX.Printing {
 					_xrPictureBox.Image = _image.UsedImage;
 					switch (_image.HorizontalAlignment) {
 						case Alignment.Left:
-							_xrPictureBox.LocationF = new PointF((float)_image.ImagePaddingLeftPrintInMM, 0);
+							_xrPictureBox.LocationF = new PointF((float)_image.ImagePaddingLeftPrintInMM * 10, 0);
 							break;
 						case Alignment.Center:
 							lStartPointX = Convert.ToSingle(_reportPageContentWidth / 2d - ((_image.ImageWidthPrintInMM * 10d) / 2d));
@@ -372,8 +372,8 @@ namespace Gartetix.GartetixX.Printing {
 			if (_disposed)
 				return;
 
-			if (disposing && (components != null)) {
-				components.Dispose();
+			if (disposing) {
+				components?.Dispose();
 
 				//Release references to objects for GC
 				if (_richEditDocumentServer != null) {
