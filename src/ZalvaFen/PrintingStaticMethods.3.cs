@@ -219,11 +219,11 @@ namespace Gartetix.GartetixX.Printing
                                             {
                                                 if (lCntInv == lInvolvedList.Count() - 1)
                                                 {
-                                                    lSb.Append($"\\cf1{lInvolvedList[lCntInv]}");     //last -> no new line anymore
+                                                    lSb.Append($"\\cf1 {lInvolvedList[lCntInv]}");     //last -> no new line anymore
                                                 }
                                                 else
                                                 {
-                                                    lSb.Append($"\\cf1{lInvolvedList[lCntInv]}\\par");
+                                                    lSb.Append($"\\cf1 {lInvolvedList[lCntInv]}\\par");
                                                 }
                                             }
                                         }
