@@ -202,7 +202,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                     _headerImage = new SubReport_ReportImage(_environment, _reportPageContentWidth, Dpi, _reportCollection != null ? _reportCollection.ReportCollectionID : 0, _projectId, HeaderOrFooter.IsHeader, this._setting);
                     _headerImage.PrepareSubReport(aContext, out aStatus);
-                    (_subReportHeaderImage).ReportSource = _headerImage;
+                    _subReportHeaderImage.ReportSource = _headerImage;
                 }
                 else if( PageHeader.Controls.Contains(_subReportHeaderImage) )
                 {
@@ -268,7 +268,7 @@ namespace Gartetix.GartetixX.Printing
                     MessageProgress.Step();
                 }
 
-                Project _project = aContext.Projects.Include(s => s.Client).Include(s => s.ProjectAuthor).FirstOrDefault(p => p.ProjectID == this._projectId);
+                Project project = aContext.Projects.Include(s => s.Client).Include(s => s.ProjectAuthor).FirstOrDefault(p => p.ProjectID == this._projectId);
 
                 #region Init Fonts
                 var font = string.IsNullOrWhiteSpace(_setting?.Font_Cover_FontName) ? "Arial" : _setting.Font_Cover_FontName;
@@ -305,8 +305,8 @@ namespace Gartetix.GartetixX.Printing
                     }
                 }
 
-                xrTableCell_Left2.Text = string.Format("{0}: {1}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), _project.ProjectLong);
-                xrTableCell_Right2.Text = string.Format("{0}-{1} {2}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), ProLocalization.resMan.GetString("Number_Colon", _setting?.CultureInfoForPrinting), _project.ProjectShort);
+                xrTableCell_Left2.Text = string.Format("{0}: {1}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), project.ProjectLong);
+                xrTableCell_Right2.Text = string.Format("{0}-{1} {2}", ProLocalization.resMan.GetString("Project", _setting?.CultureInfoForPrinting), ProLocalization.resMan.GetString("Number_Colon", _setting?.CultureInfoForPrinting), project.ProjectShort);
 
                 xrTableHeaderContent.Padding = PaddingInfo.Empty;
                 xrTableHeaderContent.AdjustSize();
@@ -362,12 +362,12 @@ namespace Gartetix.GartetixX.Printing
 
                     if( allowWatermark && !(Bands[BandKind.PageHeader].FindControl("xrLabelPageHeader_Watermark", true) is XRLabel) )
                     {
-                        string _wordBreak = _currentReport.GetReportStatusLocalizedString(_setting.CultureInfoForPrinting, true);
+                        string reportStatusText = _currentReport.GetReportStatusLocalizedString(_setting.CultureInfoForPrinting, true);
 
                         //
                         //Header Status
                         //
-                        _xrLabelWatermark = XRControlsGenerator.CreateXRLabel(_wordBreak,
+                        _xrLabelWatermark = XRControlsGenerator.CreateXRLabel(reportStatusText,
                                                                               TextAlignment.MiddleCenter,
                                                                               0, 0,
                                                                               this.PageWidth,
