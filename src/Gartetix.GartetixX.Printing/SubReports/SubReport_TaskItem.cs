@@ -189,7 +189,7 @@ public class SubReport_TaskItem : XtraReport
 
     private void SubReport_TaskItem_BeforePrint(object sender, CancelEventArgs e)
     {
-        object lCurrRow = ((XtraReport)MasterReport).GetCurrentRow();
+        object lCurrRow = MasterReport.GetCurrentRow();
 
         if (lCurrRow != null)
         {
@@ -253,7 +253,7 @@ public class SubReport_TaskItem : XtraReport
         }
     }
 
-    internal string PrepareRTFModification(XRRichText lXrRichText)
+    internal string PrepareRTFModification(XRRichText aXrRichText)
     {
         int i = 0;
         try
@@ -266,7 +266,7 @@ public class SubReport_TaskItem : XtraReport
 
             if (PrintingStaticMethods.RichEditDocumentServerForItems != null)
             {
-                PrintingStaticMethods.RichEditDocumentServerForItems.RtfText = lXrRichText.Rtf;
+                PrintingStaticMethods.RichEditDocumentServerForItems.RtfText = aXrRichText.Rtf;
                 i = 2;
 
                 PrintingStaticMethods.ApplyRTFModificationForTasks(_environment,
@@ -277,7 +277,7 @@ public class SubReport_TaskItem : XtraReport
 
                 return PrintingStaticMethods.RichEditDocumentServerForItems.RtfText;
             }
-            return lXrRichText.Rtf;
+            return aXrRichText.Rtf;
         }
         catch (Exception exp)
         {
@@ -286,7 +286,7 @@ public class SubReport_TaskItem : XtraReport
                 _environment.Log(ErrorLogLevel.Error, this, $@"Error during RTF Modification {i.ToString()}", exp);
                 _rtfModRetry++;
 
-                return PrepareRTFModification(lXrRichText);
+                return PrepareRTFModification(aXrRichText);
             }
             else
             {
