@@ -501,8 +501,8 @@ namespace Gartetix.GartetixX.Printing
                 }
 
                 var lNotPrintDependencies = lDependencies.Where(s => s.Dependant == aControl.Name && s.DependancyType == Gartetix7TemplateControlDependencyType.Empty).Select(s => s.Dependee);
-                var lDepenendice = _labels.Where(s => lNotPrintDependencies.Contains(s.Name));
-                if (lDepenendice.Any() && lDepenendice.All(s => s == null || (string.IsNullOrWhiteSpace(s.Text) && aControl.Text != null)))
+                var lDependeeLabels = _labels.Where(s => lNotPrintDependencies.Contains(s.Name));
+                if (lDependeeLabels.Any() && lDependeeLabels.All(s => s == null || (string.IsNullOrWhiteSpace(s.Text) && aControl.Text != null)))
                 {
                     _dependencies.RemoveWhere(s => s.Dependant == aControl.Name);
                     aControl.ExpressionBindings.Remove(aControl.ExpressionBindings.FirstOrDefault());
