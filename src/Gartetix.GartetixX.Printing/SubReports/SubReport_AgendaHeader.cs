@@ -147,7 +147,7 @@ namespace Gartetix.GartetixX.Printing
 				switch (this._image.HorizontalAlignment)
 				{
 					case (Alignment.Left):
-						xrImage.LocationF = new PointF((float)this._image.ImagePaddingLeftPrintInMM * 10, 0);
+						xrImage.LocationF = new PointF(this._image.ImagePaddingLeftPrintInMM * 10, 0);
 						break;
 					case (Alignment.Center):
 						//	the halved difference between the width of the control and the width of the image

@@ -184,7 +184,7 @@ namespace Gartetix.GartetixX.Printing {
 					_xrPictureBox.Image = _image.UsedImage;
 					switch (_image.HorizontalAlignment) {
 						case Alignment.Left:
-							_xrPictureBox.LocationF = new PointF((float)_image.ImagePaddingLeftPrintInMM * 10, 0);
+							_xrPictureBox.LocationF = new PointF(_image.ImagePaddingLeftPrintInMM * 10, 0);
 							break;
 						case Alignment.Center:
 							lStartPointX = Convert.ToSingle(_reportPageContentWidth / 2d - ((_image.ImageWidthPrintInMM * 10d) / 2d));

@@ -116,7 +116,7 @@ namespace Gartetix.GartetixX.Printing
                             this.Report.Visible = true;
 
                             float _yPosition = 0.0f;
-                            float _imageWidthInPx = (float)_reportPageContentWidth;
+                            float _imageWidthInPx = _reportPageContentWidth;
                             string _pictureLabelTxt = string.Empty;
 
                             //-------------------- if there is only 1 image, then only 1 column
