@@ -205,11 +205,11 @@ namespace Gartetix.GartetixX.Printing {
 						_xrPictureBox.HeightF = Convert.ToSingle(_image.ImageHeightPrintInMM * 10d);
 						_xrPictureBox.WidthF = Convert.ToSingle(_image.ImageWidthPrintInMM * 10d);
 					} else {
-						var ratios = (float) _image.UsedImageHeight / (float) _image.UsedImageWidth;
-						double floatResult1 = Math.Round(_reportPageContentWidth * ratios);
+						var lHeightRatio = (float) _image.UsedImageHeight / (float) _image.UsedImageWidth;
+						double lPictureHeight = Math.Round(_reportPageContentWidth * lHeightRatio);
 
 						_xrPictureBox.Width = (int) _reportPageContentWidth;
-						_xrPictureBox.Height = (int) floatResult1;
+						_xrPictureBox.Height = (int) lPictureHeight;
 					}
 
 					//Make Image Fit on Page
