@@ -199,10 +199,10 @@ namespace Gartetix.GartetixX.Printing {
             xrTable.WidthF = _reportPageContentWidth;
 
             var cellWidth = Convert.ToInt32(_reportPageContentWidth / 3);
-            float padding = 0;
+            float firstColumnWidth = 0;
 
             xrTable.Rows[0].Cells[0].Text = ProLocalization.resMan.GetString("Project") + ":";
-            padding = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[0].Cells[0].Text, xrTable.Font,
+            firstColumnWidth = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[0].Cells[0].Text, xrTable.Font,
                 ReportUnit, cellWidth).Width;
 
             xrTable.Rows[0].Cells[1].Text = _reportCollection.Folder.Project.ProjectComplete;
@@ -219,9 +219,9 @@ namespace Gartetix.GartetixX.Printing {
                 ReportUnit, cellWidth).Width;
 
             xrTable.Rows[1].Cells[0].Text = ProLocalization.resMan.GetString("CoPi_NextMeetingSubject") + ":";
-            float widthClone = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[1].Cells[0].Text, xrTable.Font,
+            float firstColumnWidthCandidate = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[1].Cells[0].Text, xrTable.Font,
                 ReportUnit, cellWidth).Width;
-            padding = padding < widthClone ? widthClone : padding;
+            firstColumnWidth = firstColumnWidth < firstColumnWidthCandidate ? firstColumnWidthCandidate : firstColumnWidth;
 
             xrTable.Rows[1].Cells[1].Text = _reportCollection.CollectionComplete;
             xrTable.Rows[1].Cells[1].Padding = new PaddingInfo(10, xrTable.Rows[1].Cells[1].Padding.Right,
@@ -231,9 +231,9 @@ namespace Gartetix.GartetixX.Printing {
             xrTable.Rows[1].Cells[1].TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleLeft;
 
             xrTable.Rows[2].Cells[0].Text = ProLocalization.resMan.GetString("Appointment") + ":";
-            widthClone = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[2].Cells[0].Text, xrTable.Font,
+            firstColumnWidthCandidate = PrintingStaticMethods.MeasureStringForPrint(_environment, xrTable.Rows[2].Cells[0].Text, xrTable.Font,
                 ReportUnit, cellWidth).Width;
-            padding = padding < widthClone ? widthClone : padding;
+            firstColumnWidth = firstColumnWidth < firstColumnWidthCandidate ? firstColumnWidthCandidate : firstColumnWidth;
 
             if (_reportCollection != null)
             {
@@ -265,7 +265,7 @@ namespace Gartetix.GartetixX.Printing {
 
             foreach (XRTableRow tableRow in xrTable)
             {
-                tableRow.Cells[0].WidthF = padding;
+                tableRow.Cells[0].WidthF = firstColumnWidth;
             }
 
             Detail.Controls.Add(xrTable);
