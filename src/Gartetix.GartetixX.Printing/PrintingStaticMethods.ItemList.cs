@@ -175,14 +175,14 @@ namespace Gartetix.GartetixX.Printing
                             {
                                 aReportItemList = aContext.ReportItems.Where(s => s.ReportID == lReport.ReportID &&
                                                     s.Report.ReportCollectionID == lReportCollectionId
-                                                    && (int)s.ItemStatus.StatusType != 2)
+                                                    && s.ItemStatus.StatusType != ReportItemStatusType.Permanent)
                                         .Include(s => s.Root.Report)
                                         .Include(s => s.Chapter)
                                         .Include(s => s.ItemStatus)
                                         .Include(s => s.Report).ToList();
 
                                 var lRootIds = aContext.ReportItems.Where(s => s.Report.ReportCollectionID == lReportCollectionId && s.IsRoot
-                                            && (int)s.ItemStatus.StatusType == 2 && s.Report.ReportCode.CompareTo(lReport.ReportCode) <= 0)
+                                            && s.ItemStatus.StatusType == ReportItemStatusType.Permanent && s.Report.ReportCode.CompareTo(lReport.ReportCode) <= 0)
                                             .Select(s => s.ReportItemID).ToList();
                                 foreach (int lRootId in lRootIds)
                                 {
