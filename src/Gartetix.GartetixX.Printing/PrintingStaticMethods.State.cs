@@ -53,7 +53,7 @@ namespace Gartetix.GartetixX.Printing {
 		public static Status_PrintEngine StatusForAsyncPrinting {
 			get {
 				Status_PrintEngine status = _statusForAsyncPrinting;
-				_statusForAsyncPrinting = 0;
+				_statusForAsyncPrinting = Status_PrintEngine.None;
 				return status;
 			}
 			set {
@@ -83,7 +83,7 @@ namespace Gartetix.GartetixX.Printing {
 				IEnumerable<int> SubList = null;
 				aChapterList = new List<Chapter>();
 
-				var IDList = new List<ReportItem>();
+				var ReportItemList = new List<ReportItem>();
 
 				var collection = aDifferingCollection ?? aReport.ReportCollection;
 				if (collection.ReportCollectionSetting.Prepare_PrintOnlyOpenItems != null && collection.ReportCollectionSetting.Prepare_PrintOnlyOpenItems.Value) {
@@ -100,22 +100,22 @@ namespace Gartetix.GartetixX.Printing {
 				IDs.UnionWith(SubList);
 
 				try {
-					SearchValue.InsertData(id, IDs, ((System.Data.Entity.DbContext)aContext).Database.Connection);
-				} catch (Exception Exception) {
+					SearchValue.InsertData(id, IDs, aContext.Database.Connection);
+				} catch (Exception) {
 					aEnvironment.Log(ErrorLogLevel.DATABASE_ERROR, "GetReportItemsListToBePrinted", "Error while inserting ReportIDs to SearchValues.");
 					aStatus = Status_PrintEngine.GetReportItems_Error;
 					throw;
 				}
 
-				if (!CreateReportItemsListToBePrinted(aEnvironment, aReport, collection, id, aContext, aCheckDocumentAvailability, aIncludeAdditionalChanges, out aStatus, out IDList, out aChapterList, aDifferingCollection)) {
-					SearchValue.DeleteData(id, ((System.Data.Entity.DbContext)aContext).Database.Connection);
-					return IDList;
+				if (!CreateReportItemsListToBePrinted(aEnvironment, aReport, collection, id, aContext, aCheckDocumentAvailability, aIncludeAdditionalChanges, out aStatus, out ReportItemList, out aChapterList, aDifferingCollection)) {
+					SearchValue.DeleteData(id, aContext.Database.Connection);
+					return ReportItemList;
 				}
 
-				SearchValue.DeleteData(id, ((System.Data.Entity.DbContext)aContext).Database.Connection);
+				SearchValue.DeleteData(id, aContext.Database.Connection);
 
-				return IDList;
-			} catch (Exception Exception) {
+				return ReportItemList;
+			} catch (Exception) {
 				aEnvironment.Log(ErrorLogLevel.DATABASE_ERROR, "GetReportItemsListToBePrinted", "Error while getting ReportItemList.");
 				throw;
 			}
