@@ -116,7 +116,7 @@ namespace Gartetix.GartetixX.Printing
 
                             if (checkEnd)
                             {
-                                Hyphenation.HyphenDictionary dic = 0;
+                                Hyphenation.HyphenDictionary dic = Hyphenation.HyphenDictionary.German;
                                 if (aSetting != null)
                                 {
                                     dic = Hyphenation.GetHyphenDictionaryByPrintLanguageEnum((int)aSetting.PrintLanguage);
