@@ -170,7 +170,7 @@ namespace Gartetix.GartetixX.Printing
                                                                             aPrepareForProtocollView, 1, 1);
                         ((SubReport_PageHeader)aXtraReport).PrepareSubReport(aContext, out aStatusPrintEngine);
 
-                        ((SubReport_PageHeader)aXtraReport).Name = "xrSubReportCoreData_PageHeader";
+                        aXtraReport.Name = "xrSubReportCoreData_PageHeader";
 
                     //prüfen ob Erstellung der Templates mit Status OK abgeschlossen
                     if (!XControllerErrorHandling.CheckForPrintEngineStatus(aEnvironment, aStatusPrintEngine,
