@@ -10,7 +10,7 @@ namespace Gartetix.GartetixX.Tools;
 
 public static class PdfTools
 {
-    public static void StampAndMergeDocuments(string aSavePath, List<string> aFilenames, List<string> aStampstrings, bool aPrintAnnotation, bool aUseMessageProgress, string[] lMetaData)
+    public static void StampAndMergeDocuments(string aSavePath, List<string> aFilenames, List<string> aStampstrings, bool aPrintAnnotation, bool aUseMessageProgress, string[] aMetaData)
     {
         try
         {
@@ -49,7 +49,7 @@ public static class PdfTools
                                     {
                                         var pageSize = PrepareGraphics(page, graphics);
                                         var lLayoutSize = graphics.MeasureString(aStampstrings[lStampstringsLoop], lFont, PdfStringFormat.GenericDefault, 72, 72);
-                                        var lX = (float)pageSize.Width / 2 - lLayoutSize.Width / 2;
+                                        var lX = pageSize.Width / 2 - lLayoutSize.Width / 2;
                                         var lY = lStampYOffset;
 
                                         lLayoutSize.Width += 2F * lStampXOffset;
@@ -93,7 +93,7 @@ public static class PdfTools
                                         {
                                             var pageSize = PrepareGraphics(page, graphics);
                                             var lLayoutSize = graphics.MeasureString(aStampstrings[lStampstringsLoop], lFont, PdfStringFormat.GenericDefault, 72, 72);
-                                            var lX = (float)pageSize.Width / 2 - lLayoutSize.Width / 2;
+                                            var lX = pageSize.Width / 2 - lLayoutSize.Width / 2;
                                             var lY = lStampYOffset;
 
                                             lLayoutSize.Width += 2F * lStampXOffset;
@@ -123,12 +123,12 @@ public static class PdfTools
                                 }
                             }
 
-                            processor.Document.Creator = lMetaData[0];
-                            processor.Document.Producer = lMetaData[1];
-                            processor.Document.Author = lMetaData[2];
-                            processor.Document.Keywords = lMetaData[3];
-                            processor.Document.Subject = lMetaData[4];
-                            processor.Document.Title = lMetaData[5];
+                            processor.Document.Creator = aMetaData[0];
+                            processor.Document.Producer = aMetaData[1];
+                            processor.Document.Author = aMetaData[2];
+                            processor.Document.Keywords = aMetaData[3];
+                            processor.Document.Subject = aMetaData[4];
+                            processor.Document.Title = aMetaData[5];
 
                             processor.SaveDocument(aSavePath);
                         }
