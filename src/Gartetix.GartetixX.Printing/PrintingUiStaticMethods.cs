@@ -29,8 +29,8 @@ public class PrintingUiStaticMethods
 				{
 					return;
 				}
-				((Form)((PrintTool)aPreviewPrintTool).PreviewForm).Close();
-				((PrintTool)aPreviewPrintTool).Dispose();
+				aPreviewPrintTool.PreviewForm.Close();
+				aPreviewPrintTool.Dispose();
 			}
 			catch (Exception exception)
 			{
@@ -48,10 +48,10 @@ public class PrintingUiStaticMethods
 			try
 			{
 				(aReportForPreview ?? PrintingStaticMethods.ReportForPreview).ShowPreviewMarginLines = false;
-				aPreviewPrintTool = new ReportPrintTool((DevExpress.XtraReports.IReport)(aReportForPreview ?? PrintingStaticMethods.ReportForPreview), false);
-				((DevExpress.XtraBars.Ribbon.RibbonForm)((PrintTool)aPreviewPrintTool).PreviewRibbonForm).RibbonVisibility = DevExpress.XtraBars.Ribbon.RibbonVisibility.Hidden;
-				((PrintTool)aPreviewPrintTool).ShowRibbonPreviewDialog();
-				((PrintTool)aPreviewPrintTool).Dispose();
+				aPreviewPrintTool = new ReportPrintTool(aReportForPreview ?? PrintingStaticMethods.ReportForPreview, false);
+				((DevExpress.XtraBars.Ribbon.RibbonForm)aPreviewPrintTool.PreviewRibbonForm).RibbonVisibility = DevExpress.XtraBars.Ribbon.RibbonVisibility.Hidden;
+				aPreviewPrintTool.ShowRibbonPreviewDialog();
+				aPreviewPrintTool.Dispose();
 				aPreviewPrintTool = null;
 				if (PrintingStaticMethods.ReportForPreview != null)
 				{
@@ -77,19 +77,19 @@ public class PrintingUiStaticMethods
 	public static bool CheckMsWordForOptionalPrint(ReportCollection aCollection, PrintType aPrintType)
 	{
 		bool result = true;
-		bool flag = false;
-		int num = 0;
+		bool wordRequired = false;
+		int settingId = 0;
 		try
 		{
 			if (aCollection != null && aCollection.ReportCollectionSetting != null && (aCollection.ReportCollectionSetting.UseOptionalPDFPrinting || aPrintType == PrintType.ExportRtfEditableVersion))
 			{
-				flag = true;
-				num = aCollection.ReportCollectionSetting.ReportCollectionSettingID;
+				wordRequired = true;
+				settingId = aCollection.ReportCollectionSetting.ReportCollectionSettingID;
 			}
-			if (flag && !SystemInfo.CheckForMSWord())
+			if (wordRequired && !SystemInfo.CheckForMSWord())
 			{
 				MessageDialog.Show(ProLocalization.resMan.GetString("OptionalPrinting_NoWordAppInstalled"), ProLocalization.resMan.GetString("Info"), MessageBoxButtons.OK, MessageDialogIcon.Question);
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintinUiStaticMethods.CheckMsWordForOptionalPrint", $"OptionalPrinting set in ReportCollectionSettingId: {num}. But Word not found on System!");
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintinUiStaticMethods.CheckMsWordForOptionalPrint", $"OptionalPrinting set in ReportCollectionSettingId: {settingId}. But Word not found on System!");
 				result = false;
 			}
 		}
@@ -106,7 +106,7 @@ public class PrintingUiStaticMethods
 		bool result = false;
 		aDocumentPath = string.Empty;
 		aDocumentName = string.Empty;
-		bool flag = string.IsNullOrWhiteSpace(aProvidedPath);
+		bool noPathProvided = string.IsNullOrWhiteSpace(aProvidedPath);
 		try
 		{
 			aDocumentPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
@@ -118,9 +118,9 @@ public class PrintingUiStaticMethods
 				}
 				else if (RightsManager.OnlyAllowStoreDocument)
 				{
-					aDocumentPath = FileTools.CreateGartetixXTempFolder("Prints", flag);
+					aDocumentPath = FileTools.CreateGartetixXTempFolder("Prints", noPathProvided);
 				}
-				aDocumentName = (flag ? Path.GetFileName(aDocumentPath) : Path.GetFileName(aProvidedPath));
+				aDocumentName = (noPathProvided ? Path.GetFileName(aDocumentPath) : Path.GetFileName(aProvidedPath));
 			}
 			else
 			{
@@ -131,7 +131,7 @@ public class PrintingUiStaticMethods
 					aDocumentPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 					result = true;
 				}
-				if (!flag)
+				if (!noPathProvided)
 				{
 					aDocumentName = Path.GetFileName(aProvidedPath);
 				}
@@ -156,32 +156,32 @@ public class PrintingUiStaticMethods
 		aDocumentName = aInitialDocumentName;
 		try
 		{
-			((FileDialog)aDialog).InitialDirectory = aInitialDocumentPath;
-			((FileDialog)aDialog).FileName = aInitialDocumentName;
+			aDialog.InitialDirectory = aInitialDocumentPath;
+			aDialog.FileName = aInitialDocumentName;
 			if (aPrintType == PrintType.ExportPdf)
 			{
-				((FileDialog)aDialog).DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportPdfDefaultExtension");
-				((FileDialog)aDialog).Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExportPdf");
+				aDialog.DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportPdfDefaultExtension");
+				aDialog.Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExportPdf");
 			}
 			else if (aPrintType == PrintType.ExportDocxDoNotCloseApp || aPrintType == PrintType.ExportRtfEditableVersion)
 			{
-				((FileDialog)aDialog).DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportRtfDefaultExtension");
-				((FileDialog)aDialog).Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExportRtf");
+				aDialog.DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportRtfDefaultExtension");
+				aDialog.Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExportRtf");
 			}
 			else if (aPrintType == PrintType.ExportXlsx)
 			{
-				((FileDialog)aDialog).DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportDefaultExtension");
-				((FileDialog)aDialog).Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExport");
+				aDialog.DefaultExt = ProLocalization.resMan.GetString("SaveFileDialogAddressExportDefaultExtension");
+				aDialog.Filter = ProLocalization.resMan.GetString("SaveFileDialogAddressExport");
 			}
-			result = ((CommonDialog)aDialog).ShowDialog((IWin32Window)aParentForm);
+			result = aDialog.ShowDialog(aParentForm);
 			if (result == DialogResult.OK)
 			{
-				if (aInitialDocumentPath != Path.GetDirectoryName(((FileDialog)aDialog).FileName))
+				if (aInitialDocumentPath != Path.GetDirectoryName(aDialog.FileName))
 				{
 					aSaveNewPath = true;
-					aDocumentPath = Path.GetDirectoryName(((FileDialog)aDialog).FileName);
+					aDocumentPath = Path.GetDirectoryName(aDialog.FileName);
 				}
-				aDocumentName = Path.GetFileNameWithoutExtension(((FileDialog)aDialog).FileName);
+				aDocumentName = Path.GetFileNameWithoutExtension(aDialog.FileName);
 			}
 		}
 		catch (Exception exception)
@@ -195,24 +195,24 @@ public class PrintingUiStaticMethods
 	public static bool CheckIfFileIsLocked(PrintType aPrintType, string aDocumentPath, string aDocumentName)
 	{
 		bool result = true;
-		string text = string.Empty;
+		string extension = string.Empty;
 		switch (aPrintType)
 		{
 		case PrintType.ExportPdf:
-			text = ".pdf";
+			extension = ".pdf";
 			break;
 		case PrintType.ExportDocxDoNotCloseApp:
 		case PrintType.ExportRtfEditableVersion:
-			text = ".rtf";
+			extension = ".rtf";
 			break;
 		case PrintType.ExportXlsx:
-			text = ".xlsx";
+			extension = ".xlsx";
 			break;
 		default:
 			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.CheckIfFileIsLocked", "Print to file (FileExtension) engaged with: " + aPrintType);
 			break;
 		}
-		string path = Path.Combine(aDocumentPath, aDocumentName + text);
+		string path = Path.Combine(aDocumentPath, aDocumentName + extension);
 		if (File.Exists(path))
 		{
 			if (MessageDialog.Show(ProLocalization.resMan.GetString("QuestDocumentExistsOverwrite"), ProLocalization.resMan.GetString("DocumentExists"), MessageBoxButtons.YesNo, MessageDialogIcon.Question) == DialogResult.No)
@@ -287,129 +287,129 @@ public class PrintingUiStaticMethods
 
 	public static void DoPrintAfterAction(AfterPrintAction aAfterPrintAction, int? aEntityId)
 	{
-		bool flag = true;
+		bool sendNotification = true;
 		try
 		{
-			StoredDocumentLevel aDocLevel = StoredDocumentLevel.Yearless;
-			PrintDocumentType aDocType = PrintDocumentType.Undefined;
+			StoredDocumentLevel docLevel = StoredDocumentLevel.Yearless;
+			PrintDocumentType docType = PrintDocumentType.Undefined;
 			switch (aAfterPrintAction)
 			{
 			case AfterPrintAction.OpenStoreProjectDocument:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Project;
-					aDocType = PrintDocumentType.Report;
+					docLevel = StoredDocumentLevel.Project;
+					docType = PrintDocumentType.Report;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreReportDocument:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Report;
-					aDocType = PrintDocumentType.Report;
+					docLevel = StoredDocumentLevel.Report;
+					docType = PrintDocumentType.Report;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreReportDocumentCollection:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Report;
-					aDocType = PrintDocumentType.ReportCollection;
+					docLevel = StoredDocumentLevel.Report;
+					docType = PrintDocumentType.ReportCollection;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreCompanyDocument:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Project;
-					aDocType = PrintDocumentType.ReportCollection;
+					docLevel = StoredDocumentLevel.Project;
+					docType = PrintDocumentType.ReportCollection;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreCompanyCollection:
-				aDocLevel = StoredDocumentLevel.Yearless;
-				aDocType = PrintDocumentType.CompanyList;
+				docLevel = StoredDocumentLevel.Yearless;
+				docType = PrintDocumentType.CompanyList;
 				break;
 			case AfterPrintAction.OpenStoreProjectCollection:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Collection;
-					aDocType = PrintDocumentType.CompanyList;
+					docLevel = StoredDocumentLevel.Collection;
+					docType = PrintDocumentType.CompanyList;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreReportCollection:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Collection;
-					aDocType = PrintDocumentType.AddressList;
+					docLevel = StoredDocumentLevel.Collection;
+					docType = PrintDocumentType.AddressList;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreCompanyList:
-				aDocLevel = StoredDocumentLevel.Yearless;
-				aDocType = PrintDocumentType.AddressList;
+				docLevel = StoredDocumentLevel.Yearless;
+				docType = PrintDocumentType.AddressList;
 				break;
 			case AfterPrintAction.OpenStoreProjectWork:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Project;
-					aDocType = PrintDocumentType.Repoting;
+					docLevel = StoredDocumentLevel.Project;
+					docType = PrintDocumentType.Repoting;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreProgram:
-				aDocLevel = StoredDocumentLevel.Yearless;
-				aDocType = PrintDocumentType.List;
+				docLevel = StoredDocumentLevel.Yearless;
+				docType = PrintDocumentType.List;
 				break;
 			case AfterPrintAction.OpenStoreProjectStatistics:
 				if (aEntityId.HasValue)
 				{
-					aDocLevel = StoredDocumentLevel.Collection;
-					aDocType = PrintDocumentType.Statistics;
+					docLevel = StoredDocumentLevel.Collection;
+					docType = PrintDocumentType.Statistics;
 				}
 				else
 				{
-					flag = false;
+					sendNotification = false;
 				}
 				break;
 			case AfterPrintAction.OpenStoreProjectCompanyMatrix:
-				aDocLevel = StoredDocumentLevel.Yearless;
-				aDocType = PrintDocumentType.Statistics;
+				docLevel = StoredDocumentLevel.Yearless;
+				docType = PrintDocumentType.Statistics;
 				break;
 			case AfterPrintAction.OpenStorageDatabase:
-				aDocLevel = StoredDocumentLevel.Yearless;
-				aDocType = PrintDocumentType.Backup;
+				docLevel = StoredDocumentLevel.Yearless;
+				docType = PrintDocumentType.Backup;
 				break;
 			case AfterPrintAction.Empty:
 			default:
-				flag = false;
+				sendNotification = false;
 				break;
 			}
-			if (flag)
+			if (sendNotification)
 			{
-				Tuple<StoredDocumentLevel, PrintDocumentType, int?> notificationArgument = new Tuple<StoredDocumentLevel, PrintDocumentType, int?>(aDocLevel, aDocType, aEntityId);
+				Tuple<StoredDocumentLevel, PrintDocumentType, int?> notificationArgument = new Tuple<StoredDocumentLevel, PrintDocumentType, int?>(docLevel, docType, aEntityId);
 				NotificationCenter.SendNotification("NotificationOpenStoredDocDialog", new Notification("PrintinUiStaticMethods.DoPrintAfterAction", notificationArgument, false));
 			}
 		}
@@ -438,11 +438,11 @@ public class PrintingUiStaticMethods
 				Task.Run(delegate
 				{
 					CurrentUserEnvironment userEnvironment = RightsManager.UserEnvironment;
-					Status_ReportSaving status_ = Status_ReportSaving.Empty;
+					Status_ReportSaving status = Status_ReportSaving.Empty;
 					return lSuccess = XControllerSave.SaveStoredDocuments(userEnvironment, new List<UnsavedChanges_StoredDocument>
 					{
 						lUnsavedChanges
-					}, lContext, out status_);
+					}, lContext, out status);
 				}).Wait();
 				if (!lSuccess)
 				{
