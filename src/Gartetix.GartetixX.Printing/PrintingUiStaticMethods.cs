@@ -34,7 +34,7 @@ public class PrintingUiStaticMethods
 			}
 			catch (Exception exception)
 			{
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.CheckIfPreviewToolIsInUse", "Error checking if PrintTool is in use.", exception);
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.CheckIfPreviewToolIsInUse", "Error checking if PrintTool is in use.", exception);
 			}
 		}
 	}
@@ -61,14 +61,14 @@ public class PrintingUiStaticMethods
 			}
 			catch (Exception exception)
 			{
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.ShowPreviewToolDialog", "Error while creating ReportPrintTool and showing Preview.", exception);
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.ShowPreviewToolDialog", "Error while creating ReportPrintTool and showing Preview.", exception);
 				aStatus = Status_PrintEngine.PreviewFailed;
 				result = false;
 			}
 		}
 		else
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.ShowPreviewToolDialog", $"Could not show Preview, ReportForPreview is null: {(aReportForPreview ?? PrintingStaticMethods.ReportForPreview) == null} | PreviewPrintTool is null: {aPreviewPrintTool == null}");
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.ShowPreviewToolDialog", $"Could not show Preview, ReportForPreview is null: {(aReportForPreview ?? PrintingStaticMethods.ReportForPreview) == null} | PreviewPrintTool is null: {aPreviewPrintTool == null}");
 			result = false;
 		}
 		return result;
@@ -89,13 +89,13 @@ public class PrintingUiStaticMethods
 			if (wordRequired && !SystemInfo.CheckForMSWord())
 			{
 				MessageDialog.Show(ProLocalization.resMan.GetString("OptionalPrinting_NoWordAppInstalled"), ProLocalization.resMan.GetString("Info"), MessageBoxButtons.OK, MessageDialogIcon.Question);
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintinUiStaticMethods.CheckMsWordForOptionalPrint", $"OptionalPrinting set in ReportCollectionSettingId: {settingId}. But Word not found on System!");
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintingUiStaticMethods.CheckMsWordForOptionalPrint", $"OptionalPrinting set in ReportCollectionSettingId: {settingId}. But Word not found on System!");
 				result = false;
 			}
 		}
 		catch (Exception exception)
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.CheckMsWordForOptionalPrint", $"Error checking MSWord for OptionalPrint!", exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.CheckMsWordForOptionalPrint", $"Error checking MSWord for OptionalPrint!", exception);
 			result = false;
 		}
 		return result;
@@ -143,7 +143,7 @@ public class PrintingUiStaticMethods
 		}
 		catch (Exception exception)
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.GetPrintPath", $"Error getting PrintPath!", exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.GetPrintPath", $"Error getting PrintPath!", exception);
 		}
 		return result;
 	}
@@ -187,7 +187,7 @@ public class PrintingUiStaticMethods
 		catch (Exception exception)
 		{
 			result = DialogResult.Abort;
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.GetPathFromFileDialog", $"Error getting PrintPath via FileDialog!", exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.GetPathFromFileDialog", $"Error getting PrintPath via FileDialog!", exception);
 		}
 		return result;
 	}
@@ -209,7 +209,7 @@ public class PrintingUiStaticMethods
 			extension = ".xlsx";
 			break;
 		default:
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.CheckIfFileIsLocked", "Print to file (FileExtension) engaged with: " + aPrintType);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.CheckIfFileIsLocked", "Print to file (FileExtension) engaged with: " + aPrintType);
 			break;
 		}
 		string path = Path.Combine(aDocumentPath, aDocumentName + extension);
@@ -227,7 +227,7 @@ public class PrintingUiStaticMethods
 				}
 				catch (Exception ex)
 				{
-					ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintinUiStaticMethods.CheckIfFileIsLocked", path + " File could not be deleted. " + ex);
+					ErrorLogger.StaticLogger.Log(ErrorLogLevel.Warn, "PrintingUiStaticMethods.CheckIfFileIsLocked", path + " File could not be deleted. " + ex);
 					MessageDialog.Show(string.Format(ProLocalization.resMan.GetString("FileIsInUse"), path), ProLocalization.resMan.GetString("Printing"), MessageBoxButtons.OK, MessageDialogIcon.Warning);
 					result = false;
 				}
@@ -256,13 +256,13 @@ public class PrintingUiStaticMethods
 				break;
 			default:
 				WorkLogger.Instance.Log(aEnvironment, aContext, WorkLogModule.Printing, WorkLogMethod.PrintToFile, $"Printing {aTypeName} as unspecified type: {aPrintType}", aEntityId, true);
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.WorkLogPrint", $"Print {aTypeName} to file (WorkLog) engaged with: {aPrintType}");
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.WorkLogPrint", $"Print {aTypeName} to file (WorkLog) engaged with: {aPrintType}");
 				break;
 			}
 		}
 		catch (Exception exception)
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.WorkLogPrint", $"Error during Print Worklogging.", exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.WorkLogPrint", $"Error during Print Worklogging.", exception);
 		}
 	}
 
@@ -279,7 +279,7 @@ public class PrintingUiStaticMethods
 			}
 			catch (Exception ex)
 			{
-				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.OpenPrintedFile", "Error while starting process.", ex);
+				ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.OpenPrintedFile", "Error while starting process.", ex);
 				MessageNotify.Show(ProLocalization.resManError.GetString("CouldNotStartFileProcessPrintComplete"), NotifyType.Warning, GartetixDefs.MainForm, 5000);
 			}
 		}
@@ -415,7 +415,7 @@ public class PrintingUiStaticMethods
 		}
 		catch (Exception exception)
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.DoPrintAfterAction", "Could not create and send AfterAction-Notification: " + aAfterPrintAction, exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.DoPrintAfterAction", "Could not create and send AfterAction-Notification: " + aAfterPrintAction, exception);
 		}
 	}
 
@@ -460,7 +460,7 @@ public class PrintingUiStaticMethods
 		}
 		catch (Exception exception)
 		{
-			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintinUiStaticMethods.SavePrintToDatabase", "Exception while saving Document to Database.", exception);
+			ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, "PrintingUiStaticMethods.SavePrintToDatabase", "Exception while saving Document to Database.", exception);
 			MessageNotify.Show(ProLocalization.resManError.GetString("StoreToDatabaseFailed"), NotifyType.Error, GartetixDefs.MainForm, 5000);
 			lSuccess = false;
 		}
