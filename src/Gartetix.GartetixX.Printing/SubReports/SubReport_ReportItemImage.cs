@@ -131,15 +131,15 @@ namespace Gartetix.GartetixX.Printing
         {
             #region ReportItem and ReportItemImages
 
-            ((XRControl)xrPanelReportItemImages).Controls.Clear();
-            ((XRControl)xrPanelReportItemImages).Name = _printBeforeText ? "xrPanel_ReportItemImagesBefore" : "xrPanel_ReportItemImagesAfter";
+            xrPanelReportItemImages.Controls.Clear();
+            xrPanelReportItemImages.Name = _printBeforeText ? "xrPanel_ReportItemImagesBefore" : "xrPanel_ReportItemImagesAfter";
 
             List<XRPictureBox> picture_boxes = null; // For aligning the heights within a row
             List<XRLabel> label_texts = null; // For aligning the labels within a row
             float yLeftColumn = 0;
             PointF positionSaved = new PointF();
             float xCurrentRight;
-            object currentRow = ((XtraReportBase)MasterReport).GetCurrentRow();
+            object currentRow = MasterReport.GetCurrentRow();
             if (currentRow != null)
             {
                 try
@@ -202,7 +202,7 @@ namespace Gartetix.GartetixX.Printing
                                     xrLocalItemProperty_Version_Label.ForeColor = _xrVersionLabel.ForeColor;
                                     xrLocalItemProperty_Version_Label.BackColor = _xrVersionLabel.BackColor;
                                     yLeftColumn = xrLocalItemProperty_Version_Label.BottomF;
-                                    ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalItemProperty_Version_Label);
+                                    xrPanelReportItemImages.Controls.Add(xrLocalItemProperty_Version_Label);
 
                                     if (sorted_images.Count() > 1 || sorted_images.First().ImageStandardWidth >= 2)
                                     {
@@ -269,8 +269,8 @@ namespace Gartetix.GartetixX.Printing
                                             xrLocalImage_Left_and_Right_Text.Font = _style?.Font;
                                             xrLocalImage_Left_and_Right_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Left_and_Right_Text.BottomF;
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_Picture);
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_Text);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Left_and_Right_Picture);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Left_and_Right_Text);
                                             if (xrLocalImage_Left_and_Right_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
@@ -304,7 +304,7 @@ namespace Gartetix.GartetixX.Printing
                                             double imageHeightL = reportItemImage.ModifiedImageHeightInMM;
                                             if (imageWidthL < 175)
                                             {
-                                                double factor = ((double)175 - imageWidthL) / (imageWidthL / (double)100) / (double)100 + (double)1;
+                                                double factor = (175 - imageWidthL) / (imageWidthL / 100) / 100 + 1;
                                                 imageWidthL = imageWidthL * factor;
                                                 imageHeightL = imageHeightL * factor;
                                             }
@@ -322,8 +322,8 @@ namespace Gartetix.GartetixX.Printing
                                             xrLocalImage_Left_and_Right_and_Middle_Text.Font = _style?.Font;
                                             xrLocalImage_Left_and_Right_and_Middle_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Left_and_Right_and_Middle_Text.BottomF;
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Picture);
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Text);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Picture);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Left_and_Right_and_Middle_Text);
                                             if (xrLocalImage_Left_and_Right_and_Middle_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
@@ -372,8 +372,8 @@ namespace Gartetix.GartetixX.Printing
                                             xrLocalImage_Full_Text.Font = _style?.Font;
                                             xrLocalImage_Full_Text.Name = _printBeforeText ? "xrLabel_ReportItemImageBefore" + "#" + localLine.ToString("D3") : "xrLabel_ReportItemImageAfter" + "#" + localLine.ToString("D3");
                                             yLeftColumn = xrLocalImage_Full_Text.BottomF;
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Full_Picture);
-                                            ((XRControl)xrPanelReportItemImages).Controls.Add(xrLocalImage_Full_Text);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Full_Picture);
+                                            xrPanelReportItemImages.Controls.Add(xrLocalImage_Full_Text);
                                             if (xrLocalImage_Full_Picture != null && _setting != null && _setting.PrintToCForReportItemImages)
                                             {
                                                 const int maxBookmarkSize = 1760;
@@ -561,8 +561,8 @@ namespace Gartetix.GartetixX.Printing
                                         yLeftColumn = xr_picture_label.BottomF;
                                     }
 
-                                    ((XRControl)xrPanelReportItemImages).Controls.Add(xrPictureBox);
-                                    ((XRControl)xrPanelReportItemImages).Controls.Add(xr_picture_label);
+                                    xrPanelReportItemImages.Controls.Add(xrPictureBox);
+                                    xrPanelReportItemImages.Controls.Add(xr_picture_label);
                                     localLine++;
                                     imageCounter++;
                                     counter++;
@@ -590,7 +590,7 @@ namespace Gartetix.GartetixX.Printing
 
                             if (_printBeforeText)
                             {
-                                ((XRControl)xrPanelReportItemImages).HeightF = yLeftColumn + 25;
+                                xrPanelReportItemImages.HeightF = yLeftColumn + 25;
                             }
                         }
                     }
@@ -599,7 +599,7 @@ namespace Gartetix.GartetixX.Printing
                         Visible = false;
                     }
 
-                    ((XRControl)Detail).HeightF = 0;
+                    Detail.HeightF = 0;
                     HeightF = 0;
                 }
                 catch (Exception)
