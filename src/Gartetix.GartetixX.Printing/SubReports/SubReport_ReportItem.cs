@@ -124,8 +124,8 @@ namespace Gartetix.GartetixX.Printing
                     //Fix for Protocoll View with "Label Elements"
                     foreach (var xrControl in Detail.Controls)
                     {
-                        var test = (XRControl) xrControl;
-                        test.LocationF = new PointF(test.LocationF.X, test.LocationF.Y + 1);
+                        var control = (XRControl) xrControl;
+                        control.LocationF = new PointF(control.LocationF.X, control.LocationF.Y + 1);
 
                     }
                     Detail.Controls.Add(new XRPageBreak { LocationF = new PointF(0, 0), Name = "xrPageBreak_ForProtocollView" });
@@ -356,17 +356,17 @@ namespace Gartetix.GartetixX.Printing
 
                     if (_setting.PrintOnlyItemShort)
                     {
-                        List<XRControl> cACollection = new List<XRControl>();
-                        foreach (XRControl rpCatControl in Detail.Controls)
+                        List<XRControl> controlsToRemove = new List<XRControl>();
+                        foreach (XRControl detailControl in Detail.Controls)
                         {
-                            if (rpCatControl.Name != "xrSubreport_ReportItemSubReportItemContent")
+                            if (detailControl.Name != "xrSubreport_ReportItemSubReportItemContent")
                             {
-                                cACollection.Add(rpCatControl);
+                                controlsToRemove.Add(detailControl);
                             }
                         }
-                        if (cACollection.Any())
+                        if (controlsToRemove.Any())
                         {
-                            foreach (XRControl removeControl in cACollection)
+                            foreach (XRControl removeControl in controlsToRemove)
                             {
                                 Detail.Controls.Remove(removeControl);
                             }
@@ -376,7 +376,7 @@ namespace Gartetix.GartetixX.Printing
 
                     if (_templateReportItem.DefaultTemplate)
                     {
-                        Font setFont = new Font(_setting.Font_TextAndHeader_FontName, (float)_setting.Font_TextAndHeader_Size);
+                        Font setFont = new Font(_setting.Font_TextAndHeader_FontName, _setting.Font_TextAndHeader_Size);
                         if (xrLabelVersion != null)
                         {
                             xrLabelVersion.Font = new Font(_setting.Font_TextAndHeader_FontName, 8f);
@@ -479,16 +479,16 @@ namespace Gartetix.GartetixX.Printing
                         nextReportItem = (ReportItem)nextRow;
                     }
 
-                    XRSubreport _xrSubreport_ReportItemRtfFreeText = Bands[BandKind.Detail].FindControl("xrSubreport_ReportItemRtfFreeText", true) as XRSubreport;
-                    if (_xrSubreport_ReportItemRtfFreeText != null)
+                    XRSubreport xrSubReportRtfFreeText = Bands[BandKind.Detail].FindControl("xrSubreport_ReportItemRtfFreeText", true) as XRSubreport;
+                    if (xrSubReportRtfFreeText != null)
                     {
                         if (previousReportItem.ReportItemID != currentReportItem.ReportItemID && nextReportItem != null && string.IsNullOrWhiteSpace(nextReportItem.ReportItemFreeText))
                         {
-                            _xrSubreport_ReportItemRtfFreeText.Visible = false;
+                            xrSubReportRtfFreeText.Visible = false;
                         }
                         else
                         {
-                            _xrSubreport_ReportItemRtfFreeText.Visible = true;
+                            xrSubReportRtfFreeText.Visible = true;
                         }
                     }
                 }
@@ -641,16 +641,16 @@ namespace Gartetix.GartetixX.Printing
                 {
                     foreach (var cntrl in Bands[BandKind.Detail].Controls)
                     {
-                        var test = (XRControl)cntrl;
-                        test.Visible = true;
+                        var control = (XRControl)cntrl;
+                        control.Visible = true;
                     }
                 }
                 else
                 {
                     foreach (var cntrl in Bands[BandKind.Detail].Controls)
                     {
-                        var test = (XRControl)cntrl;
-                        test.Visible = false;
+                        var control = (XRControl)cntrl;
+                        control.Visible = false;
                     }
                 }
 
