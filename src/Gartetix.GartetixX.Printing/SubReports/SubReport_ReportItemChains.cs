@@ -963,9 +963,9 @@ namespace Gartetix.GartetixX.Printing
                         {
                             if(lreportItem.GetType() == typeof(ReportItem))
                             {
-                                var lshortHeight = ((ReportItem)lreportItem).ReportItemShort;
+                                var lshortText = ((ReportItem)lreportItem).ReportItemShort;
                                 var lStyle = xrLabel_ReportItemShort.Styles.Style;
-                                var lsize = PrintingStaticMethods.MeasureStringForPrint(_environment, lshortHeight, 
+                                var lsize = PrintingStaticMethods.MeasureStringForPrint(_environment, lshortText, 
                                     lStyle != null ? lStyle.Font : xrLabel_ReportItemShort.Font, ReportUnit, 
                                     xrLabel_ReportItemShort.Width + xrLabel_ReportItemShort.Width / 10 / 3);
 
