@@ -1076,14 +1076,14 @@ namespace Gartetix.GartetixX.Printing
 
       lSubReport_Involved = sender as SubReport_Involved;
 
-      object lSomeObject;
-      lSomeObject = this.MasterReport.GetCurrentRow();
+      object lMasterRow;
+      lMasterRow = this.MasterReport.GetCurrentRow();
 
-      if (lSomeObject != null)
+      if (lMasterRow != null)
       {
         ReportItem lReportItem;
 
-        lReportItem = (ReportItem)lSomeObject;
+        lReportItem = (ReportItem)lMasterRow;
 
         if (lReportItem.InvolvedEntities != null)
         {
