@@ -15,7 +15,6 @@ using DevExpress.XtraReports.UI;
 using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Localization;
 using Gartetix.GartetixX.Log;
-using Border = DevExpress.XtraPrinting.BorderSide;
 using Image = Gartetix.GartetixX.Data.Image;
 
 namespace Gartetix.GartetixX.Printing
@@ -444,7 +443,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             xrPictureBoxImage.BackColor = Color.Gainsboro;
             xrPictureBoxImage.BorderColor = Color.Silver;
-            xrPictureBoxImage.Borders = Border.All;
+            xrPictureBoxImage.Borders = BorderSide.All;
             xrPictureBoxImage.DataBindings.AddRange(new XRBinding[] { new XRBinding("Image", null, "Table1.Image") });
             xrPictureBoxImage.LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
             xrPictureBoxImage.Name = "xrPictureBoxImage";
@@ -540,7 +539,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             xrLabel3.BackColor = Color.FromArgb(53, 129, 204);
             xrLabel3.BorderColor = Color.LightGray;
-            xrLabel3.Borders = Border.None;
+            xrLabel3.Borders = BorderSide.None;
             xrLabel3.Font = new DevExpress.Drawing.DXFont("Tahoma", 9F, DevExpress.Drawing.DXFontStyle.Bold, DevExpress.Drawing.DXGraphicsUnit.Point, new DevExpress.Drawing.DXFontAdditionalProperty[] { new DevExpress.Drawing.DXFontAdditionalProperty("GdiCharSet", ((byte) (0))) });
             xrLabel3.ForeColor = Color.White;
             xrLabel3.LocationFloat = new DevExpress.Utils.PointFloat(0F, 493.75F);
@@ -572,7 +571,7 @@ namespace Gartetix.GartetixX.Printing
             // xrRichText1
             // 
             xrRichText1.BorderColor = Color.Silver;
-            xrRichText1.Borders = Border.All;
+            xrRichText1.Borders = BorderSide.All;
             xrRichText1.DataBindings.AddRange(new XRBinding[] { new XRBinding("Rtf", null, "Table1.ImageAttributeValueRichText.AttributeValue") });
             xrRichText1.Font = new DevExpress.Drawing.DXFont("Calibri", 11.25F, DevExpress.Drawing.DXFontStyle.Regular, DevExpress.Drawing.DXGraphicsUnit.Point, new DevExpress.Drawing.DXFontAdditionalProperty[] { new DevExpress.Drawing.DXFontAdditionalProperty("GdiCharSet", ((byte) (0))) });
             xrRichText1.ForeColor = Color.FromArgb(64, 64, 64);
@@ -636,7 +635,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             // xrTableCell1
             // 
-            xrTableCell1.Borders = Border.Left | Border.Bottom;
+            xrTableCell1.Borders = BorderSide.Left | BorderSide.Bottom;
             xrTableCell1.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "Table1.ImageAttributeValue.AttributeName") });
             xrTableCell1.Name = "xrTableCell1";
             xrTableCell1.StylePriority.UseBorders = false;
@@ -647,7 +646,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             // xrTableCell2
             // 
-            xrTableCell2.Borders = Border.Left | Border.Right | Border.Bottom;
+            xrTableCell2.Borders = BorderSide.Left | BorderSide.Right | BorderSide.Bottom;
             xrTableCell2.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "Table1.ImageAttributeValue.AttributeValue") });
             xrTableCell2.Name = "xrTableCell2";
             xrTableCell2.StylePriority.UseBorders = false;
