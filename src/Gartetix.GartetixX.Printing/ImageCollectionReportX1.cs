@@ -48,9 +48,9 @@ namespace Gartetix.GartetixX.Printing
         /// <summary>
         /// Initiating the report and casting all parameters there
         /// </summary>
-        /// <param name="_imageIdList"></param>
-        /// <param name="_imageCollection"></param>
-        /// <param name="_attributeList"></param>
+        /// <param name="aImageIdList"></param>
+        /// <param name="aImageCollection"></param>
+        /// <param name="aAttributeList"></param>
         public ImageCollectionReportX1(List<Int32> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)
         {
             InitializeComponent();
@@ -67,23 +67,23 @@ namespace Gartetix.GartetixX.Printing
         #endregion
 
         #region private Methods
-        private void CreateReportTable(List<Int32> _imageIdList, ImageCollection _imageCollection, List<Gartetix.GartetixX.Data.Attribute> _attributeList)
+        private void CreateReportTable(List<Int32> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)
         {
             using (Entities context = CurrentState.GetDefaultEntities(disableProxyCreation: false))
             {
                 try
                 {
                     // getting the ImageAttributeValues here to get them in 1 call (not with every image)
-                    if (_imageIdList.Count > 0)
+                    if (aImageIdList.Count > 0)
                     {
-                        ImageList.AddRange(context.Images.Where(i => _imageIdList.Contains(i.ImageID) && !i.IsDeleted
-                         && i.ImageCollectionID == _imageCollection.ImageCollectionID)
+                        ImageList.AddRange(context.Images.Where(i => aImageIdList.Contains(i.ImageID) && !i.IsDeleted
+                         && i.ImageCollectionID == aImageCollection.ImageCollectionID)
                        .Include("ImageAttributeValues.Attribute").ToList());
                     }
                     else
                     {
                         ImageList.AddRange(context.Images.Where(i => !i.IsDeleted
-                         && i.ImageCollectionID == _imageCollection.ImageCollectionID)
+                         && i.ImageCollectionID == aImageCollection.ImageCollectionID)
                        .Include("ImageAttributeValues.Attribute").ToList());
                     }
 
@@ -152,13 +152,13 @@ namespace Gartetix.GartetixX.Printing
                     {
                         Image ll_image = ImageList[ll];
 
-                        attributeTable.Rows.Add(new object[] { ll_image.ImageID, "Bildnummer", _imageCollection.SortingNumber.ToString("D3") + "." + ll_image.ImageNumber.ToString("D3") });
+                        attributeTable.Rows.Add(new object[] { ll_image.ImageID, "Bildnummer", aImageCollection.SortingNumber.ToString("D3") + "." + ll_image.ImageNumber.ToString("D3") });
 
                         for (int i_atExist = 0; i_atExist < ll_image.ImageAttributeValues.Count; i_atExist++)
                         {
                             Gartetix.GartetixX.Data.Attribute ll_Att = ll_image.ImageAttributeValues.ToList()[i_atExist].Attribute;
                             ImageAttributeValue ll_AttVal = ll_image.ImageAttributeValues.ToList()[i_atExist];
-                            if (_attributeList != null && !_attributeList.Any(a => a.AttributeID == ll_Att.AttributeID))
+                            if (aAttributeList != null && !aAttributeList.Any(a => a.AttributeID == ll_Att.AttributeID))
                                 continue;
                             String ll_AddToTable = String.Empty;
                             Boolean ll_AtFirst = ll_Att.AttributeLong == "Raumnummer";
@@ -190,7 +190,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                         }
 
-                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, ll_image.BinaryImage?.Image, _imageCollection.SortingNumber });
+                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, ll_image.BinaryImage?.Image, aImageCollection.SortingNumber });
                     }
                     dataSetForReport.Tables.Add(imageTable);
                     dataSetForReport.Tables.Add(attributeTable);
@@ -201,7 +201,7 @@ namespace Gartetix.GartetixX.Printing
                 }
                 catch (Exception ex)
                 {
-                    ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, this, "CreateReportTable(List<int> _imageIdList, ImageCollection _imageCollection, List<Gartetix.GartetixX.Data.Attribute> _attributeList)", ex);
+                    ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, this, "CreateReportTable(List<int> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)", ex);
                 }
             }
         }
@@ -293,7 +293,7 @@ namespace Gartetix.GartetixX.Printing
         /// <summary>
         /// Checking if pdf file is opened by another program
         /// </summary>
-        /// <param name="filename"></param>
+        /// <param name="fileName"></param>
         /// <returns></returns>
         private static bool TryToClosePdfFile(string fileName)
         {
