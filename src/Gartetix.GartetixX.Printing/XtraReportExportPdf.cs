@@ -198,11 +198,11 @@ namespace Gartetix.GartetixX.Printing
                             {
                                 if (lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Any(s => s.Number == null))
                                 {
-                                    foreach (var CompanyTelephone in lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Where(s => s.Number == null))
+                                    foreach (var companyTelephone in lCompanyToRemoveEmptyMailAdressesAndPhoneNumbers.CompanyTelephones.Where(s => s.Number == null))
                                     {
-                                        if (CompanyTelephone != null)
+                                        if (companyTelephone != null)
                                         {
-                                            CompanyTelephone.Number = string.Empty;
+                                            companyTelephone.Number = string.Empty;
                                         }
                                     }
                                 }
@@ -228,11 +228,11 @@ namespace Gartetix.GartetixX.Printing
                             {
                                 if (lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Any(s => s.Number == null))
                                 {
-                                    foreach (var EmployeeTel in lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Where(s => s.Number == null))
+                                    foreach (var employeeTelephone in lEmployeeToRemoveEmptyMailAdressesAndPhoneNumbers.EmployeeTelephones.Where(s => s.Number == null))
                                     {
-                                        if (EmployeeTel != null)
+                                        if (employeeTelephone != null)
                                         {
-                                            EmployeeTel.Number = string.Empty;
+                                            employeeTelephone.Number = string.Empty;
                                         }
                                     }
                                 }
