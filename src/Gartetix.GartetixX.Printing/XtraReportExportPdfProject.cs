@@ -117,7 +117,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
         public void PrepareReport(List<int> compIdListProject, List<int> lEmpIdListProject)
         {
             TaskScheduler lUiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-            var _userAbort = false;
+            var lUserAbort = false;
             var lLoadingFailed = false;
             Task.Factory.StartNew(() =>
             {
@@ -225,7 +225,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         // ************************
                         // Get the Company data
                         // ***************************************************
-                        if (!_userAbort)
+                        if (!lUserAbort)
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
@@ -250,7 +250,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         // ************************
                         // Get the Employee data
                         // ***************************************************
-                        if (!_userAbort && lEmpIdListProject != null && lEmpIdListProject.Any())
+                        if (!lUserAbort && lEmpIdListProject != null && lEmpIdListProject.Any())
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
@@ -351,7 +351,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         MessageProgress.Step();
                     }
 
-                    CreateDatasetProject(_userAbort);
+                    CreateDatasetProject(lUserAbort);
                 }
                 catch (Exception ex)
                 {
@@ -366,8 +366,8 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                 
             });
 
-            _userAbort = MessageProgress.Show(4, false) == DialogResult.Cancel;
-            if (_userAbort)
+            lUserAbort = MessageProgress.Show(4, false) == DialogResult.Cancel;
+            if (lUserAbort)
             {
                 MessageDialog.Show(ProLocalization.resMan.GetString("NotificExportCanceled"), ProLocalization.resMan.GetString("NotificPdfExport"));
                 return;
