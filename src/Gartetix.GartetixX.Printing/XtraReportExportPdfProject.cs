@@ -206,14 +206,14 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         xrLabelCompany.Font = tempFontBold2;
                         xrLabelPerson.Font = tempFontBold2;
                         
-                        using (var aRichEdit = new DevExpress.XtraRichEdit.RichEditDocumentServer())
+                        using (var lRichEdit = new DevExpress.XtraRichEdit.RichEditDocumentServer())
                         {
-                            aRichEdit.RtfText = xrRichTextFilter.Rtf;
-                            var aUpdatedOptions = aRichEdit.Document.BeginUpdateCharacters(0, aRichEdit.Document.Length);
-                            aUpdatedOptions.FontName = tempFont2.FontFamily.Name;
-                            aUpdatedOptions.FontSize = tempFont2.Size;
-                            aRichEdit.Document.EndUpdateCharacters(aUpdatedOptions);
-                            xrRichTextFilter.Rtf = aRichEdit.RtfText;
+                            lRichEdit.RtfText = xrRichTextFilter.Rtf;
+                            var lUpdatedOptions = lRichEdit.Document.BeginUpdateCharacters(0, lRichEdit.Document.Length);
+                            lUpdatedOptions.FontName = tempFont2.FontFamily.Name;
+                            lUpdatedOptions.FontSize = tempFont2.Size;
+                            lRichEdit.Document.EndUpdateCharacters(lUpdatedOptions);
+                            xrRichTextFilter.Rtf = lRichEdit.RtfText;
                         }
 
                         if (subrepLogo.ReportSource != null)
