@@ -275,8 +275,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
 
                             // We have to use this due to compatibility with SQLite
                             var lGuid2 = Guid.NewGuid();
-                            var lEmpIDlist = lEmpIdListProject;
-                            SearchValue.InsertData(lGuid2, lEmpIDlist, entities.Database.Connection);
+                            SearchValue.InsertData(lGuid2, lEmpIdListProject, entities.Database.Connection);
                             var lSearchValues2 = entities.SearchValues.Where(s => s.Guid == lGuid2).Select(s => s.IntValue);
 
                             _employeeListProject = entities.EmployeeProjectData
