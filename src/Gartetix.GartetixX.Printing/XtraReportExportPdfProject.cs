@@ -114,7 +114,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
 
         #region Methods
 
-        public void PrepareReport(List<int> compIdListProject, List<int> lEmpIdListProject)
+        public void PrepareReport(List<int> aCompIdListProject, List<int> aEmpIdListProject)
         {
             TaskScheduler lUiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
             var lUserAbort = false;
@@ -229,7 +229,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
-                            SearchValue.InsertData(lGuid, compIdListProject, entities.Database.Connection);
+                            SearchValue.InsertData(lGuid, aCompIdListProject, entities.Database.Connection);
                             var lSearchValues = entities.SearchValues.Where(s => s.Guid == lGuid).Select(s => s.IntValue);
 
                             //Get all companies
@@ -250,7 +250,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         // ************************
                         // Get the Employee data
                         // ***************************************************
-                        if (!lUserAbort && lEmpIdListProject != null && lEmpIdListProject.Any())
+                        if (!lUserAbort && aEmpIdListProject != null && aEmpIdListProject.Any())
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
@@ -275,7 +275,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
 
                             // We have to use this due to compatibility with SQLite
                             var lGuid2 = Guid.NewGuid();
-                            SearchValue.InsertData(lGuid2, lEmpIdListProject, entities.Database.Connection);
+                            SearchValue.InsertData(lGuid2, aEmpIdListProject, entities.Database.Connection);
                             var lSearchValues2 = entities.SearchValues.Where(s => s.Guid == lGuid2).Select(s => s.IntValue);
 
                             _employeeListProject = entities.EmployeeProjectData
