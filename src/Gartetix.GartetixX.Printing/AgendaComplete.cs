@@ -113,7 +113,7 @@ namespace Gartetix.GartetixX.Printing
 				float mmdpisetting = 254f;
 				if (this.Setting.TemplateHeaderFooter is not null)
 				{
-					XtraReport _testReport = new XtraReport();
+					XtraReport headerFooterReport = new XtraReport();
 					using (MemoryStream stream = new MemoryStream())
 					{
 						using (XmlWriter writer = XmlWriter.Create(stream))
@@ -123,14 +123,14 @@ namespace Gartetix.GartetixX.Printing
 							doc.WriteTo(writer);
 							writer.Flush();
 							stream.Position = 0;
-							_testReport.LoadLayoutFromXml(stream, false);
+							headerFooterReport.LoadLayoutFromXml(stream, false);
 						}
 					}
 					//hide the detail band if its there
-					if (_testReport.Bands[BandKind.Detail] is not null)
+					if (headerFooterReport.Bands[BandKind.Detail] is not null)
 					{
-						_testReport.Bands[BandKind.Detail].Visible = false;
-						_testReport.Bands[BandKind.Detail].HeightF = 0;
+						headerFooterReport.Bands[BandKind.Detail].Visible = false;
+						headerFooterReport.Bands[BandKind.Detail].HeightF = 0;
 					}
 					this.Setting.TemplateHeaderFooter.Fields = new TemplateHeaderFooterFields(
 						this.Project,
@@ -138,34 +138,34 @@ namespace Gartetix.GartetixX.Printing
 
 					//merging
 					// ReportHeader
-					if (this.Bands[BandKind.ReportHeader] is not null && _testReport.Bands[BandKind.ReportHeader] is not null)
+					if (this.Bands[BandKind.ReportHeader] is not null && headerFooterReport.Bands[BandKind.ReportHeader] is not null)
 					{
 						this.Bands.Remove(this.Bands[BandKind.ReportHeader]);
 					}
 
-					if (this.Bands[BandKind.ReportHeader] is null && _testReport.Bands[BandKind.ReportHeader] is not null)
+					if (this.Bands[BandKind.ReportHeader] is null && headerFooterReport.Bands[BandKind.ReportHeader] is not null)
 					{
-						this.Bands.Add(_testReport.Bands[BandKind.ReportHeader]);
+						this.Bands.Add(headerFooterReport.Bands[BandKind.ReportHeader]);
 					}
 
-					if (this.Bands[BandKind.ReportFooter] is not null && _testReport.Bands[BandKind.ReportFooter] is not null)
+					if (this.Bands[BandKind.ReportFooter] is not null && headerFooterReport.Bands[BandKind.ReportFooter] is not null)
 					{
 						this.Bands.Remove(this.Bands[BandKind.ReportFooter]);
 					}
 
-					if (this.Bands[BandKind.ReportFooter] is null && _testReport.Bands[BandKind.ReportFooter] is not null)
+					if (this.Bands[BandKind.ReportFooter] is null && headerFooterReport.Bands[BandKind.ReportFooter] is not null)
 					{
-						this.Bands.Add(_testReport.Bands[BandKind.ReportFooter]);
+						this.Bands.Add(headerFooterReport.Bands[BandKind.ReportFooter]);
 					}
 
-					if (this.Bands[BandKind.PageFooter] is not null && _testReport.Bands[BandKind.PageFooter] is not null)
+					if (this.Bands[BandKind.PageFooter] is not null && headerFooterReport.Bands[BandKind.PageFooter] is not null)
 					{
 						this.Bands.Remove(this.Bands[BandKind.PageFooter]);
 					}
 
-					if (this.Bands[BandKind.PageFooter] is null && _testReport.Bands[BandKind.PageFooter] is not null)
+					if (this.Bands[BandKind.PageFooter] is null && headerFooterReport.Bands[BandKind.PageFooter] is not null)
 					{
-						this.Bands.Add(_testReport.Bands[BandKind.PageFooter]);
+						this.Bands.Add(headerFooterReport.Bands[BandKind.PageFooter]);
 					}
 
 
