@@ -589,16 +589,16 @@ namespace Gartetix.GartetixX.Printing {
 			}
 
 			if (pTemplatePageHeader == null) {
-				var lSubReportHeaderImageControl = new XRSubreport();
-				lSubReportHeaderImageControl.Dpi = pDpi;
-				lSubReportHeaderImageControl.WidthF = _contentWidth;
-				var lSubReportHeaderImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.ReportCollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
-				lSubReportHeaderImage.PrepareSubReport(aContext, out aStatus);
-				lSubReportHeaderImageControl.ReportSource = lSubReportHeaderImage;
+				var lSubReportFooterImageControl = new XRSubreport();
+				lSubReportFooterImageControl.Dpi = pDpi;
+				lSubReportFooterImageControl.WidthF = _contentWidth;
+				var lSubReportFooterImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.ReportCollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
+				lSubReportFooterImage.PrepareSubReport(aContext, out aStatus);
+				lSubReportFooterImageControl.ReportSource = lSubReportFooterImage;
 
-				if (lSubReportHeaderImageControl.ReportSource != null) {
+				if (lSubReportFooterImageControl.ReportSource != null) {
 					pSubReportPageFooter.Detail.Controls.Clear();
-					pSubReportPageFooter.Detail.Controls.Add(lSubReportHeaderImageControl);
+					pSubReportPageFooter.Detail.Controls.Add(lSubReportFooterImageControl);
 				}
 			}
 
