@@ -624,17 +624,17 @@ namespace Gartetix.GartetixX.Printing {
 			return true;
 		}
 
-		private void CheckAndAddTypeHeader(String aTypeName, HashSet<ReportCollection> lReportCollectionsInReporting,
-			List<Project> lProjectListForTasks, XRControlStyle lChapterStyle, ref DevExpress.Utils.PointFloat lSubReportPoint, out Status_PrintEngine aStatus) {
+		private void CheckAndAddTypeHeader(String aTypeName, HashSet<ReportCollection> aReportCollectionsInReporting,
+			List<Project> aProjectListForTasks, XRControlStyle aChapterStyle, ref DevExpress.Utils.PointFloat aSubReportPoint, out Status_PrintEngine aStatus) {
 			aStatus = Status_PrintEngine.None;
-			if (lReportCollectionsInReporting != null && lReportCollectionsInReporting.Any() && lProjectListForTasks != null && lProjectListForTasks.Any()) {
+			if (aReportCollectionsInReporting != null && aReportCollectionsInReporting.Any() && aProjectListForTasks != null && aProjectListForTasks.Any()) {
 				var lSubReportControl = new XRSubreport();
-				var lSubReport = new SubReport_ReportingType(aTypeName, _contentWidth, lChapterStyle, Setting);
+				var lSubReport = new SubReport_ReportingType(aTypeName, _contentWidth, aChapterStyle, Setting);
 				lSubReport.PrepareSubReport(out aStatus);
 				lSubReportControl.ReportSource = lSubReport;
 
-				lSubReportControl.LocationFloat = lSubReportPoint;
-				lSubReportPoint.Y += lSubReportControl.HeightF;
+				lSubReportControl.LocationFloat = aSubReportPoint;
+				aSubReportPoint.Y += lSubReportControl.HeightF;
 				Detail.Controls.Add(lSubReportControl);
 			}
 		}
