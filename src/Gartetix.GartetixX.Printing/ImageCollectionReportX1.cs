@@ -15,7 +15,6 @@ using DevExpress.XtraReports.UI;
 using Gartetix.GartetixX.Data;
 using Gartetix.GartetixX.Localization;
 using Gartetix.GartetixX.Log;
-using Border = DevExpress.XtraPrinting.BorderSide;
 using Image = Gartetix.GartetixX.Data.Image;
 
 namespace Gartetix.GartetixX.Printing
@@ -49,9 +48,9 @@ namespace Gartetix.GartetixX.Printing
         /// <summary>
         /// Initiating the report and casting all parameters there
         /// </summary>
-        /// <param name="_imageIdList"></param>
-        /// <param name="_imageCollection"></param>
-        /// <param name="_attributeList"></param>
+        /// <param name="aImageIdList"></param>
+        /// <param name="aImageCollection"></param>
+        /// <param name="aAttributeList"></param>
         public ImageCollectionReportX1(List<Int32> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)
         {
             InitializeComponent();
@@ -68,23 +67,23 @@ namespace Gartetix.GartetixX.Printing
         #endregion
 
         #region private Methods
-        private void CreateReportTable(List<Int32> _imageIdList, ImageCollection _imageCollection, List<Gartetix.GartetixX.Data.Attribute> _attributeList)
+        private void CreateReportTable(List<Int32> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)
         {
             using (Entities context = CurrentState.GetDefaultEntities(disableProxyCreation: false))
             {
                 try
                 {
                     // getting the ImageAttributeValues here to get them in 1 call (not with every image)
-                    if (_imageIdList.Count > 0)
+                    if (aImageIdList.Count > 0)
                     {
-                        ImageList.AddRange(context.Images.Where(i => _imageIdList.Contains(i.ImageID) && !i.IsDeleted
-                         && i.ImageCollectionID == _imageCollection.ImageCollectionID)
+                        ImageList.AddRange(context.Images.Where(i => aImageIdList.Contains(i.ImageID) && !i.IsDeleted
+                         && i.ImageCollectionID == aImageCollection.ImageCollectionID)
                        .Include("ImageAttributeValues.Attribute").ToList());
                     }
                     else
                     {
                         ImageList.AddRange(context.Images.Where(i => !i.IsDeleted
-                         && i.ImageCollectionID == _imageCollection.ImageCollectionID)
+                         && i.ImageCollectionID == aImageCollection.ImageCollectionID)
                        .Include("ImageAttributeValues.Attribute").ToList());
                     }
 
@@ -153,13 +152,13 @@ namespace Gartetix.GartetixX.Printing
                     {
                         Image ll_image = ImageList[ll];
 
-                        attributeTable.Rows.Add(new object[] { ll_image.ImageID, "Bildnummer", _imageCollection.SortingNumber.ToString("D3") + "." + ll_image.ImageNumber.ToString("D3") });
+                        attributeTable.Rows.Add(new object[] { ll_image.ImageID, "Bildnummer", aImageCollection.SortingNumber.ToString("D3") + "." + ll_image.ImageNumber.ToString("D3") });
 
                         for (int i_atExist = 0; i_atExist < ll_image.ImageAttributeValues.Count; i_atExist++)
                         {
                             Gartetix.GartetixX.Data.Attribute ll_Att = ll_image.ImageAttributeValues.ToList()[i_atExist].Attribute;
                             ImageAttributeValue ll_AttVal = ll_image.ImageAttributeValues.ToList()[i_atExist];
-                            if (_attributeList != null && !_attributeList.Any(a => a.AttributeID == ll_Att.AttributeID))
+                            if (aAttributeList != null && !aAttributeList.Any(a => a.AttributeID == ll_Att.AttributeID))
                                 continue;
                             String ll_AddToTable = String.Empty;
                             Boolean ll_AtFirst = ll_Att.AttributeLong == "Raumnummer";
@@ -191,7 +190,7 @@ namespace Gartetix.GartetixX.Printing
                             }
                         }
 
-                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, ll_image.BinaryImage?.Image, _imageCollection.SortingNumber });
+                        imageTable.Rows.Add(new object?[] { ll_image.ImageID, ll_image.BinaryImage?.Image, aImageCollection.SortingNumber });
                     }
                     dataSetForReport.Tables.Add(imageTable);
                     dataSetForReport.Tables.Add(attributeTable);
@@ -202,7 +201,7 @@ namespace Gartetix.GartetixX.Printing
                 }
                 catch (Exception ex)
                 {
-                    ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, this, "CreateReportTable(List<int> _imageIdList, ImageCollection _imageCollection, List<Gartetix.GartetixX.Data.Attribute> _attributeList)", ex);
+                    ErrorLogger.StaticLogger.Log(ErrorLogLevel.Error, this, "CreateReportTable(List<int> aImageIdList, ImageCollection aImageCollection, List<Gartetix.GartetixX.Data.Attribute> aAttributeList)", ex);
                 }
             }
         }
@@ -294,7 +293,7 @@ namespace Gartetix.GartetixX.Printing
         /// <summary>
         /// Checking if pdf file is opened by another program
         /// </summary>
-        /// <param name="filename"></param>
+        /// <param name="fileName"></param>
         /// <returns></returns>
         private static bool TryToClosePdfFile(string fileName)
         {
@@ -444,7 +443,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             xrPictureBoxImage.BackColor = Color.Gainsboro;
             xrPictureBoxImage.BorderColor = Color.Silver;
-            xrPictureBoxImage.Borders = Border.All;
+            xrPictureBoxImage.Borders = BorderSide.All;
             xrPictureBoxImage.DataBindings.AddRange(new XRBinding[] { new XRBinding("Image", null, "Table1.Image") });
             xrPictureBoxImage.LocationFloat = new DevExpress.Utils.PointFloat(0F, 0F);
             xrPictureBoxImage.Name = "xrPictureBoxImage";
@@ -540,7 +539,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             xrLabel3.BackColor = Color.FromArgb(53, 129, 204);
             xrLabel3.BorderColor = Color.LightGray;
-            xrLabel3.Borders = Border.None;
+            xrLabel3.Borders = BorderSide.None;
             xrLabel3.Font = new DevExpress.Drawing.DXFont("Tahoma", 9F, DevExpress.Drawing.DXFontStyle.Bold, DevExpress.Drawing.DXGraphicsUnit.Point, new DevExpress.Drawing.DXFontAdditionalProperty[] { new DevExpress.Drawing.DXFontAdditionalProperty("GdiCharSet", ((byte) (0))) });
             xrLabel3.ForeColor = Color.White;
             xrLabel3.LocationFloat = new DevExpress.Utils.PointFloat(0F, 493.75F);
@@ -572,7 +571,7 @@ namespace Gartetix.GartetixX.Printing
             // xrRichText1
             // 
             xrRichText1.BorderColor = Color.Silver;
-            xrRichText1.Borders = Border.All;
+            xrRichText1.Borders = BorderSide.All;
             xrRichText1.DataBindings.AddRange(new XRBinding[] { new XRBinding("Rtf", null, "Table1.ImageAttributeValueRichText.AttributeValue") });
             xrRichText1.Font = new DevExpress.Drawing.DXFont("Calibri", 11.25F, DevExpress.Drawing.DXFontStyle.Regular, DevExpress.Drawing.DXGraphicsUnit.Point, new DevExpress.Drawing.DXFontAdditionalProperty[] { new DevExpress.Drawing.DXFontAdditionalProperty("GdiCharSet", ((byte) (0))) });
             xrRichText1.ForeColor = Color.FromArgb(64, 64, 64);
@@ -636,7 +635,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             // xrTableCell1
             // 
-            xrTableCell1.Borders = Border.Left | Border.Bottom;
+            xrTableCell1.Borders = BorderSide.Left | BorderSide.Bottom;
             xrTableCell1.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "Table1.ImageAttributeValue.AttributeName") });
             xrTableCell1.Name = "xrTableCell1";
             xrTableCell1.StylePriority.UseBorders = false;
@@ -647,7 +646,7 @@ namespace Gartetix.GartetixX.Printing
             // 
             // xrTableCell2
             // 
-            xrTableCell2.Borders = Border.Left | Border.Right | Border.Bottom;
+            xrTableCell2.Borders = BorderSide.Left | BorderSide.Right | BorderSide.Bottom;
             xrTableCell2.DataBindings.AddRange(new XRBinding[] { new XRBinding("Text", null, "Table1.ImageAttributeValue.AttributeValue") });
             xrTableCell2.Name = "xrTableCell2";
             xrTableCell2.StylePriority.UseBorders = false;

@@ -589,16 +589,16 @@ namespace Gartetix.GartetixX.Printing {
 			}
 
 			if (pTemplatePageHeader == null) {
-				var lSubReportHeaderImageControl = new XRSubreport();
-				lSubReportHeaderImageControl.Dpi = pDpi;
-				lSubReportHeaderImageControl.WidthF = _contentWidth;
-				var lSubReportHeaderImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.ReportCollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
-				lSubReportHeaderImage.PrepareSubReport(aContext, out aStatus);
-				lSubReportHeaderImageControl.ReportSource = lSubReportHeaderImage;
+				var lSubReportFooterImageControl = new XRSubreport();
+				lSubReportFooterImageControl.Dpi = pDpi;
+				lSubReportFooterImageControl.WidthF = _contentWidth;
+				var lSubReportFooterImage = new SubReport_ReportImage(_environment, _contentWidth, pDpi, Collection.ReportCollectionID, Project.ProjectID, HeaderOrFooter.Footer, Setting, ReportImagePrintFrom.CollectionDatabase);
+				lSubReportFooterImage.PrepareSubReport(aContext, out aStatus);
+				lSubReportFooterImageControl.ReportSource = lSubReportFooterImage;
 
-				if (lSubReportHeaderImageControl.ReportSource != null) {
+				if (lSubReportFooterImageControl.ReportSource != null) {
 					pSubReportPageFooter.Detail.Controls.Clear();
-					pSubReportPageFooter.Detail.Controls.Add(lSubReportHeaderImageControl);
+					pSubReportPageFooter.Detail.Controls.Add(lSubReportFooterImageControl);
 				}
 			}
 
@@ -624,17 +624,17 @@ namespace Gartetix.GartetixX.Printing {
 			return true;
 		}
 
-		private void CheckAndAddTypeHeader(String aTypeName, HashSet<ReportCollection> lReportCollectionsInReporting,
-			List<Project> lProjectListForTasks, XRControlStyle lChapterStyle, ref DevExpress.Utils.PointFloat lSubReportPoint, out Status_PrintEngine aStatus) {
+		private void CheckAndAddTypeHeader(String aTypeName, HashSet<ReportCollection> aReportCollectionsInReporting,
+			List<Project> aProjectListForTasks, XRControlStyle aChapterStyle, ref DevExpress.Utils.PointFloat aSubReportPoint, out Status_PrintEngine aStatus) {
 			aStatus = Status_PrintEngine.None;
-			if (lReportCollectionsInReporting != null && lReportCollectionsInReporting.Any() && lProjectListForTasks != null && lProjectListForTasks.Any()) {
+			if (aReportCollectionsInReporting != null && aReportCollectionsInReporting.Any() && aProjectListForTasks != null && aProjectListForTasks.Any()) {
 				var lSubReportControl = new XRSubreport();
-				var lSubReport = new SubReport_ReportingType(aTypeName, _contentWidth, lChapterStyle, Setting);
+				var lSubReport = new SubReport_ReportingType(aTypeName, _contentWidth, aChapterStyle, Setting);
 				lSubReport.PrepareSubReport(out aStatus);
 				lSubReportControl.ReportSource = lSubReport;
 
-				lSubReportControl.LocationFloat = lSubReportPoint;
-				lSubReportPoint.Y += lSubReportControl.HeightF;
+				lSubReportControl.LocationFloat = aSubReportPoint;
+				aSubReportPoint.Y += lSubReportControl.HeightF;
 				Detail.Controls.Add(lSubReportControl);
 			}
 		}

@@ -114,10 +114,10 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
 
         #region Methods
 
-        public void PrepareReport(List<int> compIdListProject, List<int> lEmpIdListProject)
+        public void PrepareReport(List<int> aCompIdListProject, List<int> aEmpIdListProject)
         {
             TaskScheduler lUiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-            var _userAbort = false;
+            var lUserAbort = false;
             var lLoadingFailed = false;
             Task.Factory.StartNew(() =>
             {
@@ -206,14 +206,14 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         xrLabelCompany.Font = tempFontBold2;
                         xrLabelPerson.Font = tempFontBold2;
                         
-                        using (var aRichEdit = new DevExpress.XtraRichEdit.RichEditDocumentServer())
+                        using (var lRichEdit = new DevExpress.XtraRichEdit.RichEditDocumentServer())
                         {
-                            aRichEdit.RtfText = xrRichTextFilter.Rtf;
-                            var aUpdatedOptions = aRichEdit.Document.BeginUpdateCharacters(0, aRichEdit.Document.Length);
-                            aUpdatedOptions.FontName = tempFont2.FontFamily.Name;
-                            aUpdatedOptions.FontSize = tempFont2.Size;
-                            aRichEdit.Document.EndUpdateCharacters(aUpdatedOptions);
-                            xrRichTextFilter.Rtf = aRichEdit.RtfText;
+                            lRichEdit.RtfText = xrRichTextFilter.Rtf;
+                            var lUpdatedOptions = lRichEdit.Document.BeginUpdateCharacters(0, lRichEdit.Document.Length);
+                            lUpdatedOptions.FontName = tempFont2.FontFamily.Name;
+                            lUpdatedOptions.FontSize = tempFont2.Size;
+                            lRichEdit.Document.EndUpdateCharacters(lUpdatedOptions);
+                            xrRichTextFilter.Rtf = lRichEdit.RtfText;
                         }
 
                         if (subrepLogo.ReportSource != null)
@@ -225,11 +225,11 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         // ************************
                         // Get the Company data
                         // ***************************************************
-                        if (!_userAbort)
+                        if (!lUserAbort)
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
-                            SearchValue.InsertData(lGuid, compIdListProject, entities.Database.Connection);
+                            SearchValue.InsertData(lGuid, aCompIdListProject, entities.Database.Connection);
                             var lSearchValues = entities.SearchValues.Where(s => s.Guid == lGuid).Select(s => s.IntValue);
 
                             //Get all companies
@@ -250,7 +250,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         // ************************
                         // Get the Employee data
                         // ***************************************************
-                        if (!_userAbort && lEmpIdListProject != null && lEmpIdListProject.Any())
+                        if (!lUserAbort && aEmpIdListProject != null && aEmpIdListProject.Any())
                         {
                             // We have to use this due to compatibility with SQLite
                             var lGuid = Guid.NewGuid();
@@ -275,8 +275,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
 
                             // We have to use this due to compatibility with SQLite
                             var lGuid2 = Guid.NewGuid();
-                            var lEmpIDlist = lEmpIdListProject;
-                            SearchValue.InsertData(lGuid2, lEmpIDlist, entities.Database.Connection);
+                            SearchValue.InsertData(lGuid2, aEmpIdListProject, entities.Database.Connection);
                             var lSearchValues2 = entities.SearchValues.Where(s => s.Guid == lGuid2).Select(s => s.IntValue);
 
                             _employeeListProject = entities.EmployeeProjectData
@@ -351,7 +350,7 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                         MessageProgress.Step();
                     }
 
-                    CreateDatasetProject(_userAbort);
+                    CreateDatasetProject(lUserAbort);
                 }
                 catch (Exception ex)
                 {
@@ -366,8 +365,8 @@ xrLabelEmployeeDepartment.Text = ProLocalization.resMan.GetString("Department");
                 
             });
 
-            _userAbort = MessageProgress.Show(4, false) == DialogResult.Cancel;
-            if (_userAbort)
+            lUserAbort = MessageProgress.Show(4, false) == DialogResult.Cancel;
+            if (lUserAbort)
             {
                 MessageDialog.Show(ProLocalization.resMan.GetString("NotificExportCanceled"), ProLocalization.resMan.GetString("NotificPdfExport"));
                 return;
