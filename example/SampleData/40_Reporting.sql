@@ -1,4 +1,4 @@
--- Reporting (J3): a second collection of project RIV with its own reports, chapters and items, and tasks of a second project
+-- Reporting: a second collection of project RIV with its own reports, chapters and items, and tasks of a second project
 INSERT INTO Folders (FolderID, ProjectID, FolderShort) VALUES (40, 1, 'Site');
 INSERT INTO ReportCollections (ReportCollectionID, FolderID, CollectionShort, CollectionLong, CollectionDocumentPath, GlobalReportTitle, SortingNumber, HeaderRTF, HeaderText, FooterRTF, FooterText) VALUES
     (40, 40, 'SM', 'Site meetings', NULL, 'Site meeting minutes', 2, NULL, NULL, NULL, NULL);
