@@ -65,7 +65,7 @@ public class SubReport_TaskComments : XtraReport
 
         try
         {
-            var lTaskItem = ((XtraReport)MasterReport)?.GetCurrentRow() as TaskItem;
+            var lTaskItem = MasterReport?.GetCurrentRow() as TaskItem;
             var lComments = lTaskItem?.TaskItemComments?
                 .Where(s => !string.IsNullOrWhiteSpace(s.Comment))
                 .OrderBy(s => s.CreatedOn)
