@@ -291,11 +291,6 @@ internal static class RtfCodec
                     {
                         lPendingSkip--;
                     }
-                    else if (c < 128)
-                    {
-                        Flush();
-                        AddChar(c);
-                    }
                     else
                     {
                         Flush();
