@@ -39,11 +39,11 @@ namespace Gartetix.GartetixX.Printing
                                       out Status_PrintEngine aStatus,
                                       Entities aOptionalEntities)
         {
-            bool lIsGartetixX = false;
+            bool lIsBuildingManager = false;
             aStatus = default(Status_PrintEngine);
             if (RightsManager.CurrentApplicationFamily == GartetixApplicationFamily.BuildingManager)
             {
-                lIsGartetixX = true;
+                lIsBuildingManager = true;
             }
 
             string lTempPath = FileTools.CreateGartetixXTempFolder("Prints");
@@ -112,7 +112,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFileForMerge, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
                     }
-                    else if (lIsGartetixX == false)
+                    else if (lIsBuildingManager == false)
                     {
                         Application.OpenForms[0].Invoke(new Action(() => { aXtraReport.ExportToPdf(Path.Combine(lTempDir, lTempFileForMerge), DefaultPdfExportOptions); }));
                     }
