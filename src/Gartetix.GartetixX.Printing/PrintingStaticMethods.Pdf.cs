@@ -290,7 +290,7 @@ namespace Gartetix.GartetixX.Printing
             {
                 //allgemein 
                 string lGARTETIXName = "GARTETIX Besprechungsbericht";
-                string lComputer = Environment.UserName.ToString();
+                string lUserName = Environment.UserName.ToString();
                 string lLicenseNumber = "NULL";
                 string lFirmaName = "GARTETIX";
                 if (LicenceStaticTools.sLicenceXFile != null)
@@ -358,7 +358,7 @@ namespace Gartetix.GartetixX.Printing
                 String lTitle = String.Join(" ", lProject, lCollection, lReport);
 
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Application = lGARTETIXName;
-                aXtraReport.ExportOptions.Pdf.DocumentOptions.Producer = lComputer;
+                aXtraReport.ExportOptions.Pdf.DocumentOptions.Producer = lUserName;
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Author = string.Format("{0} {1}", lLicenseNumber, lFirmaName);
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Keywords = lKeywords;
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Subject = lSubject;
