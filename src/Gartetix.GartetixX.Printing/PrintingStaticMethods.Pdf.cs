@@ -40,7 +40,7 @@ namespace Gartetix.GartetixX.Printing
                                       Entities aOptionalEntities)
         {
             bool lIsBuildingManager = false;
-            aStatus = default(Status_PrintEngine);
+            aStatus = Status_PrintEngine.Passed;
             if (RightsManager.CurrentApplicationFamily == GartetixApplicationFamily.BuildingManager)
             {
                 lIsBuildingManager = true;
