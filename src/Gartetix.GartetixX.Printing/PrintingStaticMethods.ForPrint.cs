@@ -53,7 +53,7 @@ namespace Gartetix.GartetixX.Printing
             Report lOriginReport = null;
             ReportCollection lReportCollection = null;
             List<TemplateXBase> lTemplates = new List<TemplateXBase>();
-            List<ReportItem> ReportItemList = null;
+            List<ReportItem> lReportItemList = null;
 
             try
             {
@@ -126,7 +126,7 @@ namespace Gartetix.GartetixX.Printing
             {
                 try
                 {
-                    ReportItemList = GetReportItemsListToBePrinted(aEnvironment,
+                    lReportItemList = GetReportItemsListToBePrinted(aEnvironment,
                                                                    lOriginReport,
                                                                    aContext,
                                                                    aCheckDocumentAvailability,
@@ -137,12 +137,12 @@ namespace Gartetix.GartetixX.Printing
 
                     if (aPrintingFilter != null)
                     {
-                        ReportItemList = FilterReportItemForPrint(aPrintingFilter, ReportItemList, aContext);
+                        lReportItemList = FilterReportItemForPrint(aPrintingFilter, lReportItemList, aContext);
                     }
 
                     if (aPrintType == PrintType.PrintReportPreview)
                     {
-                        ReportItemList = ReportItemList.Take(5).ToList();
+                        lReportItemList = lReportItemList.Take(5).ToList();
                     }
 
                     if (aUseProgress)
@@ -318,14 +318,14 @@ namespace Gartetix.GartetixX.Printing
                 {
                     try
                     {
-                        StepsInReport = ReportItemList.Count();
+                        StepsInReport = lReportItemList.Count();
                         MessageProgress.SetNewMaxCount(StepsInReport);
 
                         ReportComplete lReport = new ReportComplete(aEnvironment,
                                                                     aLicence,
                                                                     lTemplates,
                                                                     aReportID,
-                                                                    ReportItemList,
+                                                                    lReportItemList,
                                                                     aDifferingCollection ?? null,
                                                                     aUseProgress,
                                                                     aPrintType,
