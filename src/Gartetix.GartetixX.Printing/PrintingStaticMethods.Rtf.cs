@@ -48,7 +48,6 @@ namespace Gartetix.GartetixX.Printing
             ReportCollectionSetting aSetting, bool aUseMessageProgress, bool aUseChapterColumn = true, bool aShowEmptyChapters = false,
             bool aUseReportItemColumn = true, bool aUseInvolvedColumn = true, bool aUseStatusColumn = true)
         {
-            string lResultString = string.Empty;
             StringBuilder lSb = new StringBuilder();
 
             try
@@ -319,8 +318,7 @@ namespace Gartetix.GartetixX.Printing
                 throw;
             }
 
-            lResultString = lSb.ToString();
-            return lResultString;
+            return lSb.ToString();
         }
 
                   
