@@ -325,10 +325,10 @@ namespace Gartetix.GartetixX.Printing
                 {
                   foreach (Hyperlink lHyperlink in aServer.Document.Hyperlinks.OrderByDescending(s => s.Range.Start.ToInt()))
                   {
-                    var y = aServer.Document.Fields.FirstOrDefault(s => (s.ResultRange.Start == lHyperlink.Range.Start &&
+                    var lHyperlinkField = aServer.Document.Fields.FirstOrDefault(s => (s.ResultRange.Start == lHyperlink.Range.Start &&
                         s.ResultRange.End == lHyperlink.Range.End &&
                         s.ResultRange.Length == lHyperlink.Range.Length));
-                    lText = lText.Remove(y.Range.Start.ToInt(), lHyperlink.Range.Length);
+                    lText = lText.Remove(lHyperlinkField.Range.Start.ToInt(), lHyperlink.Range.Length);
                   }
                 }
                 catch (Exception ex)
