@@ -308,7 +308,7 @@ namespace Gartetix.GartetixX.Printing
 
               if (lActiveHyph)
               {
-                Hyphenation.HyphenDictionary lHyphenDictionary = default(Hyphenation.HyphenDictionary);
+                Hyphenation.HyphenDictionary lHyphenDictionary = Hyphenation.HyphenDictionary.German;
                 if (aSetting != null)
                 {
                   lHyphenDictionary = Gartetix.GartetixX.Localization.Hyphenation.GetHyphenDictionaryByPrintLanguageEnum((int) aSetting.PrintLanguage);
