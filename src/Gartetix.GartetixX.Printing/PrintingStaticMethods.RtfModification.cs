@@ -91,7 +91,7 @@ namespace Gartetix.GartetixX.Printing
                 aServer.Document.Delete(toDelete[i]);
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
           aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying Trimming Whitespaces. ReportItemID: " + aReportItemId, null);
           throw;
@@ -108,7 +108,7 @@ namespace Gartetix.GartetixX.Printing
             }
           }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
           aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying Alignment.Justify. ReportItemID: " + aReportItemId, null);
           throw;
@@ -156,7 +156,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                     lTriggerNewStyle = true;
                 }
-              } catch (Exception ex)
+              } catch (Exception)
               {
                 aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying Completed Style. ReportItemID: " + aReportItemId, null);
                 throw;
@@ -194,7 +194,7 @@ namespace Gartetix.GartetixX.Printing
                     aServer.Document.DefaultCharacterProperties.Underline = DevExpress.XtraRichEdit.API.Native.UnderlineType.Single;
                   }
                 }
-                } catch (Exception ex)
+                } catch (Exception)
                 {
                   aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying Historic Style. ReportItemID: " + aReportItemId, null);
                   throw;
@@ -242,13 +242,13 @@ namespace Gartetix.GartetixX.Printing
                   aServer.Document.DefaultCharacterProperties.Underline = DevExpress.XtraRichEdit.API.Native.UnderlineType.Single;
                   aNewItemStyle_Underline = true;
                 }
-              } catch (Exception ex)
+              } catch (Exception)
               {
                 aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying New Style. ReportItemID: " + aReportItemId, null);
                 throw;
               }
             }
-          } catch (Exception ex)
+          } catch (Exception)
           {
             aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error during style application. ReportItemID: " + aReportItemId, null);
             throw;
@@ -265,7 +265,7 @@ namespace Gartetix.GartetixX.Printing
             aServer.Document.EndUpdateCharacters(lChar);
           }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
           aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error during update of FontSizes. ReportItemID: " + aReportItemId, null);
           throw;
@@ -331,7 +331,7 @@ namespace Gartetix.GartetixX.Printing
                     lText = lText.Remove(lHyperlinkField.Range.Start.ToInt(), lHyperlink.Range.Length);
                   }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                   aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while handling Hyperlinks ReportItemID: " + aReportItemId, null);
                   throw;
@@ -386,7 +386,7 @@ namespace Gartetix.GartetixX.Printing
               }
             }
           }
-          catch (Exception ex)
+          catch (Exception)
           {
             aEnvironment.Log(ErrorLogLevel.Warning, "PrintingStaticMethods.ApplyRTFModification", "Error while applying hyphenation to rtf. ReportItemID: " + aReportItemId, null);
             throw;
