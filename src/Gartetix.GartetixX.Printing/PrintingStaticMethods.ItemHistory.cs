@@ -103,7 +103,7 @@ namespace Gartetix.GartetixX.Printing
                 return false;
             }
             //generate a SearchvalueID 
-            Guid uniqueReportItemId = Guid.NewGuid();
+            Guid searchValueGuid = Guid.NewGuid();
 
             int finalRootId = 0;
 
@@ -150,13 +150,13 @@ namespace Gartetix.GartetixX.Printing
 
                 if (aBreakLoading)
                 {
-                    SearchValue.DeleteData(uniqueReportItemId, aContext.Database.Connection, null);
+                    SearchValue.DeleteData(searchValueGuid, aContext.Database.Connection, null);
                     return false;
                 }
                 if (itemIdsOfThisSet.Any())
                     aReportItemIdsToBePrinted.AddRange(itemIdsOfThisSet);
 
-                SearchValue.DeleteData(uniqueReportItemId, aContext.Database.Connection, null);
+                SearchValue.DeleteData(searchValueGuid, aContext.Database.Connection, null);
             }
 
             return true;
