@@ -48,7 +48,7 @@ namespace Gartetix.GartetixX.Printing
 
             string lTempPath = FileTools.CreateGartetixXTempFolder("Prints");
             string lTempDir = Path.GetDirectoryName(lTempPath);
-            string lTempFolder = Path.GetFileName(lTempPath);
+            string lTempFileName = Path.GetFileName(lTempPath);
 
             try
             {
@@ -213,7 +213,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                     if (aSetting.UseOptionalPDFPrinting == true)
                     {
-                        PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFolder, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
+                        PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFileName, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
                     }
                     else if (RightsManager.CurrentApplicationFamily == GartetixApplicationFamily.Gartetix)
                     {
@@ -228,7 +228,7 @@ namespace Gartetix.GartetixX.Printing
                 try
                 {
                     File.Delete(lPath);
-                    File.Move(Path.Combine(lTempDir, lTempFolder), lPath);
+                    File.Move(Path.Combine(lTempDir, lTempFileName), lPath);
                 }
                 catch (IOException ioEx)
                 {
@@ -242,7 +242,7 @@ namespace Gartetix.GartetixX.Printing
                         // try to move again:
                         try
                         {
-                            File.Move(Path.Combine(lTempDir, lTempFolder), lPath);
+                            File.Move(Path.Combine(lTempDir, lTempFileName), lPath);
                         }
                         catch (Exception ex)
                         {
@@ -253,7 +253,7 @@ namespace Gartetix.GartetixX.Printing
                     }
                     else
                     {
-                        aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "IOException thrown during File.Move: Source " + Path.Combine(lTempDir, lTempFolder) + " | Target: " + lPath, ioEx);
+                        aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "IOException thrown during File.Move: Source " + Path.Combine(lTempDir, lTempFileName) + " | Target: " + lPath, ioEx);
                         aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "Attempting to find moved file @" + lPath);
                         if (!File.Exists(lPath))
                         {
