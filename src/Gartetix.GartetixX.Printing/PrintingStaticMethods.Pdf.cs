@@ -39,16 +39,16 @@ namespace Gartetix.GartetixX.Printing
                                       out Status_PrintEngine aStatus,
                                       Entities aOptionalEntities)
         {
-            bool lIsGartetixX = false;
-            aStatus = default(Status_PrintEngine);
+            bool lIsBuildingManager = false;
+            aStatus = Status_PrintEngine.Passed;
             if (RightsManager.CurrentApplicationFamily == GartetixApplicationFamily.BuildingManager)
             {
-                lIsGartetixX = true;
+                lIsBuildingManager = true;
             }
 
             string lTempPath = FileTools.CreateGartetixXTempFolder("Prints");
             string lTempDir = Path.GetDirectoryName(lTempPath);
-            string lTempFolder = Path.GetFileName(lTempPath);
+            string lTempFileName = Path.GetFileName(lTempPath);
 
             try
             {
@@ -112,7 +112,7 @@ namespace Gartetix.GartetixX.Printing
                     {
                         PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFileForMerge, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
                     }
-                    else if (lIsGartetixX == false)
+                    else if (lIsBuildingManager == false)
                     {
                         Application.OpenForms[0].Invoke(new Action(() => { aXtraReport.ExportToPdf(Path.Combine(lTempDir, lTempFileForMerge), DefaultPdfExportOptions); }));
                     }
@@ -213,7 +213,7 @@ namespace Gartetix.GartetixX.Printing
                 {
                     if (aSetting.UseOptionalPDFPrinting == true)
                     {
-                        PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFolder, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
+                        PrintToPdfOptionalMethod(aEnvironment, aXtraReport, aOriginReport, aCollection, aSetting, aProject, aPrintEntity, PrintType.Pdf, lTempDir, lTempFileName, aContentWidth, aContentStartLocation, aUseProgress, out aStatus);
                     }
                     else if (RightsManager.CurrentApplicationFamily == GartetixApplicationFamily.Gartetix)
                     {
@@ -228,7 +228,7 @@ namespace Gartetix.GartetixX.Printing
                 try
                 {
                     File.Delete(lPath);
-                    File.Move(Path.Combine(lTempDir, lTempFolder), lPath);
+                    File.Move(Path.Combine(lTempDir, lTempFileName), lPath);
                 }
                 catch (IOException ioEx)
                 {
@@ -242,7 +242,7 @@ namespace Gartetix.GartetixX.Printing
                         // try to move again:
                         try
                         {
-                            File.Move(Path.Combine(lTempDir, lTempFolder), lPath);
+                            File.Move(Path.Combine(lTempDir, lTempFileName), lPath);
                         }
                         catch (Exception ex)
                         {
@@ -253,7 +253,7 @@ namespace Gartetix.GartetixX.Printing
                     }
                     else
                     {
-                        aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "IOException thrown during File.Move: Source " + Path.Combine(lTempDir, lTempFolder) + " | Target: " + lPath, ioEx);
+                        aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "IOException thrown during File.Move: Source " + Path.Combine(lTempDir, lTempFileName) + " | Target: " + lPath, ioEx);
                         aEnvironment.Log(ErrorLogLevel.Error, "PrintingStaticMethods.PrintToPdf()", "Attempting to find moved file @" + lPath);
                         if (!File.Exists(lPath))
                         {
@@ -290,7 +290,7 @@ namespace Gartetix.GartetixX.Printing
             {
                 //allgemein 
                 string lGARTETIXName = "GARTETIX Besprechungsbericht";
-                string lComputer = Environment.UserName.ToString();
+                string lUserName = Environment.UserName.ToString();
                 string lLicenseNumber = "NULL";
                 string lFirmaName = "GARTETIX";
                 if (LicenceStaticTools.sLicenceXFile != null)
@@ -358,7 +358,7 @@ namespace Gartetix.GartetixX.Printing
                 String lTitle = String.Join(" ", lProject, lCollection, lReport);
 
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Application = lGARTETIXName;
-                aXtraReport.ExportOptions.Pdf.DocumentOptions.Producer = lComputer;
+                aXtraReport.ExportOptions.Pdf.DocumentOptions.Producer = lUserName;
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Author = string.Format("{0} {1}", lLicenseNumber, lFirmaName);
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Keywords = lKeywords;
                 aXtraReport.ExportOptions.Pdf.DocumentOptions.Subject = lSubject;
