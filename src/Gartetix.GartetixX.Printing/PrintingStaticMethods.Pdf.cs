@@ -290,7 +290,7 @@ namespace Gartetix.GartetixX.Printing
             {
                 //allgemein 
                 string lGARTETIXName = "GARTETIX Besprechungsbericht";
-                string lUserName = Environment.UserName.ToString();
+                string lUserName = Environment.UserName;
                 string lLicenseNumber = "NULL";
                 string lFirmaName = "GARTETIX";
                 if (LicenceStaticTools.sLicenceXFile != null)
